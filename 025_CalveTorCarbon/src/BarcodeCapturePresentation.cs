@@ -1,0 +1,50 @@
+using System;
+using System.CodeDom.Compiler;
+namespace CalveTor.Carbon
+{
+	[GeneratedCode("Carbon", "1.0.0.0")]
+	public class BarcodeCapturePresentation : CaptionedPresentationItem, IVisitable
+	{
+		public BarcodeFormat Format
+		{
+			get;
+			set;
+		}
+
+		public string ReturnValueRegularExpression
+		{
+			get;
+			set;
+		}
+
+		public bool DisplayScannedValue
+		{
+			get;
+			set;
+		}
+
+		public DataItem DataItem
+		{
+			get;
+			set;
+		}
+
+		public override void Accept(ICarbonVisitor visitor)
+		{
+			if (visitor == null)
+			{
+				throw new System.ArgumentNullException("visitor");
+			}
+			visitor.Visit(this);
+		}
+
+		public override T Accept<T>(ICarbonVisitor<T> visitor)
+		{
+			if (visitor == null)
+			{
+				throw new System.ArgumentNullException("visitor");
+			}
+			return visitor.Visit(this);
+		}
+	}
+}

@@ -1,0 +1,44 @@
+using System;
+using System.CodeDom.Compiler;
+namespace CalveTor.Carbon
+{
+	[GeneratedCode("Carbon", "1.0.0.0")]
+	public class ComparisonCondition : Condition, IVisitable
+	{
+		public ComparisonOperator Operator
+		{
+			get;
+			set;
+		}
+
+		public ValueProvider LeftValueProvider
+		{
+			get;
+			set;
+		}
+
+		public ValueProvider RightValueProvider
+		{
+			get;
+			set;
+		}
+
+		public override void Accept(ICarbonVisitor visitor)
+		{
+			if (visitor == null)
+			{
+				throw new System.ArgumentNullException("visitor");
+			}
+			visitor.Visit(this);
+		}
+
+		public override T Accept<T>(ICarbonVisitor<T> visitor)
+		{
+			if (visitor == null)
+			{
+				throw new System.ArgumentNullException("visitor");
+			}
+			return visitor.Visit(this);
+		}
+	}
+}

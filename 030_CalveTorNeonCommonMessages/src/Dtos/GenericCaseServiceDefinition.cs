@@ -1,0 +1,9 @@
+namespace CalveTor.Neon.Common.Messages.Dtos
+{
+	/// <summary>
+	/// Marker subtype; the type itself identifies the service kind.
+	/// </summary>
+	public sealed class GenericCaseServiceDefinition : ServiceDefinition
+	{
+	}
+}

@@ -1,0 +1,12 @@
+namespace CalveTor.Nitrogen.Common.Contracts
+{
+	/// <summary>
+	/// Storefront opening returns whether it succeeded.
+	/// </summary>
+	public interface IApplicationPlatformService
+	{
+		string GetVersionNumber();
+
+		bool OpenStorefront(string storeUrl);
+	}
+}

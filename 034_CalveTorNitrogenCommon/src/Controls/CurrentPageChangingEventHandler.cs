@@ -1,0 +1,7 @@
+namespace CalveTor.Nitrogen.Common.Controls
+{
+    /// <summary>
+    /// Occurs before the current page changes.
+    /// </summary>
+    public delegate void CurrentPageChangingEventHandler();
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace CalveTor.Nitrogen.Common
+{
+	/// <summary>
+	/// Event data that carries the clip whose playback finished.
+	/// </summary>
+	public class SoundFinishedEventArgs : EventArgs
+	{
+		public SoundFinishedEventArgs(SoundFile f)
+		{
+			File = f;
+		}
+		public SoundFile File { get; set; }
+	}
+}

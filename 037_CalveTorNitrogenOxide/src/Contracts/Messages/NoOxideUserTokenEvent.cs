@@ -1,0 +1,12 @@
+namespace CalveTor.Nitrogen.Oxide.Contracts.Messages
+{
+    /// <summary>
+    /// Sent when no access token is present.
+    /// </summary>
+    public class NoOxideUserTokenEvent
+    {
+        public NoOxideUserTokenEvent()
+        {
+        }
+    }
+}
