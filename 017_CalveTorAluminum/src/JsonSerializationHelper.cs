@@ -1,3 +1,4 @@
+using CalveTor.Beryllium.Serialization;
 using Newtonsoft.Json;
 
 namespace CalveTor.Aluminum

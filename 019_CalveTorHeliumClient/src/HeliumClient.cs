@@ -98,7 +98,7 @@ namespace CalveTor.Helium.Client
 			}
 			else
 			{
-				versionStatus = VersionStatus.UpToDate;
+				versionStatus = VersionStatus.LatestVersion;
 			}
 
 			return new AppVersionStatusData

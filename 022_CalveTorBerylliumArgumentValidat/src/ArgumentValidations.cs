@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 
 namespace CalveTor.Beryllium.ArgumentValidation
@@ -187,7 +188,7 @@ namespace CalveTor.Beryllium.ArgumentValidation
         /// <param name="argumentValue">Value of the next argument to validate.</param>
         /// <param name="argumentName">Name of the next argument to validated. Used in exception meassages.</param>
         /// <returns>Data of the argument to validate.</returns>
-        public static ArgumentInfo< TResult > AndArgument< TInput, TResult >( this ArgumentInfo< TInput > argumentInfo, [ ValidatedNotNull ] TResult argumentValue, string argumentName )
+        public static ArgumentInfo< TResult > AndArgument< TInput, TResult >( this ArgumentInfo< TInput > argumentInfo, [ ValidatedNotNull ] TResult argumentValue, [ CallerArgumentExpression( nameof( argumentValue ) ) ] string argumentName = null )
         {
             // The previous link has to exist, but its value is never read, so the new argument is
             // checked on its own terms from here on.
@@ -241,6 +242,19 @@ namespace CalveTor.Beryllium.ArgumentValidation
             }
 
             return new ArgumentInfo< TResult >( argumentName, argumentValue );
+        }
+
+
+        /// <summary>
+        /// Begins the validation chain for the given argument.
+        /// </summary>
+        /// <typeparam name="T">Underlying type of the argument.</typeparam>
+        /// <param name="argumentValue">Value of argument to validate.</param>
+        /// <param name="argumentName">Name of the argument to validate; used in later exception messages.</param>
+        /// <returns>Data of the argument to check.</returns>
+        public static ArgumentInfo< T > Validate< T >( [ ValidatedNotNull ] this T argumentValue, string argumentName )
+        {
+            return new ArgumentInfo< T >( argumentName, argumentValue );
         }
 
 

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 
 
 
@@ -14,9 +15,9 @@ namespace CalveTor.Beryllium.ArgumentValidation
         /// </summary>
         /// <typeparam name="T">The type whose arguments are validated.</typeparam>
         /// <param name="argumentValue">Value of argument to validate.</param>
-        /// <param name="argumentName">Name of the argument to validate; used in later exception messages.</param>
+        /// <param name="argumentName">Name of the argument to validate; used in later exception messages. Left out, the caller's expression is taken.</param>
         /// <returns>Data of the argument to check.</returns>
-        public static ArgumentInfo< T > Argument< T >( [ ValidatedNotNull ] T argumentValue, string argumentName )
+        public static ArgumentInfo< T > Argument< T >( [ ValidatedNotNull ] this T argumentValue, [ CallerArgumentExpression( nameof( argumentValue ) ) ] string argumentName = null )
         {
             // The argument name is checked here, where the chain starts, so a bad name fails at
             // the point of the call rather than inside one of the later checks.

@@ -7,16 +7,6 @@ namespace CalveTor.Carbon
     using System.Xml.Linq;
     using System.CodeDom;
     using System.CodeDom.Compiler;
-    using CalveTor.Carbon.Expressions;
-    using CalveTor.Carbon.Expressions.ExpressionsDataMembers;
-    using CalveTor.Carbon.Membership;
-    using CalveTor.Carbon.RecommendedLaterValidation;
-    using CalveTor.Carbon.Versioning;
-    using CalveTor.Carbon.WorkflowDefinitions;
-    using CalveTor.Carbon.WorkflowInstances;
-    using CalveTor.Carbon.Persistence;
-    using CalveTor.Carbon.PersistenceDomain;
-    using CalveTor.Carbon.Reporting;
 
     /// <summary>
     /// Toolkit that converts Carbon's serialized object graph into corresponding in-memory representation.

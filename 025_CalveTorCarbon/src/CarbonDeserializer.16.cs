@@ -10,7 +10,6 @@ namespace CalveTor.Carbon
     
     #region CLASSES
     
-    [GeneratedCode("Carbon", "1.0.0.0")]
     public sealed partial class CarbonDeserializer
     {
         private GlobalXorRequiredValidation LoadGlobalXorRequiredValidation(XElement element, List<Action<CarbonModel>> loadActions)

@@ -8,7 +8,6 @@ namespace CalveTor.Carbon
    /// <summary>
    /// Provides methods to deserialize CarbonModel data files.
    /// </summary>
-   [System.CodeDom.Compiler.GeneratedCode("Carbon", "1.0.0.0")]
    public sealed partial class CarbonDeserializer
    {
       #region Direct load methods

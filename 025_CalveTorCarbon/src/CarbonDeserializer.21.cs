@@ -6,8 +6,7 @@ using System.Xml.Linq;
 namespace CalveTor.Carbon
 {
     /// <summary>Used to deserialize Carbon data.</summary>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Carbon", "1.0.0.0")]
-    public sealed class CarbonDeserializer
+    public sealed partial class CarbonDeserializer
     {
         #region Loader methods.
         

@@ -10,7 +10,6 @@ namespace CalveTor.Carbon
     /// <summary>
     /// Deserializer of Carbon to read documents as XML
     /// </summary>
-    [GeneratedCode("Carbon", "1.0.0.0")]
     public sealed partial class CarbonDeserializer
     {
 		

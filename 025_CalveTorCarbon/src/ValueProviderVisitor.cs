@@ -206,6 +206,7 @@ namespace CalveTor.Carbon
 			return BuildWorkflowRequest(carbonObject);
 		}
 
+		[Obsolete("Builds the request of Sodium, which is no longer served.")]
 		private WorkflowRequest BuildWorkflowRequest(SodiumWorkflowRequestValueProvider carbonObject)
 		{
 			// Each value provider nested in the request is resolved when the request is built, not
@@ -232,6 +233,7 @@ namespace CalveTor.Carbon
 			return initiationDataItems;
 		}
 
+		[Obsolete("Builds the request of Sodium, which is no longer served.")]
 		private List<InitiationDataItem> GetInitiationDataItems(SodiumWorkflowRequestValueProvider carbonObject)
 		{
 			var initiationDataItems = new List<InitiationDataItem>();
@@ -248,13 +250,13 @@ namespace CalveTor.Carbon
 				// empty string, gives an item with only its Name set.
 				if (o is Guid guid)
 				{
-					initiationDataItem.ItemType = DataItemType.Guid;
+					initiationDataItem.ItemType = DataItemType.GuidDataItem;
 					initiationDataItem.Value = guid;
 				}
 
 				if (o is string s && !string.IsNullOrEmpty(s))
 				{
-					initiationDataItem.ItemType = DataItemType.String;
+					initiationDataItem.ItemType = DataItemType.TextDataItem;
 					initiationDataItem.Value = s;
 				}
 

@@ -19,7 +19,7 @@ namespace CalveTor.Carbon
 
 			public override string Visit(CarbonModel carbonObject)
 			{
-			    var validObject = Validate.Argument(carbonObject, nameof(carbonObject)).IsNotNull();
+			    var validObject = Validate.Argument(carbonObject, nameof(carbonObject)).IsNotNull().ArgumentValue;
 
                 // Only the first upload presentation whose workflow name equals the initiating
                 // workflow's name is used.
@@ -38,7 +38,7 @@ namespace CalveTor.Carbon
 
 			public override string Visit(WorkflowUploadPresentation carbonObject)
 			{
-                var validObject = Validate.Argument(carbonObject, nameof(carbonObject)).IsNotNull();
+                var validObject = Validate.Argument(carbonObject, nameof(carbonObject)).IsNotNull().ArgumentValue;
 
                 // A value provider, when present, computes the name from the instance data; its
                 // result is turned into text with ToString.

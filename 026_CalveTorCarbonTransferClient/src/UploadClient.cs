@@ -12,7 +12,6 @@ using CalveTor.Aluminum.Sas.Service.Client;
 using CalveTor.Beryllium.ArgumentValidation;
 using CalveTor.Carbon.Contracts;
 using CalveTor.Carbon.Data;
-using CalveTor.Carbon.Domain;
 
 namespace CalveTor.Carbon.Transfer.Client
 {
@@ -129,13 +128,13 @@ namespace CalveTor.Carbon.Transfer.Client
             }
             
             workflowPacket.UtcDateCreated = DateTime.Now;
-            workflowPacket.UploadItemState = UploadItemState.NotStarted;
+            workflowPacket.UploadItemState = UploadItemState.Pending;
 
             workflowPacket.XmlUploadItem = new XmlUploadItem
             {
                 Id = workflowPacket.Id,
                 Xml = workflow.ToString(),
-                UploadItemState = UploadItemState.NotStarted,
+                UploadItemState = UploadItemState.Pending,
                 UtcDateModified = DateTime.Now
             };
 
@@ -150,7 +149,7 @@ namespace CalveTor.Carbon.Transfer.Client
                 {
                     Id = id,
                     Path = path,
-                    UploadItemState = UploadItemState.NotStarted,
+                    UploadItemState = UploadItemState.Pending,
                     UtcDateModified = DateTime.Now.ToUniversalTime()
                 };
                 workflowPacket.ImageUploadItems.Add(imageUploadItem);
@@ -206,7 +205,7 @@ namespace CalveTor.Carbon.Transfer.Client
                     if (packet != null)
                     {
                         UpdatePacketProgress(packet, string.Format("Could not upload. Awaiting retry [{0}s].", _backoffSeconds));
-                        SetPacketState(packet, UploadItemState.Error);
+                        SetPacketState(packet, UploadItemState.Failed);
                         _workflowPacketService.Save(packet);
                     }
 
@@ -228,7 +227,7 @@ namespace CalveTor.Carbon.Transfer.Client
             List<WorkflowPacket> packetsToRemove =
                 _workflowPacketService.WorkflowPackets.Where(
                                                              w =>
-                                                             w.UploadItemState == UploadItemState.Complete &&
+                                                             w.UploadItemState == UploadItemState.Done &&
                                                              w.UtcDateCreated < cutOffDate).ToList();
 
             if (!packetsToRemove.Any())
@@ -266,7 +265,7 @@ namespace CalveTor.Carbon.Transfer.Client
             var sasToken = string.Empty;
 
             // Upload the images
-            var packetImages = packet.ImageUploadItems.Where(i => !(i.UploadItemState == UploadItemState.Complete)).ToList();
+            var packetImages = packet.ImageUploadItems.Where(i => !(i.UploadItemState == UploadItemState.Done)).ToList();
             foreach (var item in packetImages)
             {
                 // A token is requested for every item rather than once per packet. A slow
@@ -287,18 +286,18 @@ namespace CalveTor.Carbon.Transfer.Client
 
             // Errors are checked before the completion test. A partly failed packet therefore
             // throws, goes back through the worker's error path, and sends no message.
-            if (packet.XmlUploadItem.UploadItemState == UploadItemState.Error ||
-                packet.ImageUploadItems.Any(i => i.UploadItemState == UploadItemState.Error))
+            if (packet.XmlUploadItem.UploadItemState == UploadItemState.Failed ||
+                packet.ImageUploadItems.Any(i => i.UploadItemState == UploadItemState.Failed))
             {
                 throw new Exception(string.Format("Some items could not be uploaded for {0}", packet.Id));
             }
 
-            if (packet.ImageUploadItems.All(i => i.UploadItemState == UploadItemState.Complete) && packet.XmlUploadItem.UploadItemState == UploadItemState.Complete)
+            if (packet.ImageUploadItems.All(i => i.UploadItemState == UploadItemState.Done) && packet.XmlUploadItem.UploadItemState == UploadItemState.Done)
             {
                 // The message is sent before the state becomes Complete. If sending throws, the
                 // packet is retried rather than recorded as done.
                 await SendWorkflowDataUploadedMessage(packet);
-                SetPacketState(packet, UploadItemState.Complete);
+                SetPacketState(packet, UploadItemState.Done);
                 OnWorkflowInstanceDataUploaded(new UploadItemEventArgs(packet.Id));
                 UpdatePacketProgress(packet);
                 _workflowPacketService.Save(packet);
@@ -379,7 +378,7 @@ namespace CalveTor.Carbon.Transfer.Client
             // even when the upload call itself reported success.
             await EnsureBlobUploaded(item.Id.ToString(), sasToken, 3, "xml");
 
-            item.UploadItemState = success ? UploadItemState.Complete : UploadItemState.Error;
+            item.UploadItemState = success ? UploadItemState.Done : UploadItemState.Failed;
         }
 
         /// <summary>
@@ -390,7 +389,7 @@ namespace CalveTor.Carbon.Transfer.Client
         {
             if (string.IsNullOrEmpty(item.Path))
             {
-                item.UploadItemState = UploadItemState.Complete;
+                item.UploadItemState = UploadItemState.Done;
                 return;
             }
 
@@ -428,7 +427,7 @@ namespace CalveTor.Carbon.Transfer.Client
                     // rethrown.
                     if (!_workflowDataProvider.FileExists(item.Path))
                     {
-                        item.UploadItemState = UploadItemState.Complete;
+                        item.UploadItemState = UploadItemState.Done;
                     }
                     throw;
                 }
@@ -444,7 +443,7 @@ namespace CalveTor.Carbon.Transfer.Client
                 }
             }
 
-            item.UploadItemState = success ? UploadItemState.Complete : UploadItemState.Error;
+            item.UploadItemState = success ? UploadItemState.Done : UploadItemState.Failed;
         }
 
         /// <summary>
@@ -487,13 +486,13 @@ namespace CalveTor.Carbon.Transfer.Client
                 return inProgressPackets;
             }
 
-            var nextNotStartedPacket = packets.Where(p => p.UploadItemState == UploadItemState.NotStarted).OrderBy(p => p.UtcDateCreated).FirstOrDefault();
+            var nextNotStartedPacket = packets.Where(p => p.UploadItemState == UploadItemState.Pending).OrderBy(p => p.UtcDateCreated).FirstOrDefault();
             if(nextNotStartedPacket != null)
             {
                 return nextNotStartedPacket;
             }
 
-            var nextErrorPacket = packets.OrderBy(p => p.DateStateModified).FirstOrDefault(p => p.UploadItemState == UploadItemState.Error);
+            var nextErrorPacket = packets.OrderBy(p => p.DateStateModified).FirstOrDefault(p => p.UploadItemState == UploadItemState.Failed);
             return nextErrorPacket;
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CalveTor.Neon.Common.Enums;
-using CalveTor.Neon.Common.Geospatial;
 using CalveTor.Neon.Common.Messages.Commands.Device;
 using CalveTor.Neon.Common.Messages.Commands.Provider;
 using CalveTor.Neon.Common.Messages.Dtos;
@@ -9,6 +8,8 @@ using CalveTor.Neon.Common.Messages.Events.Device;
 using CalveTor.Neon.Common.Messages.Events.Provider;
 using CalveTor.Neon.Common.Messages.Requests.Provider;
 using CalveTor.Neon.Common.Messages.Responses.Provider;
+using GuidKeyValueDto = CalveTor.Neon.Common.Messages.GuidKeyValueDto;
+using LocationDto = CalveTor.Neon.Common.Messages.LocationDto;
 
 
 namespace CalveTor.Neon.Common
@@ -100,7 +101,7 @@ namespace CalveTor.Neon.Common
             // notice.
             new ActivatePersonOnDeviceCommand(gidB, gidA, deviceInfo, null, deviceId1);
             new ActivatePersonOnDeviceFailedEvent(randomReason, Guid.Empty);
-            new ActivatePersonOnDeviceSucceededEvent(null, null, null, null, null, null);
+            new ActivatePersonOnDeviceSucceededEvent(null, null, null, null, null, null, Guid.Empty);
             new IdentityRequestedEvent(Guid.Empty);
             new SendProviderIdentityCommand(eventTriggererId, TowOperatorStatus.EnRoute, deviceId1, default);
             new ServiceRequestStateForProviderRequest(someCommandId, new LocationDto(), deviceId1, default);

@@ -1,0 +1,11 @@
+using System;
+
+namespace CalveTor.Aluminum.Messaging.Mobile.Client
+{
+    public class RequestFailedException : Exception
+    {
+        public RequestFailedException(string message) : base(message)
+        {
+        }
+    }
+}
