@@ -4,7 +4,6 @@ using CalveTor.Nitrogen.Common.Contracts.Messages.Events;
 using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.ExtensionMethods;
 using CalveTor.Nitrogen.Common.Helpers;
-using ConditionAssert = CalveTor.Beryllium.ArgumentValidation.Assertions.Condition;
 
 namespace CalveTor.Nitrogen.Common.Contracts.Dtos
 {

@@ -1,0 +1,9 @@
+namespace CalveTor.Nitrogen.Common.Contracts
+{
+	/// <summary>
+	/// Scans and makes barcodes.
+	/// </summary>
+	public interface IBarcodeService : IBarcodePlatformService
+	{
+	}
+}

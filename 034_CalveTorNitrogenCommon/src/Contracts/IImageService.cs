@@ -1,0 +1,9 @@
+namespace CalveTor.Nitrogen.Common.Contracts
+{
+	/// <summary>
+	/// Resizes images; the platform's image service implements it.
+	/// </summary>
+	public interface IImageService : IImagePlatformService
+	{
+	}
+}

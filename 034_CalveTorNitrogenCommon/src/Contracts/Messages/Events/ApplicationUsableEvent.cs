@@ -1,0 +1,15 @@
+namespace CalveTor.Nitrogen.Common.Contracts.Messages.Events
+{
+    /// <summary>
+    /// Sent when the usability check finds the application usable.
+    /// </summary>
+    public class ApplicationUsableEvent
+    {
+        public ApplicationUsableEvent(bool isUpdateAvailable)
+        {
+            IsUpdateAvailable = isUpdateAvailable;
+        }
+
+        public bool IsUpdateAvailable { get; private set; }
+    }
+}

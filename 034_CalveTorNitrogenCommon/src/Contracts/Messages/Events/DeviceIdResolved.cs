@@ -1,0 +1,9 @@
+namespace CalveTor.Nitrogen.Common.Contracts.Messages.Events
+{
+    /// <summary>
+    /// Sent once the device id is known.
+    /// </summary>
+    public class DeviceIdResolved
+    {
+    }
+}
