@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
-using CalveTor.Nitrogen.Common.Contracts.ViewModels;
 using Xamarin.Forms;
 using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Data.Container;

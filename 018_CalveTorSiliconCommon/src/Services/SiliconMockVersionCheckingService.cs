@@ -62,7 +62,7 @@ namespace CalveTor.Silicon.Common.Services
                 ProductPlatformId = Guid.Parse(ApplicationInformation.Current.ProductPlatformId),
                 InfoExpiryDate = DateTime.Now.AddMonths(1),
                 StoreUrl = _storeUrl,
-                VersionStatus = VersionStatus.Current
+                VersionStatus = VersionStatus.LatestVersion
             };
         }
 
@@ -80,7 +80,7 @@ namespace CalveTor.Silicon.Common.Services
                 ProductPlatformId = Guid.Parse(ApplicationInformation.Current.ProductPlatformId),
                 InfoExpiryDate = DateTime.Now.AddMonths(1),
                 StoreUrl = _storeUrl,
-                VersionStatus = VersionStatus.OptionalUpgradeVersionInValidDateRange
+                VersionStatus = VersionStatus.UpdateAvailable
             };
         }
 
@@ -97,7 +97,7 @@ namespace CalveTor.Silicon.Common.Services
                 ProductPlatformId = Guid.Parse(ApplicationInformation.Current.ProductPlatformId),
                 InfoExpiryDate = DateTime.Now.AddMonths(1),
                 StoreUrl = _storeUrl,
-                VersionStatus = VersionStatus.VesionNotSupportedAnymore
+                VersionStatus = VersionStatus.UpdateRequired
             };
         }
 
@@ -115,7 +115,7 @@ namespace CalveTor.Silicon.Common.Services
                 ProductPlatformId = Guid.Parse(ApplicationInformation.Current.ProductPlatformId),
                 InfoExpiryDate = DateTime.Now.AddMonths(-1),
                 StoreUrl = _storeUrl,
-                VersionStatus = VersionStatus.Current
+                VersionStatus = VersionStatus.LatestVersion
             };
         }
 
@@ -132,7 +132,7 @@ namespace CalveTor.Silicon.Common.Services
                 ProductPlatformId = Guid.Parse(ApplicationInformation.Current.ProductPlatformId),
                 InfoExpiryDate = DateTime.Now.AddMonths(-1),
                 StoreUrl = _storeUrl,
-                VersionStatus = VersionStatus.OptionalUpgradeVersionInValidDateRange
+                VersionStatus = VersionStatus.UpdateAvailable
             };
         }
 
@@ -149,7 +149,7 @@ namespace CalveTor.Silicon.Common.Services
                 ProductPlatformId = Guid.Parse(ApplicationInformation.Current.ProductPlatformId),
                 InfoExpiryDate = DateTime.Now.AddMonths(-1),
                 StoreUrl = _storeUrl,
-                VersionStatus = VersionStatus.VesionNotSupportedAnymore
+                VersionStatus = VersionStatus.UpdateRequired
             };
         }
 

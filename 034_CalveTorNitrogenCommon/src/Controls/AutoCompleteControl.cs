@@ -9,13 +9,13 @@ namespace CalveTor.Nitrogen.Common.Controls
 		}
 
 		/// <summary>
-		/// Defaults to AutoCompleteFilterMode.Characters and binds two-way, so a change to the
+		/// Defaults to AutoCompleteFilterMode.Contains and binds two-way, so a change to the
 		/// filter mode in the control flows back to a bound source without the binding having to
 		/// request it.
 		/// </summary>
 		public static BindableProperty AutoCompleteFilterModeProperty =
 			BindableProperty.Create<AutoCompleteControl, AutoCompleteFilterMode> (
-				o => o.AutoCompleteFilterMode, AutoCompleteFilterMode.Characters, BindingMode.TwoWay);
+				o => o.AutoCompleteFilterMode, AutoCompleteFilterMode.Contains, BindingMode.TwoWay);
 
 		public AutoCompleteFilterMode AutoCompleteFilterMode {
 			get {

@@ -39,7 +39,7 @@ namespace CalveTor.Nitrogen.Common.Controls
 
             // Padding and background are bound rather than copied, so changing EntryPadding or
             // EntryBackgroundColor later restyles the control.
-            container.SetBinding(Layout.PaddingProperty, new Binding(EntryPaddingPropertyName, source: this));
+            container.SetBinding(Xamarin.Forms.Layout.PaddingProperty, new Binding(EntryPaddingPropertyName, source: this));
             container.SetBinding(VisualElement.BackgroundColorProperty, new Binding(EntryBackgroundColorPropertyName, source: this));
             // The tap is on the whole grid, so hitting the label, the arrow or the padding all
             // open the list.

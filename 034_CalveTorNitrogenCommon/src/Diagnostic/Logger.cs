@@ -18,6 +18,13 @@ namespace CalveTor.Nitrogen.Common.Diagnostic
         private const string Context = "Mobile";
 
         /// <summary>
+        /// Set while an entry is handed on, so that what the batch logger logs while it is made
+        /// is not handed back to it.
+        /// </summary>
+        [ThreadStatic]
+        private static bool _isQueueing;
+
+        /// <summary>
         /// When set, the batch logger reports how its uploads went with NitrogenFeedbackEvent.
         /// </summary>
         public static bool SendFeedback { get; set; }
@@ -84,8 +91,14 @@ namespace CalveTor.Nitrogen.Common.Diagnostic
             var text = ex == null ? message : string.IsNullOrEmpty(message) ? ex.ToString() : $"{message} {ex}";
             Console.WriteLine($"[{logType}] {text}");
 
+            if (_isQueueing)
+            {
+                return;
+            }
+
             try
             {
+                _isQueueing = true;
                 if (!Container.Current.IsRegistered<IPotassiumBatchLoggerClient>())
                 {
                     return;
@@ -104,6 +117,10 @@ namespace CalveTor.Nitrogen.Common.Diagnostic
             catch (Exception logException)
             {
                 Console.WriteLine($"[{LogType.Exception}] Could not queue log entry: {logException.Message}");
+            }
+            finally
+            {
+                _isQueueing = false;
             }
         }
     }

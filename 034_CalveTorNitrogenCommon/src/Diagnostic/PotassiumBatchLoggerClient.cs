@@ -303,7 +303,7 @@ namespace CalveTor.Nitrogen.Common.Diagnostic
         {
             try
             {
-                var logs = logsToSubmit.Select(x => JsonConvert.DeserializeObject<LogEntry>(x.LogEntry)).ToList();
+                var logs = logsToSubmit.Select(x => JsonConvert.DeserializeObject<Potassium.Data.Diagnostic.LogEntry>(x.LogEntry)).ToList();
                 // A null or empty URL falls back to the infrastructure default.
                 var dianosticLogBatchUrl = string.IsNullOrEmpty(DiagnosticLogBatchUrl) ? CalveTorInfrastructure.DiagnosticLogBatchUrl : DiagnosticLogBatchUrl;
                 // Send catches its own exceptions and reports failure as false, so the worker's

@@ -172,7 +172,7 @@ namespace CalveTor.Nitrogen.Common.Services
 		private void HandleApplicationSettingChanged([NotNull]ApplicationSettingChangedEvent evt)
 		{
 			// Other setting changes are ignored so they do not cause extra server checks.
-			if (!evt.PropertyName.Equals(nameof(IApplicationSettingsDto.PeriodicUsabilityTestInHours)))
+			if (!evt.PropertyName.Equals(nameof(ApplicationSettings.PeriodicUsabilityTestInHours)))
 			{
 				return;
 			}

@@ -4,7 +4,6 @@ using CalveTor.Helium.Contracts;
 using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
 using Xamarin.Forms;
-using CalveTor.Nitrogen.Common.Contracts.Exception;
 
 namespace CalveTor.Nitrogen.Common.Services
 {
@@ -86,7 +85,7 @@ namespace CalveTor.Nitrogen.Common.Services
                 ProductPlatformId = Guid.Parse(ApplicationInformation.Current.ProductPlatformId),
                 InfoExpiryDate = DateTime.Now.AddMonths(1),
                 StoreUrl = _storeUrl,
-                VersionStatus = VersionStatus.Current
+                VersionStatus = VersionStatus.LatestVersion
             };
 
         }
@@ -102,7 +101,7 @@ namespace CalveTor.Nitrogen.Common.Services
             ProductPlatformId = Guid.Parse(ApplicationInformation.Current.ProductPlatformId),
                 InfoExpiryDate = DateTime.Now.AddMonths(1),
                 StoreUrl = _storeUrl,
-                VersionStatus = VersionStatus.OptionalUpdateRequired
+                VersionStatus = VersionStatus.UpdateAvailable
             };
 
         }
@@ -131,7 +130,7 @@ namespace CalveTor.Nitrogen.Common.Services
                 ProductPlatformId = Guid.Parse(ApplicationInformation.Current.ProductPlatformId),
                 InfoExpiryDate = DateTime.Now.AddMonths(-1),
                 StoreUrl = _storeUrl,
-                VersionStatus = VersionStatus.Current
+                VersionStatus = VersionStatus.LatestVersion
             };
         }
 
@@ -146,7 +145,7 @@ namespace CalveTor.Nitrogen.Common.Services
                 ProductPlatformId = Guid.Parse(ApplicationInformation.Current.ProductPlatformId),
                 InfoExpiryDate = DateTime.Now.AddMonths(-1),
                 StoreUrl = _storeUrl,
-                VersionStatus = VersionStatus.OptionalUpdateRequired
+                VersionStatus = VersionStatus.UpdateAvailable
             };
 
         }

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
-using CalveTor.Nitrogen.Common.Contracts.Exception;
 using CalveTor.Nitrogen.Common.Contracts.Messages.Events;
 using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.Helpers;

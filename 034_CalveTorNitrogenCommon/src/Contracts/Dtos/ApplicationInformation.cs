@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using CalveTor.Nitrogen.Common.Contracts.Messages.Commands;
+using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.Contracts.Messages.Events;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Diagnostic;

@@ -53,7 +53,7 @@ namespace CalveTor.Nitrogen.Common.Contracts.Dtos
 		// code below is ignored by the XML serialization because of the attribute 'XmlIgnore'.
 
 		[XmlIgnore]
-		public bool IsLatestVersion => VersionStatus == VersionStatus.IsLatest;
+		public bool IsLatestVersion => VersionStatus == VersionStatus.LatestVersion;
 
 		[XmlIgnore]
 		public bool IsUpdateAvailable => VersionStatus == VersionStatus.UpdateAvailable;
