@@ -28,6 +28,7 @@ using CalveTor.Neon.Common.Messages.Events.Device;
 using CalveTor.Neon.Common.Messages.Requests;
 using CalveTor.Neon.Common.Messages.Responses;
 using CalveTor.Beryllium.ArgumentValidation;
+using Command = CalveTor.Neon.Common.Messages.Commands.Command;
 using CalveTor.Nitrogen.SignalRClient.Contracts.Dtos;
 
 

@@ -8,6 +8,7 @@ using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
 using CalveTor.Nitrogen.Common.Diagnostic;
 using CalveTor.Nitrogen.Common.Exceptions;
+using InvalidAccessTokenException = CalveTor.Carbon.Transfer.Client.InvalidAccessTokenException;
 using CalveTor.Nitrogen.Tracking.Common.Contracts.Dtos;
 using CalveTor.Nitrogen.Tracking.Common.Contracts.Interfaces;
 using CalveTor.Aluminum.Sas;
