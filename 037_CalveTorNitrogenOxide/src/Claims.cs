@@ -121,8 +121,8 @@ namespace CalveTor.Nitrogen.Oxide
                 if (claim.Name == "exp" || claim.Name == "auth_time")
                 {
                     var dateTime = new DateTime(1970, 1, 1);
-                    dateTime = dateTime.ToLocalTime();
                     dateTime = dateTime.AddSeconds(long.Parse(claimValue));
+                    dateTime = dateTime.ToLocalTime();
 
                     claimValue = dateTime.ToString();
                 }

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using CalveTor.Nitrogen.Common;
+using CalveTor.Nitrogen.Common.Contracts;
+using CalveTor.Nitrogen.Common.Contracts.Dtos;
+using CalveTor.Nitrogen.Common.Data.Oxide;
+using CalveTor.Nitrogen.Oxide;
+using CalveTor.Nitrogen.Sqlite.Common;
+using SQLite;
+
+namespace Tests
+{
+    /// <summary>A tenant's settings blob with no settings of its own.</summary>
+    public class TestSettings : ApplicationSettings
+    {
+        public static readonly Guid BlobId = new Guid("5e771265-0000-4000-8000-000000000001");
+        public override Guid Id => BlobId;
+        protected override List<string> UpdateSpecficSettingsAndSendEvents(ApplicationSettings newSettings) => new List<string>();
+    }
+
+    public class TestTenant : TenantConfig
+    {
+        public const string ProductId = "7e4a4c1e-0000-4000-8000-000000000002";
+        public TestTenant() { AndroidProductPlatformId = ProductId; }
+        public override bool EnableAnimationOnNavigation => false;
+        public override ReleaseNotesBase ReleaseNotes => null;
+        public override bool CanOpenStorefront() => false;
+    }
+
+    /// <summary>The head's SQLite platform service, with its files in a temporary folder.</summary>
+    public class TempDatabasePlatformService : IDatabasePlatformService
+    {
+        private readonly string _folder;
+        public TempDatabasePlatformService(string folder) { _folder = folder; }
+        public SQLiteConnection GetConnection(string fileName) => new SQLiteConnection(Path.Combine(_folder, fileName));
+    }
+
+    public class FixedVersionPlatformService : IApplicationPlatformService
+    {
+        public string GetVersionNumber() => "1.2.0";
+        public bool OpenStorefront(string storeUrl) => false;
+    }
+
+    public class HttpWebDownloader : IWebDownloader
+    {
+        public async Task<string> GetBlobText(Uri blobUri)
+        {
+            using var client = new HttpClient();
+            return await client.GetStringAsync(blobUri);
+        }
+    }
+
+    /// <summary>Keeps the "files" that the framework serializes in memory.</summary>
+    public class InMemoryFileService : IFileService
+    {
+        private readonly ConcurrentDictionary<string, object> _files = new ConcurrentDictionary<string, object>();
+        public void SerializeToXmlFile<T>(string fileName, T data, StorageLocation location) => _files[fileName] = data;
+        public T DeserializeFromFile<T>(string fileName, StorageLocation location) => _files.TryGetValue(fileName, out var data) ? (T)data : default;
+        public void Delete(string fileName, StorageLocation location) => _files.TryRemove(fileName, out _);
+        public bool FileExists(string fileName, StorageLocation location) => _files.ContainsKey(fileName);
+        public string GetPath(string fileName, StorageLocation location) => throw new NotSupportedException();
+        public string ReadAllText(string fileName, StorageLocation location) => throw new NotSupportedException();
+        public void WriteAllText(string fileName, string data, StorageLocation location) => throw new NotSupportedException();
+        public Task WriteAllTextAsync(string fileName, string data, StorageLocation location) => throw new NotSupportedException();
+        public Task SerializeToXmlFileAsync<T>(string fileName, T data, StorageLocation location) => throw new NotSupportedException();
+        public Task<Stream> GetResourceFileStream(string fileName) => throw new NotSupportedException();
+        public Task<Stream> ReadAsStreamAsync(string fileName, StorageLocation location) => throw new NotSupportedException();
+        public Task<ICollection<string>> FindFilesAsync(string pattern, StorageLocation location) => throw new NotSupportedException();
+        public ICollection<string> FindFiles(string pattern, StorageLocation location) => throw new NotSupportedException();
+        public void WriteImageStream(string fileName, Stream data, StorageLocation location) => throw new NotSupportedException();
+        public Task WriteImageStreamAsync(string fileName, Stream data, StorageLocation location) => throw new NotSupportedException();
+        public Stream ReadAsStream(string fileName, StorageLocation location) => throw new NotSupportedException();
+        public DateTimeOffset? GetLastModifiedDate(string fileName, StorageLocation location) => throw new NotSupportedException();
+        public void EnsureDirectoryExist(string directory) => throw new NotSupportedException();
+        public void Move(string sourcePath, string destinationPath) => throw new NotSupportedException();
+    }
+
+    /// <summary>The head's account store holding one access token; claims are parsed from it as the head does.</summary>
+    public class TokenAuthenticationPlatformService : IAuthenticationPlatformService
+    {
+        public TokenAuthenticationPlatformService(string accessToken) { AccessToken = accessToken; }
+        public string AccessToken { get; }
+        public ICollection<IClaim> GetClaims() => Claims.Parse(AccessToken);
+        public string IdentityToken => null;
+        public string Username => null;
+        public void LogOut() { }
+        public Task RefreshTokenAsync() => Task.CompletedTask;
+        public Task<ILoginResponse> Login(string username, string password) => throw new NotSupportedException();
+        public void UserAuthenticated() { }
+        public void UserNotAuthenticated() { }
+        public void SaveUserCreditials(string username, string password) { }
+        public Task<ILoginResponse> LoginForCreditialSavedUser(string username) => throw new NotSupportedException();
+        public void DeleteExpiredAccounts(DateTime? expiryDate = null) { }
+    }
+
+    /// <summary>A local Helium: answers GETs of the paths it was given, 404 otherwise.</summary>
+    public sealed class FakeHelium : IDisposable
+    {
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly ConcurrentDictionary<string, string> _replies = new ConcurrentDictionary<string, string>();
+
+        public FakeHelium()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}";
+            probe.Stop();
+            _listener.Prefixes.Add(Url + "/");
+            _listener.Start();
+            _ = Task.Run(ServeAsync);
+        }
+
+        public string Url { get; }
+
+        public void Serve(string path, string body) => _replies[path] = body;
+
+        /// <summary>Helium's version record; versions are sent as _Major/_Minor/_Build/_Revision objects.</summary>
+        public void ServeVersion(string id, string latest, string minimum, string storeUrl = null) =>
+            Serve("/api/appversion/" + id,
+                $"{{\"ProductPlatformId\":\"{id}\",\"LatestVersion\":{V(latest)},\"RecommendedVersion\":{V(latest)}," +
+                $"\"MinimumVersion\":{V(minimum)},\"InfoExpiryDate\":\"2100-01-01T00:00:00\",\"StoreUrl\":\"{storeUrl}\"}}");
+
+        private static string V(string version)
+        {
+            var v = Version.Parse(version);
+            return $"{{\"_Major\":{v.Major},\"_Minor\":{v.Minor},\"_Build\":{v.Build},\"_Revision\":{v.Revision}}}";
+        }
+
+        private async Task ServeAsync()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = await _listener.GetContextAsync(); }
+                catch (Exception) { return; }
+                var found = _replies.TryGetValue(context.Request.Url.AbsolutePath, out var body);
+                var bytes = Encoding.UTF8.GetBytes(body ?? string.Empty);
+                context.Response.StatusCode = found ? 200 : 404;
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        }
+
+        public void Dispose() => _listener.Close();
+    }
+}
