@@ -1,6 +1,4 @@
 using CalveTor.Carbon;
-using CalveTor.Nitrogen.Carbonite.Portable.Models.WorkflowSupport;
-using CalveTor.Nitrogen.Carbonite.Portable.Models.WorkflowSupport.Behaviors;
 
 namespace CalveTor.Nitrogen.Carbonite.Portable.Contracts
 {

@@ -1,4 +1,3 @@
-using CalveTor.Nitrogen.Common.Settings;
 
 namespace CalveTor.Nitrogen.Carbonite.Portable.Contracts
 {

@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using CalveTor.Carbon;
-using CalveTor.Carbon.Exceptions;
 using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
 using CalveTor.Nitrogen.Carbonite.Portable.Helpers;
 using CalveTor.Nitrogen.Carbonite.Portable.Messages;

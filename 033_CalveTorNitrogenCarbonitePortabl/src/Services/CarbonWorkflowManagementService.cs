@@ -9,14 +9,13 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
 
     using Carbon.Data;
 
-    using Carbonite;
+    using static CalveTor.Nitrogen.Carbonite.Portable.Carbonite;
 
     using Common;
     using Common.Contracts;
     using Common.Contracts.Dtos;
     using Common.Data.Container;
     using Common.Diagnostic;
-    using Common.Extensions;
     using Common.Helpers;
 
     using Dtos;

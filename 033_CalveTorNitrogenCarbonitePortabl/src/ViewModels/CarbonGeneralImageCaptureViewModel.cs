@@ -12,7 +12,6 @@ using CalveTor.Nitrogen.Camera.Dtos;
 using CalveTor.Nitrogen.Carbonite.Portable.Helpers;
 using CalveTor.Nitrogen.Common;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
-using CalveTor.Nitrogen.Common.Data.Sqlite;
 using CalveTor.Nitrogen.Common.Diagnostic;
 using CalveTor.Nitrogen.Common.ExtensionMethods;
 using CalveTor.Nitrogen.Common.Helpers;

@@ -3,7 +3,6 @@
 using System;
 using GalaSoft.MvvmLight.Command;
 using CalveTor.Carbon;
-using CalveTor.Carbon.IO;
 using CalveTor.Nitrogen.Carbonite.Portable.Helpers;
 using CalveTor.Nitrogen.Common;
 using CalveTor.Nitrogen.Common.Contracts.Messages.Commands;

@@ -11,7 +11,6 @@ using CarbonDamageType = CalveTor.Carbon.DamageType;
 using CarbonDamage = CalveTor.Carbon.Data.VehicleDamage;
 using CarbonDamageData = CalveTor.Carbon.Data.VehicleDamageData;
 using CarbonVehicleDamageSection = CalveTor.Carbon.VehicleDamageSection;
-using CarbonVehicleSide = CalveTor.Carbon.VehicleSide;
 using Xamarin.Forms;
 
 namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using CalveTor.Aluminum.Messaging.Messages;
 using CalveTor.Carbon;
-using CalveTor.Carbon.ExtensionMethods;
+using CalveTor.Carbon.ExtensionsMethods;
 using CalveTor.Nitrogen.Carbonite.Portable.Helpers;
 using CalveTor.Nitrogen.Carbonite.Portable.Messages;
 using CalveTor.Nitrogen.Carbonite.Portable.TransferClient;

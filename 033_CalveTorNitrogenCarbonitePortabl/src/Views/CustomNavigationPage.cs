@@ -5,7 +5,6 @@ using CalveTor.Nitrogen.Carbonite.Portable.ViewModels;
 using CalveTor.Nitrogen.Carbonite.Portable.Visitors;
 using CalveTor.Nitrogen.Common.ExtensionMethods;
 using Xamarin.Forms;
-using CalveTor.Nitrogen.Carbonite.Portable.Models;
 using CalveTor.Nitrogen.Common;
 
 namespace CalveTor.Nitrogen.Carbonite.Portable.Views

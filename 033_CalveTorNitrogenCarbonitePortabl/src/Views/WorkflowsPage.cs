@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using CalveTor.Nitrogen.Carbonite.Portable.Helpers;
 using CalveTor.Nitrogen.Carbonite.Portable.Messages;
 using CalveTor.Nitrogen.Carbonite.Portable.ViewModels;
-using CalveTor.Nitrogen.Carbonite.Portable.Enums;
 using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
 using CalveTor.Nitrogen.Common.Contracts.Messages;
