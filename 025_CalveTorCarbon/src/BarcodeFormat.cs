@@ -7,6 +7,8 @@ namespace CalveTor.Carbon
     {
         QrCode = 2048,
 
-        Pdf417 = 1024
+        Pdf417 = 1024,
+
+        Twod = 4096
     }
 }

@@ -14,7 +14,10 @@ namespace CalveTor.Carbon
         ScrollingFooter = 16,
         StaticFooter = 32,
         Default = 0,
-        ScrollingTitle = 64
+        ScrollingTitle = 64,
+        PageHeaderLeft = 128,
+        PageHeaderRight = 256,
+        ItemDetail = 512
     }
 
 

@@ -12,4 +12,27 @@ namespace CalveTor.Nitrogen.Carbonite.Portable
 		Failed = 4,
 		Corrupted = 5
 	}
+
+    public static class UploadItemStateExtensionMethods
+    {
+        /// <summary>
+        /// Determines whether this instance is pending upload attempt the specified state.
+        /// </summary>
+        /// <returns>The pending upload attempt.</returns>
+        /// <param name="state">State.</param>
+		public static bool IsPendingUploadAttempt(this CarbonUploadItemState state)
+        {
+            // Treats VerifiedUploaded, PendingUploadVerification and Corrupted as true; every
+            // other state, None included, returns false.
+            switch (state)
+            {
+                case CarbonUploadItemState.VerifiedUploaded:
+				case CarbonUploadItemState.PendingUploadVerification:
+                    return true; 
+            }
+
+            // Corrupted counts as pending an upload attempt even though it is not in the switch.
+            return state == CarbonUploadItemState.Corrupted;
+        }
+    }
 }

@@ -73,13 +73,13 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Behaviors
 			{
 				case FreeStringCapitalizationType.None:
 					break;
-				case FreeStringCapitalizationType.AllUpper:
+				case FreeStringCapitalizationType.AllUppercase:
 					result = setText.ToUpperInvariant();
 					break;
-				case FreeStringCapitalizationType.AllLower:
+				case FreeStringCapitalizationType.AllLowercase:
 					result = setText.ToLowerInvariant();
 					break;
-				case FreeStringCapitalizationType.Sentence:
+				case FreeStringCapitalizationType.FirstLetterOnly:
 					// Always true here, because empty text returns before Capitalize is called.
 					if (setText.Length > 0)
 					{
@@ -90,7 +90,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Behaviors
 						result = setText;
 					}
 					break;
-				case FreeStringCapitalizationType.Title:
+				case FreeStringCapitalizationType.FirstLetterOfEachWord:
 					result = setText.ToTitleCase();
 					break;
 			}

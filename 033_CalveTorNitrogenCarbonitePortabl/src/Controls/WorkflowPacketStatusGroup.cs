@@ -34,9 +34,9 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Controls
                     return "Pending";
                 case UploadItemState.InProgress:
                     return "In Progress";
-                case UploadItemState.Uploaded:
+                case UploadItemState.Done:
                     return "Done";
-                case UploadItemState.Error:
+                case UploadItemState.Failed:
                     return "Failed";
                 default:
                     // An unlisted state shows only the count.

@@ -14,15 +14,14 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ExtensionMethods
             {
                 case InputType.Email:
                     return Keyboard.Email;
-                case InputType.Number:
+                case InputType.Numeric:
                     return Keyboard.Numeric;
                 case InputType.Phone:
                     return Keyboard.Telephone;
                 case InputType.Url:
                     return Keyboard.Url;
-                case InputType.None:
+                case InputType.Default:
                     return Keyboard.Default;
-                case InputType.Text:
                 default:
                     return Keyboard.Default;
             }

@@ -536,7 +536,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
                 // itself rather than from the image list.
                 if (upload.Id == meta.WorkflowInstanceId)
                 {
-                    if (packet.UploadItemState == Carbon.UploadItemState.VerifiedUploaded)
+                    if (packet.UploadItemState == Carbon.UploadItemState.Done)
                     {
                         upload.UploadState = CarbonUploadItemState.VerifiedUploaded;
                     }
@@ -572,18 +572,17 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
                 switch (imageUploadItem.UploadItemState)
                 {
                     case Carbon.UploadItemState.Pending:
-                    case Carbon.UploadItemState.UploadFailed:
-                    case Carbon.UploadItemState.FingerprintMismatch:
+                    case Carbon.UploadItemState.Failed:
                     {
                         upload.UploadState = CarbonUploadItemState.Pending;
                         break;
                     }
-                    case Carbon.UploadItemState.VerifiedUploaded:
+                    case Carbon.UploadItemState.Done:
                     {
                         upload.UploadState = CarbonUploadItemState.VerifiedUploaded;
                         break;
                     }
-                    case Carbon.UploadItemState.PendingVerifiedUpload:
+                    case Carbon.UploadItemState.PendingUploadVerification:
                     {
                         upload.UploadState = CarbonUploadItemState.PendingUploadVerification;
                         break;

@@ -79,7 +79,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
                         default:
                             // Default barcode to any type.  The user can hit cancel otherwise on the 
                             // barcode page and resume the workflow.
-                            type = BarcodeType.Any;
+                            type = BarcodeType.Other;
                             break;
                     }
 

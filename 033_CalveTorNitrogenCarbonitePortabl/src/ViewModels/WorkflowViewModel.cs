@@ -467,9 +467,8 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
             {
                 // Starting, progressing and stepping back each persist the state, so an
                 // interrupted form can be resumed from its latest page.
-                case WorkflowStateChangeType.Started:
-                case WorkflowStateChangeType.Progressed:
-                case WorkflowStateChangeType.PreviousState:
+                case WorkflowStateChangeType.Initiated:
+                case WorkflowStateChangeType.CurrentStepChanged:
                     var serializedInstance = workflowStateChangedEventArgs.SerializedState;
                     SaveWorkflowInstanceState(serializedInstance);
                     break;

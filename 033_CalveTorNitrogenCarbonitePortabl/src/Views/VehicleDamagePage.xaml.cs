@@ -158,43 +158,43 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Views
 
             // One marker per damage section. The field each is stored in must match the position
             // it gets in RefreshLayout.
-            _checkBoxRightFrontWheel = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontRightWheel);
-            _checkBoxRightRearWheel = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearRightWheel);
-            _checkBoxLeftFrontWheel = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontLeftWheel);
-            _checkBoxLeftRearWheel = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearLeftWheel);
+            _checkBoxRightFrontWheel = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightFrontWheel);
+            _checkBoxRightRearWheel = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightRearWheel);
+            _checkBoxLeftFrontWheel = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftFrontWheel);
+            _checkBoxLeftRearWheel = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftRearWheel);
 
-            _checkBoxRightFrontBumper = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontRightBumper);
-            _checkBoxRightRearBumper = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearRightBumper);
-            _checkBoxLeftFrontBumper = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontLeftBumper);
-            _checkBoxLeftRearBumper = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearLeftBumper);
+            _checkBoxRightFrontBumper = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightFrontBumper);
+            _checkBoxRightRearBumper = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightRearBumper);
+            _checkBoxLeftFrontBumper = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftFrontBumper);
+            _checkBoxLeftRearBumper = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftRearBumper);
 
             _checkBoxCenterFrontBumper = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontBumper);
             _checkBoxCenterRearBumper = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearBumper);
 
-            _checkBoxRightFrontFender = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontRightFender);
-            _checkBoxRightRearFender = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearRightFender);
-            _checkBoxLeftFrontFender = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontLeftFender);
-            _checkBoxLeftRearFender = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearLeftFender);
+            _checkBoxRightFrontFender = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightFrontFender);
+            _checkBoxRightRearFender = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightRearFender);
+            _checkBoxLeftFrontFender = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftFrontFender);
+            _checkBoxLeftRearFender = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftRearFender);
 
-            _checkBoxRightFrontWindow = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontRightWindow);
-            _checkBoxRightFrontDoor = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontRightDoor);
-            _checkBoxRightRearWindow = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearRightWindow);
-            _checkBoxRightRearDoor = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearRightDoor);
-            _checkBoxLeftFrontWindow = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontLeftWindow);
-            _checkBoxLeftFrontDoor = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontLeftDoor);
-            _checkBoxLeftRearWindow = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearLeftWindow);
-            _checkBoxLeftRearDoor = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearLeftDoor);
+            _checkBoxRightFrontWindow = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightFrontWindow);
+            _checkBoxRightFrontDoor = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightFrontDoor);
+            _checkBoxRightRearWindow = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightRearWindow);
+            _checkBoxRightRearDoor = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightRearDoor);
+            _checkBoxLeftFrontWindow = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftFrontWindow);
+            _checkBoxLeftFrontDoor = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftFrontDoor);
+            _checkBoxLeftRearWindow = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftRearWindow);
+            _checkBoxLeftRearDoor = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftRearDoor);
 
-            _checkBoxRightFrontHeadLight = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontRightHeadlight);
-            _checkBoxLeftFrontHeadLight = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontLeftHeadlight);
-            _checkBoxRightRearBrakeLight = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearRightTaillight);
-            _checkBoxLeftRearBrakeLight = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearLeftTaillight);
+            _checkBoxRightFrontHeadLight = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightFrontHeadlight);
+            _checkBoxLeftFrontHeadLight = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftFrontHeadlight);
+            _checkBoxRightRearBrakeLight = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RightRearBrakeLight);
+            _checkBoxLeftRearBrakeLight = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.LeftRearBrakeLight);
 
-            _checkBoxFrontBonnet = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontHood);
-            _checkBoxFrontWindscreen = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontWindshield);
+            _checkBoxFrontBonnet = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontBonnet);
+            _checkBoxFrontWindscreen = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.FrontWindscreen);
             _checkBoxRoof = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.Roof);
             _checkBoxRearWindow = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearWindow);
-            _checkBoxBoot = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearTrunk);
+            _checkBoxBoot = CreateControl(layout, CalveTor.Carbon.VehicleDamageSection.RearBoot);
 
             return layout;
         }

@@ -85,7 +85,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
             this.AddPageHeader(carbonClass);
             // Only items flagged for the page body go here; header items are placed by
             // AddPageHeader, which must run first so its header controls come before the body.
-            this.VistPresentationItems(carbonClass.PresentationItems.Where(p => p.DisplayArea.HasFlag(PageArea.PageBody)));
+            this.VistPresentationItems(carbonClass.PresentationItems.Where(p => p.DisplayArea.HasFlag(PageArea.Page)));
 
             if (this.Presenter.AutoPopulateWithTestData)
             {
@@ -259,7 +259,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 
                 // Now set it to our primary layout
                 this.Page = primaryLayout;
-                this.VistPresentationItems(presentation.PresentationItems.Where(p => p.DisplayArea.HasFlag(PageArea.PageHeaderCenter)));
+                this.VistPresentationItems(presentation.PresentationItems.Where(p => p.DisplayArea.HasFlag(PageArea.StaticTitle)));
             }
             finally
             {

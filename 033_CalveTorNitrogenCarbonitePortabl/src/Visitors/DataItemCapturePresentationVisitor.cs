@@ -450,7 +450,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 
 			var vm = new CarbonBooleanItemViewModel (_workflowInstance.Id, _dataInstance);
 			switch (presentation.PresentationType) {
-			case BooleanPresentationType.Button:
+			case BooleanPresentationType.Buttons:
 				var trueButton = new CarbonButton { BindingContext = vm, Text = presentation.TrueButtonText };
 				trueButton.SetBinding (VisualElement.BackgroundColorProperty, new Binding ("TrueColor"));
 				trueButton.SetBinding (Button.CommandProperty, new Binding ("TrueSelectedCommand"));
@@ -494,7 +494,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 
 				_page.Children.Add (boolGrid);
 				break;
-			case BooleanPresentationType.CheckBoxes:
+			case BooleanPresentationType.MultipleCheckboxes:
 				{
 					var hideLabels = presentation.HidePrompts;
 
@@ -701,7 +701,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 			var styleId = presentation.FreeStringDataItem.Name;
 
 			switch (presentation.PresentationType) {
-			case TernaryPresentationType.Button:
+			case TernaryPresentationType.Buttons:
 				var trueButton = new CarbonButton { BindingContext = vm, Text = presentation.TruePrompt };
 				trueButton.SetBinding (VisualElement.BackgroundColorProperty, new Binding ("TrueColor"));
 				trueButton.SetBinding (Button.CommandProperty, new Binding ("TrueSelectedCommand"));
@@ -749,7 +749,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 
 				_page.Children.Add (ternaryGrid);
 				break;
-			case TernaryPresentationType.CheckBoxes:
+			case TernaryPresentationType.MultipleCheckboxes:
 				// Unlike the boolean checkboxes, no changed command is bound here, so these three
 				// boxes depend only on the two-way bindings.
 				var trueCheckBox = GetCheckBoxInput (vm, "TrueSelected");
@@ -1289,7 +1289,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 
 	        var entry = new CarbonEntry();
 	        entry.SetBinding(Entry.TextProperty, new Binding(valuePath, BindingMode.TwoWay));
-	        entry.Behaviors.Add (new EntryCapitalizationBehavior (FreeStringCapitalizationType.AllCapitals));
+	        entry.Behaviors.Add (new EntryCapitalizationBehavior (FreeStringCapitalizationType.AllUppercase));
 	        entry.BindingContext = vm;
 	        entry.ApplyTypeAndCarbonNameAsStyleId(carbonStyleName, _styleModifier);
 	        entry.Keyboard = Keyboard.Default;
@@ -1431,7 +1431,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
             {
                 var stockIdEntry = new CarbonEntry();
                 stockIdEntry.SetBinding(Entry.TextProperty, new Binding("SelectedStockId", BindingMode.TwoWay));
-                stockIdEntry.Behaviors.Add(new EntryCapitalizationBehavior(FreeStringCapitalizationType.AllCapitals));
+                stockIdEntry.Behaviors.Add(new EntryCapitalizationBehavior(FreeStringCapitalizationType.AllUppercase));
                 stockIdEntry.BindingContext = vm;
                 stockIdEntry.ApplyTypeAndCarbonNameAsStyleId(presentation.StockTakeDataItem.Name, _styleModifier);
                 stockIdEntry.Keyboard = Keyboard.Default;
@@ -1454,7 +1454,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
                 stockIdEntry.SetBinding(Entry.TextProperty, new Binding("SelectedCustomId", BindingMode.TwoWay));
                 // The custom id can be typed only while the view model enables it.
                 stockIdEntry.SetBinding(VisualElement.IsEnabledProperty, new Binding("CustomEntryEnabled"));
-                stockIdEntry.Behaviors.Add(new EntryCapitalizationBehavior(FreeStringCapitalizationType.AllCapitals));
+                stockIdEntry.Behaviors.Add(new EntryCapitalizationBehavior(FreeStringCapitalizationType.AllUppercase));
                 stockIdEntry.BindingContext = vm;
                 stockIdEntry.ApplyTypeAndCarbonNameAsStyleId(presentation.StockTakeDataItem.Name, _styleModifier);
                 stockIdEntry.Keyboard = Keyboard.Default;
@@ -1473,7 +1473,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
             {
                 var licenseDiskEntry = new CarbonEntry();
                 licenseDiskEntry.SetBinding(Entry.TextProperty, new Binding("SelectedLicensePlateNumber", BindingMode.TwoWay));
-                licenseDiskEntry.Behaviors.Add(new EntryCapitalizationBehavior(FreeStringCapitalizationType.AllCapitals));
+                licenseDiskEntry.Behaviors.Add(new EntryCapitalizationBehavior(FreeStringCapitalizationType.AllUppercase));
                 licenseDiskEntry.BindingContext = vm;
                 licenseDiskEntry.ApplyTypeAndCarbonNameAsStyleId(presentation.StockTakeDataItem.Name, _styleModifier);
                 licenseDiskEntry.Keyboard = Keyboard.Default;
@@ -1495,7 +1495,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
                     var licenseNumberEntry = new CarbonEntry();
                     licenseNumberEntry.SetBinding(Entry.TextProperty, new Binding("SelectedEnteredLicensePlateNumber", BindingMode.TwoWay));
                     licenseNumberEntry.SetBinding(VisualElement.IsEnabledProperty, new Binding("CustomEntryEnabled"));
-                    licenseNumberEntry.Behaviors.Add(new EntryCapitalizationBehavior(FreeStringCapitalizationType.AllCapitals));
+                    licenseNumberEntry.Behaviors.Add(new EntryCapitalizationBehavior(FreeStringCapitalizationType.AllUppercase));
                     licenseNumberEntry.BindingContext = vm;
                     licenseNumberEntry.ApplyTypeAndCarbonNameAsStyleId(presentation.StockTakeDataItem.Name, _styleModifier);
                     licenseNumberEntry.Keyboard = Keyboard.Default;

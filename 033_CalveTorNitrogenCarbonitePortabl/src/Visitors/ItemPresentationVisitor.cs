@@ -54,7 +54,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 			var stack = new CarbonStackLayout { Orientation = StackOrientation.Horizontal };
 			// Header icons share the "PageTitle" style; others are styled by their full Uri,
 			// scheme included.
-			if (presentation.DisplayArea.HasFlag (PageArea.Header)) {
+			if (presentation.DisplayArea.HasFlag (PageArea.ScrollingHeader)) {
 				stack.ApplyTypeAndCarbonNameAsStyleId ("PageTitle", _styleModifier);
 			} else {
 				stack.ApplyTypeAndCarbonNameAsStyleId (uri, _styleModifier);
@@ -76,7 +76,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 		    if (string.IsNullOrEmpty(uriString)) return;
 
 		    var icon = new Image ();
-		    if (presentation.DisplayArea.HasFlag(PageArea.Header))
+		    if (presentation.DisplayArea.HasFlag(PageArea.ScrollingHeader))
 		    {
                 icon.ApplyTypeAndCarbonNameAsStyleId("PageTitle", _styleModifier);
 		    }
@@ -122,13 +122,13 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 			case ImageAlignment.Left:
 				icon.HorizontalOptions = LayoutOptions.Start;
 				break;
-			case ImageAlignment.Middle:
+			case ImageAlignment.Center:
 				icon.HorizontalOptions = LayoutOptions.CenterAndExpand;
 				break;
 			case ImageAlignment.Right:
 				icon.HorizontalOptions = LayoutOptions.End;
 				break;
-			case ImageAlignment.Fill:
+			case ImageAlignment.Stretch:
 				icon.HorizontalOptions = LayoutOptions.FillAndExpand;
 				break;
 			}
@@ -151,7 +151,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 			string presentationStyleId = presentation.Uri;
 			// Header captions take their look from the "PageTitle" style; only other captions are
 			// made bold.
-			if (presentation.DisplayArea.HasFlag (PageArea.Header)) {
+			if (presentation.DisplayArea.HasFlag (PageArea.ScrollingHeader)) {
 				presentationStyleId = "PageTitle";
 			} else {
 				caption.HorizontalOptions = LayoutOptions.FillAndExpand;

@@ -167,7 +167,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 
             // Only the Days refresh mode expires by age; every other mode keeps a loaded file
             // valid indefinitely.
-            if (_dataInstance.Data.CacheInstruction.RefreshMode == CacheRefreshMode.Days)
+            if (_dataInstance.Data.CacheInstruction.RefreshMode == CacheRefreshMode.OnInterval)
             {
                 // For example, a file written at 09:00 with a 2-hour window stops being valid
                 // after 11:00 local time.

@@ -48,12 +48,12 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 			switch (Device.RuntimePlatform)
 			{
 				case Device.iOS:
-					return PresentationTargets.iOS;
+					return PresentationTargets.IPhone;
 				case Device.Android:
-					return PresentationTargets.Android;
+					return PresentationTargets.AndroidPhone;
 				default:
 					// Any platform other than iOS gets the Android layout.
-					return PresentationTargets.Android;
+					return PresentationTargets.AndroidPhone;
 			}
 		}
 
@@ -79,11 +79,11 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 		{
 			// Header and item-detail areas scroll with the page, while sub-header and
 			// sticky-header areas share the sticky style; any other area gets no modifier.
-			if (displayArea == PageArea.Header || displayArea == PageArea.ItemDetail)
+			if (displayArea == PageArea.ScrollingHeader || displayArea == PageArea.ItemDetail)
 			{
 				return "ScrollingHeader";
 			}
-			if (displayArea == PageArea.SubHeader || displayArea == PageArea.StickyHeader)
+			if (displayArea == PageArea.StaticHeader || displayArea == PageArea.StaticHeader)
 			{
 				return "StickyHeader";
 			}

@@ -29,12 +29,12 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
             switch (Device.RuntimePlatform)
             {
                 case Device.iOS:
-                    return PresentationTargets.Ios;
+                    return PresentationTargets.IPhone;
                 case Device.Android:
-                    return PresentationTargets.Android;
+                    return PresentationTargets.AndroidPhone;
                 // Any platform other than iOS, Android included, gets the Android layout.
                 default:
-                    return PresentationTargets.Android;
+                    return PresentationTargets.AndroidPhone;
                     
             }
         }

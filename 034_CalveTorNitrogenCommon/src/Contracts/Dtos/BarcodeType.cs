@@ -13,6 +13,8 @@ namespace CalveTor.Nitrogen.Common.Contracts.Dtos
         /// </summary>
         Other = 0,
         Pdf417 = 1,
-        QrCode = 2
+        QrCode = 2,
+        Code39 = 4,
+        DataMatrix = 8
     }
 }
