@@ -112,7 +112,7 @@ namespace CalveTor.Nitrogen.Common
         /// </summary>
         /// <param name="isBusy">if set to <c>true</c> we are busy.</param>
         /// <param name="isBusyDescription">The is busy description.</param>
-        protected void SetIsBusyFlags(bool isBusy, string isBusyDescription)
+        protected void SetIsBusyFlags(bool isBusy, string isBusyDescription = null)
         {
             // Busy is set before the message, so a view reacting to IsBusy may briefly show the
             // previous description.

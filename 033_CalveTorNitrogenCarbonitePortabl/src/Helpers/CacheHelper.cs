@@ -46,13 +46,13 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Helpers
 		{
 			var filePlatform = Container.Current.Resolve<IFileService> ();
 			// This deletes every cache file in Documents, for every user and every workflow.
-			var files = filePlatform.FindFiles ("cache_*.json", StorageLocation.Documents);
+			var files = filePlatform.FindFiles ("cache_*.json", StorageLocation.ApplicationData);
 
 			var count = 0;
 
 			foreach (var file in files) 
 			{
-				filePlatform.Delete (file, StorageLocation.Documents);
+				filePlatform.Delete (file, StorageLocation.ApplicationData);
 				++count;
 			}
 

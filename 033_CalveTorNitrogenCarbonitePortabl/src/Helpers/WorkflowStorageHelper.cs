@@ -22,10 +22,10 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Helpers
         public static void EnsureWorkflowRelatedDirectoryExist()
         {
             var fileService = Container.Current.Resolve<IFileService>();
-            var workflowStorageLocation = fileService.GetPath(WorkflowDirectory, StorageLocation.Local);
+            var workflowStorageLocation = fileService.GetPath(WorkflowDirectory, StorageLocation.ApplicationData);
             fileService.EnsureDirectoryExist(workflowStorageLocation);
 
-            var missingWorkflowDataStorageLocation = fileService.GetPath(MissingWorkflowDataDirectory, StorageLocation.Local);
+            var missingWorkflowDataStorageLocation = fileService.GetPath(MissingWorkflowDataDirectory, StorageLocation.ApplicationData);
             fileService.EnsureDirectoryExist(missingWorkflowDataStorageLocation);
         }
 
@@ -60,7 +60,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Helpers
         /// </summary>
         public static string GetFullPathToFile(Guid workflowInstanceId, Guid imageId, string extension = "jpg")
         {
-            return Container.Current.Resolve<IFileService>().GetPath(GetFileName(workflowInstanceId, imageId, extension), StorageLocation.Local);
+            return Container.Current.Resolve<IFileService>().GetPath(GetFileName(workflowInstanceId, imageId, extension), StorageLocation.ApplicationData);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Helpers
         /// </summary>
         public static string GetFullPathToFile(Guid workflowInstanceId, string filename)
         {
-            return Container.Current.Resolve<IFileService>().GetPath($"{WorkflowDirectory}/{filename}", StorageLocation.Local);
+            return Container.Current.Resolve<IFileService>().GetPath($"{WorkflowDirectory}/{filename}", StorageLocation.ApplicationData);
         }
 
 
@@ -89,7 +89,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Helpers
             {
                 using (var ms = new MemoryStream())
                 {
-                    using (var stream = Container.Current.Resolve<IFileService>().ReadAsStream(absolutePathToImage, StorageLocation.AbsoluteLocal))
+                    using (var stream = Container.Current.Resolve<IFileService>().ReadAsStream(absolutePathToImage, StorageLocation.Absolute))
                     {
                         if (stream != null)
                         {
@@ -118,7 +118,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Helpers
 
             using (var stream = Container.Current.Resolve<IImageService>().GetResizeImageStream(absolutePathToImage, maxWidth, maxHeight))
             {
-                Container.Current.Resolve<IFileService>().WriteImageStream(GetThumbnailPath(absolutePathToImage), stream, StorageLocation.AbsoluteLocal);
+                Container.Current.Resolve<IFileService>().WriteImageStream(GetThumbnailPath(absolutePathToImage), stream, StorageLocation.Absolute);
                 thumbnailData = stream.ToArray();
             }
 
@@ -128,7 +128,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Helpers
 
         public static void SaveToFile(string path, Stream stream)
         {
-            Container.Current.Resolve<IFileService>().WriteImageStream(path, stream, StorageLocation.AbsoluteLocal);
+            Container.Current.Resolve<IFileService>().WriteImageStream(path, stream, StorageLocation.Absolute);
             // Rewinds the stream so the caller can read it again after it has been written.
             stream.Position = 0;
         }
@@ -138,7 +138,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Helpers
             var fileService = Container.Current.Resolve<IFileService>();
             // The data file is named after the instance id itself and has no extension.
             var path = GetFullPathToFile(workflowInstanceId, workflowInstanceId.ToString());
-            fileService.WriteAllText(path, data, StorageLocation.AbsoluteLocal);
+            fileService.WriteAllText(path, data, StorageLocation.Absolute);
         }
 
 
@@ -200,7 +200,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Helpers
         public static string GetThumbnailPathIfFileExist(string pathToOriginalImage)
         {
             var pathToPotentialThumbnail = GetThumbnailPath(pathToOriginalImage);
-            if (Container.Current.Resolve<IFileService>().FileExists(pathToPotentialThumbnail, StorageLocation.AbsoluteLocal))
+            if (Container.Current.Resolve<IFileService>().FileExists(pathToPotentialThumbnail, StorageLocation.Absolute))
             {
                 return pathToPotentialThumbnail;
             }
@@ -240,7 +240,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Helpers
         {
             try
             {
-                fileService.Delete(path, StorageLocation.AbsoluteLocal);
+                fileService.Delete(path, StorageLocation.Absolute);
             }
             catch (Exception ex)
             {

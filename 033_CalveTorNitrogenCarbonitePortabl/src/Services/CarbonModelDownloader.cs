@@ -18,6 +18,7 @@ using CalveTor.Nitrogen.Common.Contracts.Messages;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Diagnostic;
 using CalveTor.Nitrogen.Common.Exceptions;
+using InvalidAccessTokenException = CalveTor.Carbon.Transfer.Client.InvalidAccessTokenException;
 using CalveTor.Nitrogen.Common.Helpers;
 using CalveTor.Nitrogen.Oxide;
 using Xamarin.Forms;
@@ -70,7 +71,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
             // The list is cleared first, so a null result from FindFiles leaves it empty instead
             // of stale.
             _storedWorkflows.Clear();
-            var fileNames = Container.Current.Resolve<IFileService>().FindFiles("*.workflow", StorageLocation.Private);
+            var fileNames = Container.Current.Resolve<IFileService>().FindFiles("*.workflow", StorageLocation.ApplicationData);
 
             if (fileNames == null)
             {
@@ -92,7 +93,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
                     bool success = false;
                     switch (source.SourceType)
                     {
-                        case WorkflowSourceType.InCalvetorFormsCarbonLibrary:
+                        case WorkflowSourceType.File:
                             success = LoadWorkflowsFromEmbeddedResourceFile(source);
                             break;
                         case WorkflowSourceType.Online:
@@ -112,7 +113,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
             catch (InvalidAccessTokenException ex)
             {
                 Logger.LogWarning("Invalid access token in carbon downloader", ex, CarboniteLoggerHelper.GetBaseCarboniteAnnotation());
-                Messaging.Send(new InvalidAccessTokenMessage(InvalidAccessTokenSource.CarbonConfigLoader));
+                Messaging.Send(new InvalidAccessTokenMessage(InvalidAccessTokenSource.WorkflowDownload));
             }
             catch (Exception ex)
             {
@@ -276,7 +277,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
             DeleteExistingVersionOfWorkflow(source);
             var text = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
             var fileName = source.BlobWorkflowFileName;
-            Container.Current.Resolve<IFileService>().WriteAllText(fileName, text, StorageLocation.Private);
+            Container.Current.Resolve<IFileService>().WriteAllText(fileName, text, StorageLocation.ApplicationData);
         }
 
         private bool LoadWorkflowsFromEmbeddedResourceFile(WorkflowSource source)
@@ -330,7 +331,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
                 var deserializer = new CarbonDeserializer();
                 CarbonModel model;
                 using (var stream = Container.Current.Resolve<IFileService>()
-                    .ReadAsStream(fileName, StorageLocation.Private))
+                    .ReadAsStream(fileName, StorageLocation.ApplicationData))
                 {
                     model = deserializer.DeserializeFromXml(stream);
                 }
@@ -353,7 +354,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
                 var fileName = WorkflowSource.GenerateBlobWorkflowFileNameFromBreakdown(workflow);
                 try
                 {
-                    fileService.Delete(fileName, StorageLocation.Private);
+                    fileService.Delete(fileName, StorageLocation.ApplicationData);
                 }
                 catch (Exception ex)
                 {

@@ -184,7 +184,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
                     }
                 }).ContinueWithSafely(() => Messaging.Send(new RefreshWorkflowListFailedEvent()),
                     () => Messaging.Send(new RefreshWorkflowListSucceededEvent()),
-                    callerTag: "RefreshWorkflowListAsync").ConfigureAwait(false);
+                    methodName: "RefreshWorkflowListAsync").ConfigureAwait(false);
             }, CancellationToken.None, TaskCreationOptions.None,
                 _downloadScheduler.ExclusiveScheduler);
         }

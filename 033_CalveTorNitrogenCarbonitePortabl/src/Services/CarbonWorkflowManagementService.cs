@@ -450,7 +450,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
         /// <returns></returns>
         private List<WorkflowInstanceFile> GetAllFilesInWorkflowFolder(bool excludeThumbnails = true)
         {
-            var storageLocation = StorageLocation.Private;
+            var storageLocation = StorageLocation.ApplicationData;
             var directoryToSearch = "Workflow";
             var fileService = Container.Current.Resolve<IFileService>();
             ICollection<string> files = fileService.FindFiles(directoryToSearch + "/*", storageLocation);
@@ -597,7 +597,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
         {
             try
             {
-                StorageLocation storageLocation = StorageLocation.Documents;
+                StorageLocation storageLocation = StorageLocation.ApplicationData;
                 var storeName = "WorkflowPacketStore.dat";
 
                 var fileService = Container.Current.Resolve<IFileService>();
@@ -621,9 +621,9 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
             {
                 var fileService = Container.Current.Resolve<IFileService>();
 
-                if (fileService.FileExists(storeName, StorageLocation.Documents))
+                if (fileService.FileExists(storeName, StorageLocation.ApplicationData))
                 {
-                    packets = fileService.DeserializeFromFile<List<WorkflowPacket>>(storeName, StorageLocation.Documents);
+                    packets = fileService.DeserializeFromFile<List<WorkflowPacket>>(storeName, StorageLocation.ApplicationData);
                 }
             }
             catch (Exception e)
@@ -651,7 +651,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
                 var cutOffDate = DateTime.Today.AddDays(-CarboniteSettings.CarboniteDaysToKeepUploadedWorkflows);
 
                 var ids = this._workflowStore.GetLatestRawItems(WorkflowItemState.Uploaded.ToString())
-                    .Where(p => p.DateLastUpdated < cutOffDate)
+                    .Where(p => p.DatePersisted < cutOffDate)
                     .Select(p => p.Id)
                     .ToList();
 
@@ -731,7 +731,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
         private List<string> GetAllFileForWorkflow(Guid workflowInstanceId)
         {
             var workflowId = workflowInstanceId.ToString();
-            var storageLocation = StorageLocation.Private;
+            var storageLocation = StorageLocation.ApplicationData;
             var directoryToSearch = "Workflow";
 
             var fileService = Container.Current.Resolve<IFileService>();
@@ -747,7 +747,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
         {
             try
             {
-                fileService.Delete("Workflow/" + filename, StorageLocation.Private);
+                fileService.Delete("Workflow/" + filename, StorageLocation.ApplicationData);
             }
             catch (Exception e)
             {

@@ -89,7 +89,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
             {
                 Logger.LogError("Invalid access token", CarboniteLoggerHelper.GetBaseCarboniteAnnotation());
 
-                Messaging.Send(new InvalidAccessTokenMessage(InvalidAccessTokenSource.WorkflowDataUploader));
+                Messaging.Send(new InvalidAccessTokenMessage(InvalidAccessTokenSource.WorkflowUpload));
                 Messaging.Send(new StopWorkflowDataUploaderCommand());
             }
             catch (Exception e)

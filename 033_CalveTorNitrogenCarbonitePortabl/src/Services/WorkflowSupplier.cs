@@ -27,8 +27,8 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
             var fileService = Container.Current.Resolve<IFileService>();
 
             // First, attempt to load the workflow file from external storage
-            if (fileService.FileExists(_workflowFileName, StorageLocation.External))
-                return Task.FromResult(fileService.ReadAsStream(_workflowFileName, StorageLocation.External));
+            if (fileService.FileExists(_workflowFileName, StorageLocation.UserContent))
+                return Task.FromResult(fileService.ReadAsStream(_workflowFileName, StorageLocation.UserContent));
 
             // Failing that, extract it from the compiled assembly
             var assembly = Application.Current.GetType().GetTypeInfo().Assembly;

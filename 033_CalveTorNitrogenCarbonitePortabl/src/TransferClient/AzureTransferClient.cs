@@ -1,4 +1,5 @@
 using CalveTor.Nitrogen.Common.Exceptions;
+using InvalidAccessTokenException = CalveTor.Carbon.Transfer.Client.InvalidAccessTokenException;
 using System;
 using System.IO;
 using System.Threading.Tasks;

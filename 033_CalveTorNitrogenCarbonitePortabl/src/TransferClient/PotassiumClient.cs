@@ -33,7 +33,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
         public TimeSpan SendTimeout { get; set; }
         public int SendTimeoutRetryCount { get; set; }
 
-        public async Task<DictionaryMessage> Request(Uri requestUri, DictionaryMessage message, string context, CancellationToken cancellationToken)
+        public async Task<DictionaryMessage> Request(Uri requestUri, DictionaryMessage message, string context, CancellationToken cancellationToken = default)
         {
             using (var retryHandler = new RetryHandler(new HttpClientHandler(), SendTimeoutRetryCount, SendTimeout))
             using (var httpClient = GetHttpClientInstance(retryHandler))

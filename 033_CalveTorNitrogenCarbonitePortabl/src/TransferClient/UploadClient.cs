@@ -20,6 +20,7 @@ using global::CalveTor.Nitrogen.Common.Contracts;
 using global::CalveTor.Nitrogen.Common.Data.Container;
 using global::CalveTor.Nitrogen.Common.Diagnostic;
 using global::CalveTor.Nitrogen.Common.Exceptions;
+using InvalidAccessTokenException = CalveTor.Carbon.Transfer.Client.InvalidAccessTokenException;
 using global::CalveTor.Nitrogen.Common.ExtensionMethods;
 
 namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
@@ -106,7 +107,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
             {
                 WorkflowInitiationName = workflow.InitiationWorkflow.Name,
                 ModelPackageId = model.PackageId,
-                WorkflowInitiationId = model.DomainInstanceId,
+                WorkflowInitiationId = workflow.InitiationWorkflow.DomainInstanceId,
                 WorkflowInstanceId = workflow.Id,
             };
 
@@ -232,7 +233,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
             await VerifyAllBlobsUploaded(carbonWorkflowItem.WorkflowInstanceId, carbonWorkflowItem.ContainerName).ConfigureAwait(false);
 
             //  Get the latest state to validate status.
-            carbonWorkflowItem = GetCarbonWorkflowItem();
+            carbonWorkflowItem = _workflowManagementService.GetCarbonWorkflowItem(carbonWorkflowItem.WorkflowInstanceId);
 
             // The item is reloaded after verification; Corrupted items count as done so a missing
             // or pathless file does not block the completed message forever.
@@ -336,7 +337,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
          
             // A false result from the blob service marks the item Failed; verification then leaves
             // it out, since only pending items are checked.
-            var state = itemUploaded ? CarbonUploadItemState.Uploaded : CarbonUploadItemState.Failed;          
+            var state = itemUploaded ? CarbonUploadItemState.PendingUploadVerification : CarbonUploadItemState.Failed;          
             SetUploadItemState(workflowInstanceId, item.Id, state);
         }
 

@@ -482,9 +482,8 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
             foreach (var inputParameter in ((WebServiceCallStep)_stepInstance.StepDefinition).InputParameters)
             {
                 var key = inputParameter.ParameterName;
-                // sendInputValues is set here but not when building the cache key, so the payload
-                // and the key may use different forms of the same value.
-                var value = inputParameter.ValueProvider.Accept(new CarboniteValueProviderVisitor(_workflowInstance, sendInputValues: true));
+                // doNotIncludeCurrentStep is set here but not when building the cache key.
+                var value = inputParameter.ValueProvider.Accept(new CarboniteValueProviderVisitor(_workflowInstance, doNotIncludeCurrentStep: true));
                 // A null value is left out unless the parameter explicitly asks to send nulls.
                 if (value != null || inputParameter.IncludeIfValueNull)
                 {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using CalveTor.Beryllium.ArgumentValidation;
 using CalveTor.Carbon;
 using CalveTor.Nitrogen.Camera;
 using CalveTor.Nitrogen.Camera.Messages;

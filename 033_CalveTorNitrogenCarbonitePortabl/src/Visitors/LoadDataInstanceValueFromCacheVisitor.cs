@@ -6,6 +6,7 @@ using CalveTor.Aluminum.Messaging.Messages;
 using CalveTor.Carbon;
 using CalveTor.Carbon.Data;
 using CalveTor.Nitrogen.Carbonite.Portable.Helpers;
+using CalveTor.Nitrogen.Common;
 using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Diagnostic;
@@ -45,7 +46,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 
             // The modified date is read once, at construction, so the freshness check uses the
             // file's state from that moment and not from when Visit runs.
-            _fileModifiedDate = _fileService.GetLastModifiedDate(_fileName, StorageLocation.LoginProtectedFiles);
+            _fileModifiedDate = _fileService.GetLastModifiedDate(_fileName, StorageLocation.ApplicationData);
         }
 
         public override bool Visit(ListReturnValue carbonObject)
@@ -97,7 +98,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
         {
             try
             {
-                var json = _fileService.ReadAllText(_fileName, StorageLocation.LoginProtectedFiles);
+                var json = _fileService.ReadAllText(_fileName, StorageLocation.ApplicationData);
                 var dictionary = JsonConvert.DeserializeObject<T>(json);
 
                 // The value is assigned before the null check, so a null result clears any
@@ -149,7 +150,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
             try
             {
                 // ..try to remove it anyway
-                _fileService.Delete(_fileName, StorageLocation.LoginProtectedFiles);
+                _fileService.Delete(_fileName, StorageLocation.ApplicationData);
             }
             catch (Exception ex)
             {

@@ -3,6 +3,7 @@ using CalveTor.Aluminum.Messaging.Messages;
 using CalveTor.Carbon;
 using CalveTor.Carbon.Data;
 using CalveTor.Nitrogen.Carbonite.Portable.Helpers;
+using CalveTor.Nitrogen.Common;
 using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Diagnostic;
@@ -89,7 +90,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 
             // Overwrites any existing file, which also resets the modified date that the load
             // visitor measures freshness from.
-            _fileService.WriteAllText(_fileName, json, StorageLocation.LoginProtectedFiles);
+            _fileService.WriteAllText(_fileName, json, StorageLocation.ApplicationData);
         }
     }
 }

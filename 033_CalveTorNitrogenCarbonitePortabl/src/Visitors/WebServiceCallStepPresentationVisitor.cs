@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Xamarin.Forms;
 using CalveTor.Carbon;
 using CalveTor.Nitrogen.Carbonite.Portable.Controls;
 using CalveTor.Nitrogen.Carbonite.Portable.Presenters;

@@ -33,6 +33,57 @@ namespace CalveTor.Nitrogen.Common.ExtensionMethods
         }
 
         /// <summary>
+        /// Awaits the task without letting its failure escape, and runs the callback of how it
+        /// ended; a fault is logged first.
+        /// </summary>
+        public static async Task ContinueWithSafely(this Task task, Action onFail, Action onOk, Action onCancel = null, List<LoggerAnnotation> annotations = null, [CallerMemberName] string methodName = null)
+        {
+            try
+            {
+                await task.ConfigureAwait(false);
+            }
+            catch (OperationCanceledException)
+            {
+                onCancel?.Invoke();
+                return;
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException($"Task failed in {methodName}", ex, annotations);
+                onFail?.Invoke();
+                return;
+            }
+
+            onOk?.Invoke();
+        }
+
+        /// <summary>
+        /// As above, handing the task's result to the callback; a failed or cancelled task hands
+        /// on the default value.
+        /// </summary>
+        public static async Task ContinueWithSafely<T>(this Task<T> task, Action<T> onFail, Action<T> onOk, Action<T> onCancel = null, List<LoggerAnnotation> annotations = null, [CallerMemberName] string methodName = null)
+        {
+            T result;
+            try
+            {
+                result = await task.ConfigureAwait(false);
+            }
+            catch (OperationCanceledException)
+            {
+                onCancel?.Invoke(default(T));
+                return;
+            }
+            catch (Exception ex)
+            {
+                Logger.LogException($"Task failed in {methodName}", ex, annotations);
+                onFail?.Invoke(default(T));
+                return;
+            }
+
+            onOk?.Invoke(result);
+        }
+
+        /// <summary>
         /// Runs the action when the task ends faulted or cancelled.
         /// </summary>
         public static Task OnFaultedOrCancelled(this Task task, Action<Task> action)

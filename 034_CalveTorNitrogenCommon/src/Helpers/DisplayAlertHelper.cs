@@ -32,7 +32,7 @@ namespace CalveTor.Nitrogen.Common.Helpers
         /// <summary>
         /// Asks on the main thread and runs onAccept or onCancel with the answer.
         /// </summary>
-        public static void PromptUserOnMainThread(Page page, DisplayAlertData data, Action onAccept, Action onCancel = null)
+        public static void PromptUserOnMainThread(this Page page, DisplayAlertData data, Action onAccept, Action onCancel = null)
         {
             Device.BeginInvokeOnMainThread(async () =>
             {

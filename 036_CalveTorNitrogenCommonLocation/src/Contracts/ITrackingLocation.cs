@@ -1,16 +1,13 @@
 using System;
+using CalveTor.Nitrogen.Common.Contracts;
 
 namespace CalveTor.Nitrogen.Common.Location.Contracts
 {
     /// <summary>
     /// A position of the device as the tracking and the workflows record it.
     /// </summary>
-    public interface ITrackingLocation
+    public interface ITrackingLocation : ILocation
     {
-        double Latitude { get; }
-
-        double Longitude { get; }
-
         double Altitude { get; }
 
         double Accuracy { get; }

@@ -39,7 +39,7 @@ namespace CalveTor.Aluminum.Messaging.Mobile.Client
 
 			if (response == null)
 			{
-				throw new RequestFailedException(string.Format(CultureInfo.InvariantCulture, "Request failed with ErrorCode:{0}"));
+				throw new RequestFailedException(string.Format(CultureInfo.InvariantCulture, "Request failed with ErrorCode:{0}", string.Empty));
             }
 
             return response;
