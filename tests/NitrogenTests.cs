@@ -77,7 +77,7 @@ namespace Tests
             Container.Current.Register<IVersionCheckingService, VersionCheckingService>();
             Container.Current.RegisterOnce<IApplicationUsabilityService, ApplicationUsabilityService>();
             var outcomes = new List<string>();
-            Messaging.Subscribe<ApplicationUsableEvent>(this, e => outcomes.Add(e.IsUpdateAvailable ? "usable, update available" : "usable"));
+            Messaging.Subscribe<ApplicationUsableEvent>(this, e => outcomes.Add(e.OptionalUpdate ? "usable, update available" : "usable"));
             Messaging.Subscribe<ApplicationUnusableEvent>(this, e => outcomes.Add("unusable: " + e.Reason));
 
             var service = Container.Current.Resolve<IApplicationUsabilityService>();

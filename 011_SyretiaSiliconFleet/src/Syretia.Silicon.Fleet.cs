@@ -81,7 +81,7 @@ namespace Syretia.Silicon.Fleet
         {
             return new ReleaseNote(new System.Version(1, 0, 0), new List<ReleaseNoteItem>
             {
-                new ReleaseNoteItem("First version of brand new Fleet App.", ReleaseNoteItemType.Functionality, true, true, true),
+                new ReleaseNoteItem("First version of brand new Fleet App.", ReleaseNoteItemType.NewFeature, true, true, true),
             });
         }
     }

@@ -15,7 +15,7 @@ namespace CalveTor.Silicon.Common
         {
             new SimpleIoc();
             // Points the shared service locator at the default SimpleIoc container.
-            ServiceLocator.SetLocatorProvider(() => SimpleIoc.Default);
+            ServiceLocator.SetLocatorProvider(() => (IServiceLocator)SimpleIoc.Default);
 
             InitStuff();
         }

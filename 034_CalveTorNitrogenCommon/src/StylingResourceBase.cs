@@ -14,6 +14,15 @@ namespace CalveTor.Nitrogen.Common
     public abstract class StylingResourceBase : IStylingResourceService
     {
         /// <summary>
+        /// The properties that the styles of a subclass set, under their short names.
+        /// </summary>
+        protected static readonly BindableProperty IsEnabledProperty = VisualElement.IsEnabledProperty;
+        protected static readonly BindableProperty BackgroundColorProperty = VisualElement.BackgroundColorProperty;
+        protected static readonly BindableProperty HeightRequestProperty = VisualElement.HeightRequestProperty;
+        protected static readonly BindableProperty WidthRequestProperty = VisualElement.WidthRequestProperty;
+        protected static readonly BindableProperty PaddingProperty = Layout.PaddingProperty;
+
+        /// <summary>
         /// Accent colour that stands out, used as complementary red.
         /// </summary>
         public virtual Color ComplementaryRed { get { return Color.FromHex("#A71000"); } }

@@ -26,7 +26,6 @@ using CalveTor.Potassium.Data;
 using CalveTor.Silicon.Common;
 using CalveTor.Silicon.Common.Contracts;
 using CalveTor.Silicon.Common.Contracts.Dtos;
-using CalveTor.Silicon.Common.Helpers;
 using CalveTor.Silicon.Common.Services;
 using CalveTor.Silicon.Common.TaskListeners;
 using CalveTor.Silicon.ViewModels;
@@ -115,7 +114,7 @@ namespace CalveTor.Silicon
                     var fileService = Container.Current.Resolve<IFileService>();
                     // The conversion runs only while the old file exists in secure storage. Once
                     // it is gone, later starts skip this step.
-                    if (fileService.FileExists("WorkflowPacketStore.dat", StorageLocation.Secure))
+                    if (fileService.FileExists("WorkflowPacketStore.dat", StorageLocation.ApplicationData))
                     {
                         await Container.Current.Resolve<ICarbonWorkflowManagementService>().ConvertToSqlStore().ConfigureAwait(false);
                     }
@@ -193,7 +192,7 @@ namespace CalveTor.Silicon
             // task exception shows an alert, and later ones are logged under the same code.
             if (string.IsNullOrWhiteSpace(_errorCodeForUnhandled))
             {
-                _errorCodeForUnhandled = ErrorCodeGeneratorHelper.GetErrorCode("T", 5, true);
+                _errorCodeForUnhandled = RandomStringGenerator.GetErrorCode("T", 5, true);
 
                 alert = true;
             }

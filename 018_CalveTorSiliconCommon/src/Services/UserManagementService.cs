@@ -436,7 +436,7 @@ namespace CalveTor.Silicon.Common.Services
                                 UpdateUser(userToBeLoggedIn);
                                 if (ShouldRefreshYards(userToBeLoggedIn))
                                 {
-                                    string message = AppType == MobileApplicationEnum.Trace ? "Refreshing active destinations..." : "Refreshing active yards...";
+                                    string message = AppType == MobileApplicationEnum.SyretiaRoadApp ? "Refreshing active destinations..." : "Refreshing active yards...";
                                     Messaging.Send(new LoginManagerShowFeedbackCommand(message));
                                     // Awaits the refresh so the success event goes out only after
                                     // yards and workflow sources are up to date. RefreshStockyards

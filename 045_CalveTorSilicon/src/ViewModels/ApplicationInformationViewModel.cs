@@ -144,7 +144,7 @@ namespace CalveTor.Silicon.ViewModels
         /// <summary>
         /// The environment is shown on every environment except LIVE.
         /// </summary>
-        public bool ShouldDisplayEnvironment => CalveTorInfrastructure.Environment != AppEnvironment.LIVE;
+        public bool ShouldDisplayEnvironment => CalveTorInfrastructure.Environment != AppEnvironment.Production;
 
         public string DeviceId => ApplicationInformation.Current.DeviceId.ToString();
         

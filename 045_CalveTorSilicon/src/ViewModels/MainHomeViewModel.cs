@@ -6,7 +6,6 @@ using CalveTor.Nitrogen.Carbonite.Portable.Messages;
 using CalveTor.Nitrogen.Carbonite.Portable.ViewModels;
 using CalveTor.Nitrogen.Common;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
-using CalveTor.Nitrogen.Common.Contracts.Helpers;
 using CalveTor.Nitrogen.Common.Contracts.Messages;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Diagnostic;
@@ -61,7 +60,7 @@ namespace CalveTor.Silicon.ViewModels
             // list is rebuilt anyway from what did load.
             if (evt.WorkflowModelsLoaded.Any(wf => !wf.Value))
             {
-                Messaging.Send(new DisplayAlertMessage(new DisplayAlertData("Error loading workflows", WorkflowModelsLoadedFailureMessage)));
+                Messaging.Send(new DisplayAlertMessage(new DisplayAlertData("Error loading workflows", WorkflowModelsLoadedFailureMessage, "OK")));
             }
 
             RefreshWorkflowList();

@@ -81,7 +81,7 @@ namespace CalveTor.Silicon.ViewModels
             menu.Add(new MasterPageMenuItem
             {
                 Title = name,
-                TypeOfMenuItem = TypeOfMenuItem.NewPage,
+                TypeOfMenuItem = TypeOfMenuItem.Screen,
                 NewPageToDisplayType = pageToDisplay,
                 IconSource = AssetResourceHelper.GetImagePath(pathToIcon)                
             });
@@ -92,7 +92,7 @@ namespace CalveTor.Silicon.ViewModels
             menu.Add(new MasterPageMenuItem
             {
                 Title = name,
-                TypeOfMenuItem = TypeOfMenuItem.Action,
+                TypeOfMenuItem = TypeOfMenuItem.Command,
                 ActionToExecute = action,
                 IconSource = AssetResourceHelper.GetImagePath(pathToIcon)
             });

@@ -151,7 +151,7 @@ namespace CalveTor.Silicon.ViewModels
         /// </summary>
         public bool ShouldDisplayEnvironment
         {
-            get { return !(ApplicationInformation.Current.Environment == AppEnvironment.Prod); }
+            get { return !(ApplicationInformation.Current.Environment == AppEnvironment.Production); }
         }
 
         public String Environment { get { return ApplicationInformation.Current.Environment.ToString(); } }
@@ -351,7 +351,7 @@ namespace CalveTor.Silicon.ViewModels
         {
             // Only completed uploads change the counts. Other upload message types are ignored
             // here.
-            if (message.MessageType == WorkflowItemMessageType.WorkflowItemMessageUploaded)
+            if (message.MessageType == WorkflowItemMessageType.StateMessageAndProgressUpdated)
             {
                 SetWorkflowCount();
             }

@@ -172,7 +172,7 @@ namespace CalveTor.Silicon.Views
 
     private void HandleDisplayReleaseNotesCommand(DisplayReleaseNotesCommand cmd)
     {
-      PushModalSafely(new ReleaseNotesView());
+      PushModalSafely(new ReleaseNotesView(null));
     }
 
     private void HandleDisplayAlertMessage(DisplayAlertMessage message)
@@ -242,15 +242,15 @@ namespace CalveTor.Silicon.Views
 
       switch (selectedEventMenuItem.SelectedMasterPageMenuItem.TypeOfMenuItem)
       {
-        case TypeOfMenuItem.ActionMenuItem:
+        case TypeOfMenuItem.Command:
           selectedEventMenuItem.SelectedMasterPageMenuItem.ActionToExecute?.Invoke();
           break;
 
-        case TypeOfMenuItem.NavigationMenuItem:
+        case TypeOfMenuItem.Screen:
           ChangePageOnUiThread(selectedEventMenuItem.SelectedMasterPageMenuItem.NewPageToDisplayType);
           break;
 
-        case TypeOfMenuItem.Unset:
+        case TypeOfMenuItem.NotSet:
         default:
           throw new ArgumentException("TypeOfMenuItem cannot be unset");
       }

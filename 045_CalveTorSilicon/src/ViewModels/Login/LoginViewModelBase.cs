@@ -1,5 +1,4 @@
 using CalveTor.Nitrogen.Common.Helpers;
-using CalveTor.Silicon.Common.Helpers;
 using System;
 using CalveTor.Silicon.Common.Contracts.Messages.Command;
 

@@ -6,6 +6,7 @@ using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Diagnostic;
+using CalveTor.Nitrogen.Common.Helpers;
 using CalveTor.Silicon.Common.Contracts;
 using CalveTor.Silicon.Common.Contracts.Messages.Command;
 using CalveTor.Silicon.Common.Contracts.Messages.Event;

@@ -218,7 +218,7 @@ namespace CalveTor.Silicon.Views.Login
             {
                 // A registering user in any other state still needs verification before
                 // registration.
-                if (registeringUser.RegisteringState == UserRegisteringState.Registering)
+                if (registeringUser.RegisteringState == UserRegisteringState.Verified)
                 {
                     if (!(_currentMainView is UserRegistrationView))
                     {

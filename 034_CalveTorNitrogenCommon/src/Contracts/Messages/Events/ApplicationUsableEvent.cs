@@ -5,11 +5,11 @@ namespace CalveTor.Nitrogen.Common.Contracts.Messages.Events
     /// </summary>
     public class ApplicationUsableEvent
     {
-        public ApplicationUsableEvent(bool isUpdateAvailable)
+        public ApplicationUsableEvent(bool optionalUpdate)
         {
-            IsUpdateAvailable = isUpdateAvailable;
+            OptionalUpdate = optionalUpdate;
         }
 
-        public bool IsUpdateAvailable { get; private set; }
+        public bool OptionalUpdate { get; private set; }
     }
 }

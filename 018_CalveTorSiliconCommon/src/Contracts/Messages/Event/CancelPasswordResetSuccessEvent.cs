@@ -1,0 +1,9 @@
+namespace CalveTor.Silicon.Common.Contracts.Messages.Event
+{
+    /// <summary>
+    /// Sent when cancel password reset success.
+    /// </summary>
+    public class CancelPasswordResetSuccessEvent
+    {
+    }
+}
