@@ -82,10 +82,65 @@ namespace Tests
         public void Move(string sourcePath, string destinationPath) => throw new NotSupportedException();
     }
 
+    /// <summary>The head's file service on disk: each storage location is a folder under a root; Absolute paths are used as given.</summary>
+    public class DiskFileService : InMemoryFileService, IFileService
+    {
+        private readonly string _root;
+        public DiskFileService(string root) { _root = root; }
+        private string Full(string name, StorageLocation location) =>
+            location == StorageLocation.Absolute ? name : Path.Combine(_root, location.ToString(), name);
+        public new string GetPath(string fileName, StorageLocation location) => Full(fileName, location);
+        public new bool FileExists(string fileName, StorageLocation location) => File.Exists(Full(fileName, location));
+        public new void Delete(string fileName, StorageLocation location) => File.Delete(Full(fileName, location));
+        public new string ReadAllText(string fileName, StorageLocation location) => File.ReadAllText(Full(fileName, location));
+        public new Stream ReadAsStream(string fileName, StorageLocation location) => File.OpenRead(Full(fileName, location));
+        public new void EnsureDirectoryExist(string directory) => Directory.CreateDirectory(directory);
+        public new void WriteAllText(string fileName, string data, StorageLocation location)
+        {
+            var path = Full(fileName, location);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, data);
+        }
+        /// <summary>Names (without folder) of the files matching the pattern's last segment in its folder.</summary>
+        public new ICollection<string> FindFiles(string pattern, StorageLocation location)
+        {
+            var full = Full(pattern, location);
+            var folder = Path.GetDirectoryName(full);
+            return Directory.Exists(folder)
+                ? Array.ConvertAll(Directory.GetFiles(folder, Path.GetFileName(full)), f => Path.GetFileName(f))
+                : new string[0];
+        }
+    }
+
+    /// <summary>The head's connectivity probe on a device with no network.</summary>
+    public class OfflineConnectivityPlatformService : IConnectivityPlatformService
+    {
+        public bool HasConnectionEnabled => false;
+        public bool IsMetered => false;
+        public Task<bool> IsReachable(string url) => Task.FromResult(false);
+        public Task<bool> IsRemoteReachable(string url) => Task.FromResult(false);
+        public IEnumerable<ulong> Bandwidths => new ulong[0];
+        public IEnumerable<string> ConnectionTypes => new string[0];
+    }
+
+    public class FixedHardwareService : IHardwareService
+    {
+        public string DeviceId => "test-device";
+        public DeviceInfo GetDeviceInfo() => null;
+    }
+
     /// <summary>The head's account store holding one access token; claims are parsed from it as the head does.</summary>
     public class TokenAuthenticationPlatformService : IAuthenticationPlatformService
     {
         public TokenAuthenticationPlatformService(string accessToken) { AccessToken = accessToken; }
+
+        /// <summary>An unsigned access token for the subject, valid for a day.</summary>
+        public static TokenAuthenticationPlatformService ForSubject(string subject)
+        {
+            static string B64(string text) => Convert.ToBase64String(Encoding.UTF8.GetBytes(text)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            var exp = DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeSeconds();
+            return new TokenAuthenticationPlatformService($"{B64("{\"alg\":\"none\"}")}.{B64($"{{\"sub\":\"{subject}\",\"exp\":{exp}}}")}.sig");
+        }
         public string AccessToken { get; }
         public ICollection<IClaim> GetClaims() => Claims.Parse(AccessToken);
         public string IdentityToken => null;

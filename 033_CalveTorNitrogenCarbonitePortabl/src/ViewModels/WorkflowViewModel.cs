@@ -465,9 +465,9 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
         {
             switch (workflowStateChangedEventArgs.TypeOfChange)
             {
-                // Starting, progressing and stepping back each persist the state, so an
-                // interrupted form can be resumed from its latest page.
-                case WorkflowStateChangeType.Initiated:
+                // Progressing and stepping back each persist the state, so an interrupted form
+                // can be resumed from its latest page. The engine reports the start from inside
+                // StartWorkflow, before this view model holds the instance, so it is not saved here.
                 case WorkflowStateChangeType.CurrentStepChanged:
                     var serializedInstance = workflowStateChangedEventArgs.SerializedState;
                     SaveWorkflowInstanceState(serializedInstance);

@@ -5,7 +5,7 @@ namespace CalveTor.Nitrogen.Common.ExtensionMethods
 {
     public static class ObjectExtensionMethods
     {
-        public static void Subscribe<T>(this object recipient, Action<T> action)
+        public static void Subscribe<T>(this object recipient, Action<T> action) where T : class
         {
             Messaging.Subscribe(recipient, action);
         }

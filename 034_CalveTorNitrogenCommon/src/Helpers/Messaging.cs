@@ -1,37 +1,38 @@
 using System;
-using GalaSoft.MvvmLight.Messaging;
 using Xamarin.Forms;
 
 namespace CalveTor.Nitrogen.Common.Helpers
 {
     /// <summary>
-    /// The application's message bus: commands and events go through the default messenger.
+    /// The application's message bus over Xamarin.Forms' MessagingCenter: a message goes out under
+    /// the empty key unless a subscriber names another, so it also reaches those that subscribe
+    /// through MessagingCenter with the empty key.
     /// </summary>
     public static class Messaging
     {
-        public static void Send<T>(T message)
+        public static void Send<T>(T message) where T : class
         {
-            Messenger.Default.Send(message);
+            MessagingCenter.Send(message, string.Empty);
         }
 
-        public static void SendOnUiThread<T>(T message)
+        public static void SendOnUiThread<T>(T message) where T : class
         {
             Device.BeginInvokeOnMainThread(() => Send(message));
         }
 
-        public static void Subscribe<T>(object recipient, Action<T> action)
+        public static void Subscribe<T>(object recipient, Action<T> action) where T : class
         {
-            Messenger.Default.Register(recipient, action);
+            MessagingCenter.Subscribe(recipient, string.Empty, action);
         }
 
-        public static void Subscribe<T>(object recipient, object token, Action<T> action)
+        public static void Subscribe<T>(object recipient, string token, Action<T> action) where T : class
         {
-            Messenger.Default.Register(recipient, token, action);
+            MessagingCenter.Subscribe(recipient, token, action);
         }
 
-        public static void Unsubscribe<T>(object recipient)
+        public static void Unsubscribe<T>(object recipient) where T : class
         {
-            Messenger.Default.Unregister<T>(recipient);
+            MessagingCenter.Unsubscribe<T>(recipient, string.Empty);
         }
     }
 }
