@@ -2,17 +2,25 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Runtime.Serialization.Json;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using CalveTor.Nitrogen.Common;
 using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
 using CalveTor.Nitrogen.Common.Data.Oxide;
+using CalveTor.Nitrogen.Common.Helpers;
 using CalveTor.Nitrogen.Oxide;
+using CalveTor.Nitrogen.Oxide.Contracts.Dtos;
 using CalveTor.Nitrogen.Sqlite.Common;
+using CalveTor.Potassium.Data.Registration;
+using CalveTor.Potassium.Data.Registration.Request;
+using CalveTor.Potassium.Data.Registration.Response;
 using SQLite;
 
 namespace Tests
@@ -200,6 +208,141 @@ namespace Tests
                 context.Response.StatusCode = found ? 200 : 404;
                 context.Response.ContentType = "application/json";
                 await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        }
+
+        public void Dispose() => _listener.Close();
+    }
+
+    /// <summary>Oxygen's account store on the device: signs in with a username and PIN through a token issuer.</summary>
+    public class OxygenAccountStore : IAuthenticationPlatformService
+    {
+        private readonly Func<string, string, string> _issueToken;
+        public OxygenAccountStore(Func<string, string, string> issueToken) { _issueToken = issueToken; }
+        public string AccessToken { get; private set; }
+        public string Username { get; private set; }
+        public string IdentityToken => null;
+        public ICollection<IClaim> GetClaims() => AccessToken == null ? new List<IClaim>() : Claims.Parse(AccessToken);
+        public void LogOut() => (AccessToken, Username) = (null, null);
+        public Task<ILoginResponse> Login(string username, string password)
+        {
+            (AccessToken, Username) = (_issueToken(username, password), username);
+            return Task.FromResult<ILoginResponse>(new LoginResponse { LoggedInSuccessfully = AccessToken != null, FailedUiMessage = AccessToken == null ? "Incorrect PIN" : null });
+        }
+        public Task RefreshTokenAsync() => Task.CompletedTask;
+        public void UserAuthenticated() { }
+        public void UserNotAuthenticated() { }
+        public void SaveUserCreditials(string username, string password) { }
+        public Task<ILoginResponse> LoginForCreditialSavedUser(string username) => throw new NotSupportedException();
+        public void DeleteExpiredAccounts(DateTime? expiryDate = null) { }
+    }
+
+    /// <summary>
+    /// A local Potassium, in the JSON of the Potassium types as the clients write and read it: the
+    /// registration routes (an OTP "texted" per number and checked on validation and on user creation,
+    /// which makes the login) and the enabled workflows of a person, for a token <see cref="IssueToken"/> gave.
+    /// </summary>
+    public sealed class FakePotassium : IDisposable
+    {
+        public const string UnknownNumber = "This number is not linked to a Syretia account.", WrongOtp = "The OTP is incorrect.";
+        public sealed class Person
+        {
+            public Guid PersonId = Guid.NewGuid();
+            public string Firstname, Surname, Username, Pin;
+            public List<EnabledCarbonWorkflowDto> Yards = new List<EnabledCarbonWorkflowDto>();
+        }
+
+        private readonly HttpListener _listener = new HttpListener();
+        private readonly ConcurrentDictionary<string, Person> _people = new ConcurrentDictionary<string, Person>();
+        private readonly ConcurrentDictionary<string, string> _otps = new ConcurrentDictionary<string, string>();
+        private readonly ConcurrentDictionary<string, Person> _tokens = new ConcurrentDictionary<string, Person>();
+        private int _lastOtp = 48150;
+
+        public FakePotassium()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}";
+            probe.Stop();
+            _listener.Prefixes.Add(Url + "/");
+            _listener.Start();
+            _ = Task.Run(ServeAsync);
+        }
+
+        public string Url { get; }
+        public ConcurrentQueue<MobileAppplicationRequest> Received { get; } = new ConcurrentQueue<MobileAppplicationRequest>();
+        public Person Knows(string number, string firstname, string surname, string username = null, string pin = null) =>
+            _people[PhoneNumberNormalizer.Normalize(number)] = new Person { Firstname = firstname, Surname = surname, Username = username, Pin = pin };
+        public Person PersonWith(string number) => _people[PhoneNumberNormalizer.Normalize(number)];
+        public string SmsTo(string number) => _otps.TryGetValue(PhoneNumberNormalizer.Normalize(number), out var otp) ? otp : null;
+
+        /// <summary>Oxygen's password grant on the logins made here: an access token for the person, or null.</summary>
+        public string IssueToken(string username, string pin)
+        {
+            var person = _people.Values.FirstOrDefault(p => p.Username != null && p.Username == username && p.Pin == pin);
+            var token = person == null ? null : TokenAuthenticationPlatformService.ForSubject(person.PersonId.ToString()).AccessToken;
+            if (token != null)
+                _tokens[token] = person;
+            return token;
+        }
+
+        private (int, MobileAppplicationResponse) Answer(string route, Stream body, string bearer)
+        {
+            switch (route)
+            {
+                case "/registration/requestOtp":
+                    var number = PhoneNumberNormalizer.Normalize(Read<RequestOtpRequest>(body).MobileNumber);
+                    if (!_people.ContainsKey(number))
+                        return (200, new RequestOtpResponse { UiErrorMessage = UnknownNumber });
+                    _otps[number] = Interlocked.Increment(ref _lastOtp).ToString();
+                    return (200, new RequestOtpResponse { OtpSentSuccessfully = true });
+                case "/registration/validateOtp":
+                    var validate = Read<ValidateOtpRequest>(body);
+                    var person = Checked(validate.MobileNumber, validate.Otp);
+                    return (200, new ValidateOtpResponse { IsValidOtp = person != null, Person = Dto(person), UiErrorMessage = person == null ? WrongOtp : null });
+                case "/registration/createUser":
+                    var create = Read<CreateUserRequest>(body);
+                    person = Checked(create.MobileNumber, create.Otp);
+                    if (person == null || person.Username != null || string.IsNullOrEmpty(create.Password))
+                        return (200, new CreateUserResponse { UiErrorMessage = person == null ? WrongOtp : "A login exists for this number." });
+                    (person.Username, person.Pin) = ((person.Firstname[0] + person.Surname).ToLowerInvariant(), create.Password);
+                    return (200, new CreateUserResponse { UserCreated = true, Person = Dto(person) });
+                case "/generalMobileApp/getEnabledCarbonWorkflowsRequest":
+                    var personId = Read<GetEnabledCarbonWorkflowsRequest>(body).PersonId;
+                    return bearer != null && _tokens.TryGetValue(bearer, out person) && person.PersonId == personId
+                        ? (200, new GetEnabledCarbonWorkflowsResponse { EnabledCarbonWorkflows = person.Yards }) : (401, null);
+                default:
+                    return (404, null);
+            }
+        }
+
+        private Person Checked(string number, string otp) =>
+            otp != null && _otps.TryGetValue(PhoneNumberNormalizer.Normalize(number), out var sent) && sent == otp ? PersonWith(number) : null;
+
+        private static MobileApplicationPersonDto Dto(Person p) => p == null ? null : new MobileApplicationPersonDto
+            { HasUserLogin = p.Username != null, Username = p.Username, Firstname = p.Firstname, Surname = p.Surname, PersonId = p.PersonId };
+
+        private T Read<T>(Stream body) where T : MobileAppplicationRequest
+        {
+            var request = (T)new DataContractJsonSerializer(typeof(T)).ReadObject(body);
+            Received.Enqueue(request);
+            return request;
+        }
+
+        private async Task ServeAsync()
+        {
+            while (_listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = await _listener.GetContextAsync(); }
+                catch (Exception) { return; }
+                var bearer = context.Request.Headers["Authorization"]?.Replace("Bearer ", "");
+                var (status, reply) = Answer(context.Request.Url.AbsolutePath, context.Request.InputStream, bearer);
+                context.Response.StatusCode = status;
+                context.Response.ContentType = "application/json";
+                if (reply != null)
+                    new DataContractJsonSerializer(reply.GetType()).WriteObject(context.Response.OutputStream, reply);
                 context.Response.Close();
             }
         }
