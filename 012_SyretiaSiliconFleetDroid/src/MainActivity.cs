@@ -42,7 +42,7 @@ namespace Syretia.Silicon.Fleet.Droid
             Forms.Init(this, bundle);
             Container.Current.Register<IResourceService, ResourceService>();
             Container.Current.Register<IStylingResourceService, SyretiaStylingResourceService>();
-            CalveTorInfrastructure.Environment = AppEnvironment.Live;
+            CalveTorInfrastructure.Environment = AppEnvironment.Production;
             CalveTor.Nitrogen.Droid.CompositionRoot.InitDBService();
             CalveTor.Nitrogen.Common.CompositionRoot.UpdateHeliumSettings(SiliconSettings.DefaultSettings());
             CalveTor.Nitrogen.Common.CompositionRoot.Init();
@@ -59,7 +59,7 @@ namespace Syretia.Silicon.Fleet.Droid
 
             ActionBar.SetIcon(AndroidX.Core.Content.ContextCompat.GetDrawable(this, Resource.Drawable.icon));
 
-            LoadApplication(new CalveTor.Silicon.App(MobileApplicationEnum.Fleet));
+            LoadApplication(new CalveTor.Silicon.App(MobileApplicationEnum.SyretiaFleetApp));
 
             // The current activity is set after LoadApplication, so it is already set when OnStart
             // asks for permissions.

@@ -29,7 +29,7 @@ namespace CalveTor.Nitrogen.Sqlite.Droid
 				// Must run before the first SQLiteConnection is created, because it registers the
 				// native SQLite provider that the connection relies on.
 				SQLitePCL.Batteries.Init();
-				var db = new SQLiteConnection(path, true, null);
+				var db = new SQLiteConnection(new SQLiteConnectionString(path, true, null));
 				System.Console.WriteLine("Opened SQLite DB: " + path + ". Connection Path is: " + db.DatabasePath);
 				return db;
 			}

@@ -23,7 +23,8 @@ using CalveTor.Potassium.Data;
 using CalveTor.Silicon.Common;
 using CalveTor.Silicon.Common.Contracts;
 using CalveTor.Silicon.Common.Contracts.Dtos;
-using CalveTor.Silicon.Syretia.Services;
+using Syretia.Silicon.Fleet;
+using Syretia.Silicon.Fleet.Services;
 using CalveTor.Silicon.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -74,7 +75,7 @@ namespace CalveTor.Silicon.Syretia.Droid
             // shared app is loaded below.
             base.OnCreate(bundle);
             ActionBar.SetIcon(ContextCompat.GetDrawable(this, Resource.Drawable.CalveTor_Syretia));
-            base.LoadApplication(new CalveTor.Silicon.App(Potassium.Data.MobileApplicationEnum.Silicon));
+            base.LoadApplication(new CalveTor.Silicon.App(Potassium.Data.MobileApplicationEnum.SyretiaStockApp));
             // Sets this activity as the current one for the CurrentActivity plugin after the app
             // is loaded.
             CrossCurrentActivity.Current.Activity = this;

@@ -54,17 +54,17 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
         {
             MessagingCenter.Subscribe<PictureTakenMessage>(
                 this,
-                MessageIds.PictureTaken,
+                MessageTypes.PictureTaken,
                 CloseCameraPictureTaken);
 
             MessagingCenter.Subscribe<CancelCameraMessage>(
                 this,
-                MessageIds.CancelCamera,
+                MessageTypes.CancelCamera,
                 CloseCamera);
 
             MessagingCenter.Subscribe<CameraErrorMessage>(
                 this,
-                MessageIds.CameraError,
+                MessageTypes.CameraError,
                 CloseCameraAfterError);
 
             // Resuming the app with no result ends the wait too, because CleanupAfterCamera then
@@ -76,9 +76,9 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
 
         private void UnsubscribeToCustomCameraMessages()
         {
-            MessagingCenter.Unsubscribe<PictureTakenMessage>(this, MessageIds.PictureTaken);
-            MessagingCenter.Unsubscribe<CancelCameraMessage>(this, MessageIds.CancelCamera);
-            MessagingCenter.Unsubscribe<CameraErrorMessage>(this, MessageIds.CameraError);
+            MessagingCenter.Unsubscribe<PictureTakenMessage>(this, MessageTypes.PictureTaken);
+            MessagingCenter.Unsubscribe<CancelCameraMessage>(this, MessageTypes.CancelCamera);
+            MessagingCenter.Unsubscribe<CameraErrorMessage>(this, MessageTypes.CameraError);
             Messaging.Unsubscribe<ApplicationResumingMessage>(this);
         }
 
@@ -205,7 +205,7 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
                 // Errors are both logged and broadcast, and the caller receives null.
                 MessagingCenter.Send(
                     new CameraErrorMessage {Exception = e},
-                    MessageIds.CameraError);
+                    MessageTypes.CameraError);
 
                 return null;
             }
@@ -223,7 +223,7 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
                     options.Directory,
                     options.Name);
                 var fileSvc = Container.Current.Resolve<IFileService>();
-                fileSvc.Delete(path, StorageLocation.Private);
+                fileSvc.Delete(path, StorageLocation.ApplicationData);
             }
             catch (Exception e)
             {

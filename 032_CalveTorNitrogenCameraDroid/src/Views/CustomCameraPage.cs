@@ -14,6 +14,7 @@ using CalveTor.Nitrogen.Camera.Messages;
 using CalveTor.Nitrogen.Common;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Diagnostic;
+using CalveTor.Nitrogen.Common.ExtensionMethods;
 using Size = Android.Util.Size;
 using CalveTor.Nitrogen.Common.Contracts;
 using Xamarin.Forms;
@@ -192,7 +193,7 @@ namespace CalveTor.Nitrogen.Camera.Droid.Views
                 // sent a CameraError.
                 MessagingCenter.Send(
                     new PictureTakenMessage {Result = GetCameraResult()},
-                    MessageIds.PictureTaken);
+                    MessageTypes.PictureTaken);
 
             })
             .ContinueWith(_ => { });
@@ -229,7 +230,7 @@ namespace CalveTor.Nitrogen.Camera.Droid.Views
                 {
                     MessagingCenter.Send(
                         new CameraErrorMessage {Exception = exception},
-                        MessageIds.CameraError);
+                        MessageTypes.CameraError);
                 }
                 catch(Exception e)
                 {

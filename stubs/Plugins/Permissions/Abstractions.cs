@@ -9,6 +9,10 @@ namespace Plugin.Permissions.Abstractions
     {
         Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission);
 
+        Task<PermissionStatus> CheckPermissionStatusAsync<T>() where T : BasePermission, new();
+
+        Task<PermissionStatus> RequestPermissionAsync<T>() where T : BasePermission, new();
+
         Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions);
     }
 
@@ -18,6 +22,7 @@ namespace Plugin.Permissions.Abstractions
         Camera,
         Location,
         Phone,
+        Photos,
         Storage,
     }
 

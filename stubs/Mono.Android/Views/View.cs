@@ -1,0 +1,132 @@
+// Stand-in for Android.Views.View, ViewGroup, TextureView and LayoutInflater of Mono.Android, for
+// what the renderers call. Nothing is drawn here: a view keeps its context and its children. The
+// app's layouts are not compiled into this build, so inflating one fails as Android does for a
+// layout it cannot find.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using Android.Graphics;
+
+namespace Android.Views
+{
+    public enum MeasureSpecMode
+    {
+        Unspecified = 0,
+        AtMost = int.MinValue,
+        Exactly = 0x40000000,
+    }
+
+    public class View
+    {
+        public View(Context context)
+        {
+            Context = context;
+        }
+
+        public Context Context { get; }
+
+        public ViewGroup.LayoutParams LayoutParameters { get; set; }
+
+        public T FindViewById<T>(int id) where T : View
+        {
+            return null;
+        }
+
+        public void Measure(int widthMeasureSpec, int heightMeasureSpec)
+        {
+        }
+
+        public void Layout(int l, int t, int r, int b)
+        {
+            OnLayout(true, l, t, r, b);
+        }
+
+        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
+        }
+
+        public static class MeasureSpec
+        {
+            const int ModeMask = 0x3 << 30;
+
+            public static int MakeMeasureSpec(int size, MeasureSpecMode mode)
+            {
+                return (size & ~ModeMask) | ((int)mode & ModeMask);
+            }
+        }
+    }
+
+    public abstract class ViewGroup : View
+    {
+        readonly List<View> _children = new List<View>();
+
+        protected ViewGroup(Context context) : base(context)
+        {
+        }
+
+        public void AddView(View child)
+        {
+            _children.Add(child);
+        }
+
+        protected abstract override void OnLayout(bool changed, int l, int t, int r, int b);
+
+        public class LayoutParams
+        {
+            public LayoutParams(int width, int height)
+            {
+                Width = width;
+                Height = height;
+            }
+
+            public int Width { get; set; }
+
+            public int Height { get; set; }
+        }
+    }
+
+    public class TextureView : View
+    {
+        public TextureView(Context context) : base(context)
+        {
+        }
+
+        public ISurfaceTextureListener SurfaceTextureListener { get; set; }
+
+        /// <summary>What the view shows; with no camera feeding it, nothing.</summary>
+        public Bitmap Bitmap => null;
+
+        public interface ISurfaceTextureListener
+        {
+            void OnSurfaceTextureAvailable(SurfaceTexture surface, int width, int height);
+
+            bool OnSurfaceTextureDestroyed(SurfaceTexture surface);
+
+            void OnSurfaceTextureSizeChanged(SurfaceTexture surface, int width, int height);
+
+            void OnSurfaceTextureUpdated(SurfaceTexture surface);
+        }
+    }
+
+    public class InflateException : Exception
+    {
+        public InflateException(string message) : base(message)
+        {
+        }
+    }
+
+    public class LayoutInflater
+    {
+        readonly Context _context;
+
+        internal LayoutInflater(Context context)
+        {
+            _context = context;
+        }
+
+        public View Inflate(int resource, ViewGroup root, bool attachToRoot)
+        {
+            throw new InflateException($"Layout resource 0x{resource:x8} is not in this build.");
+        }
+    }
+}
