@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using CalveTor.Nitrogen.Common;
 using CalveTor.Nitrogen.Oxide;
 using CalveTor.Nitrogen.Camera.Services;
-using CalveTor.Nitrogen.Oxide.Contracts.Exceptions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syretia.Cerium.Contracts;
@@ -16,7 +15,6 @@ using Syretia.Cerium.Services.MessageHandlers;
 using CalveTor.Nitrogen.Common.Location;
 using CalveTor.Nitrogen.Common.Location.Contracts;
 using CalveTor.Nitrogen.Carbonite.Portable.Dtos;
-using Syretia.Cerium.Contracts.Dtos.Requests;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
 using CalveTor.Nitrogen.Common.Data;
@@ -25,35 +23,25 @@ using System.Collections.Generic;
 using CalveTor.Nitrogen.Carbonite.Portable;
 using CalveTor.Nitrogen.Tracking.Common.Contracts.Interfaces;
 using Syretia.Cerium.Views;
-using CalveTor.Nitrogen.Common.Data.Facades;
 using CalveTor.Nitrogen.Carbonite.Portable.TransferClient;
 using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
 using CalveTor.Nitrogen.Carbonite.Portable.Services;
 using CalveTor.Nitrogen.Common.Contracts;
-using CalveTor.Nitrogen.Common.Data.Service;
 using CalveTor.Nitrogen.Common.Diagnostic;
 using CalveTor.Nitrogen.Common.Helpers;
 using CalveTor.Nitrogen.Common.Services;
 using CalveTor.Potassium.Services;
 using CalveTor.Potassium.Services.Contracts;
-using CalveTor.Nitrogen.Common.Serialization;
 using Syretia.Cerium.Common;
-using CalveTor.Nitrogen.Carbonite.Portable.Contracts.Dtos;
-using CalveTor.Nitrogen.Common.Contracts.Dtos.Enums;
 
 using CalveTor.Nitrogen.Common.Converters;
 using Syretia.Cerium.ViewModels;
-using Syretia.Cerium.Views.Templates;
-using CalveTor.Nitrogen.Common.Data.Task;
 using Syretia.Cerium.Contracts.Messages.Commands;
-using CalveTor.Nitrogen.Common.Location.TaskListeners;
 using Syretia.Cerium.Contracts.Messages.Events;
 using System.Diagnostics;
-using CalveTor.Nitrogen.Common.Services.Exceptions;
 
 namespace Syretia.Cerium
 {
-    [XamlFilePath("CeriumAppBase.xaml")]
     public abstract partial class CeriumAppBase : Application
     {
         private AppMessageHandler _messageHandler;

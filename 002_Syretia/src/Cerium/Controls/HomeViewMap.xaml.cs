@@ -101,9 +101,9 @@ namespace Syretia.Cerium.Controls
             {
                 ITrackingLocation location = await locationService
                     .GetPositionAsync(
-                        timeoutMilliseconds: 50.0,
-                        minAccuracy: -1,
-                        includeAddress: false).ConfigureAwait(true);
+                        timeout: 50,
+                        desiredAccuracy: -1,
+                        includeHeading: false).ConfigureAwait(true);
                 // A null result falls back to the default map position, so callers always get a
                 // position.
                 return (location != null)

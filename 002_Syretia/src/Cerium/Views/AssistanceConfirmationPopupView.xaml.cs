@@ -1,5 +1,4 @@
 using Syretia.Cerium.Common;
-using Syretia.Cerium.Common.Helpers;
 using Syretia.Cerium.Contracts;
 using Syretia.Cerium.Contracts.Dtos;
 using Syretia.Cerium.ViewModels;

@@ -5,7 +5,6 @@ using Syretia.Cerium.Contracts.Dtos;
 using Syretia.Cerium.Contracts.Messages.Commands;
 using Syretia.Cerium.Contracts.Messages.Events;
 using Syretia.Samarium.Messaging.Messages;
-using CalveTor.Nitrogen.Camera.Close_camera_page.Contracts.Messages.Events;
 using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
 using CalveTor.Nitrogen.Carbonite.Portable.Dtos;
 using CalveTor.Nitrogen.Carbonite.Portable.Messages;
@@ -18,14 +17,10 @@ using CalveTor.Nitrogen.Common.Contracts.Messages.Events;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Diagnostic;
 using CalveTor.Nitrogen.Common.Helpers;
-using CalveTor.Nitrogen.Common.Helpers.Messages.Commands;
-using CalveTor.Nitrogen.Common.Helpers.Messages.Events;
 using CalveTor.Nitrogen.Common.Location;
 using CalveTor.Nitrogen.Common.Location.Contracts;
-using CalveTor.Nitrogen.Common.Location.Dtos;
 using CalveTor.Nitrogen.Oxide;
 using Xamarin.Forms;
-using CalveTor.Nitrogen.Carbonite.Portable.Enums;
 using CalveTor.Nitrogen.Common.Data;
 
 namespace Syretia.Cerium.Services.MessageHandlers
@@ -303,7 +298,7 @@ namespace Syretia.Cerium.Services.MessageHandlers
                     var location = GetLocation();
                 
                     var workflowPage =
-                        new WorkflowView(workflow, _workflowExperienceConfiguration, location, inputParameters, subjectId, forceNewInstance: true);
+                        new WorkflowView(workflow, _workflowExperienceConfiguration, location, inputParameters, subjectId, forceNewInstances: true);
 
                     NavigationPage.SetHasBackButton(workflowPage, false);
                     NavigationPage.SetHasNavigationBar(workflowPage, false);

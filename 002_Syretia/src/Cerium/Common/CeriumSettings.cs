@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
+using CalveTor.Nitrogen.Carbonite.Portable.ExtensionMethods;
+using CalveTor.Nitrogen.Common.Contracts.Dtos;
+
+namespace Syretia.Cerium.Common
+{
+    /// <summary>
+    /// The Cerium apps' settings blob: the framework's settings and the workflow uploader's.
+    /// </summary>
+    public class CeriumSettings : ApplicationSettings, ICarboniteSettings
+    {
+        private static readonly Guid SettingsId = new Guid("c3e1a5b2-0002-4c0e-9a11-000000000002");
+
+        public override Guid Id => SettingsId;
+
+        public double CarboniteWorkflowUploaderBandwidthUtilization { get; set; }
+
+        public int CarboniteDaysToKeepUploadedWorkflows { get; set; }
+
+        /// <summary>
+        /// The settings a device starts with before Helium sends its own.
+        /// </summary>
+        public static CeriumSettings DefaultSettings()
+        {
+            var settings = new CeriumSettings();
+            settings.SetDefaultsForMissingSettings();
+            return settings;
+        }
+
+        public override void SetDefaultsForMissingSettings()
+        {
+            base.SetDefaultsForMissingSettings();
+            this.SetDefaultsForMissingCarboniteSettings();
+        }
+
+        protected override List<string> UpdateSpecficSettingsAndSendEvents(ApplicationSettings newSettings)
+        {
+            return this.UpdateCarbiniteSettings((ICarboniteSettings)newSettings);
+        }
+    }
+}

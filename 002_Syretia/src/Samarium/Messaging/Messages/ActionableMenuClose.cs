@@ -1,0 +1,9 @@
+namespace Syretia.Samarium.Messaging.Messages
+{
+    /// <summary>
+    /// Closes the action list and takes it back to its first level.
+    /// </summary>
+    public class ActionableMenuClose
+    {
+    }
+}

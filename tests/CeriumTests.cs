@@ -1,0 +1,299 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using CalveTor.Nitrogen.Carbonite.Portable.Dtos;
+using CalveTor.Nitrogen.Carbonite.Portable.ViewModels;
+using CalveTor.Nitrogen.Common;
+using CalveTor.Nitrogen.Common.Contracts;
+using CalveTor.Nitrogen.Common.Contracts.Dtos;
+using CalveTor.Nitrogen.Common.Data;
+using CalveTor.Nitrogen.Common.Data.Container;
+using CalveTor.Nitrogen.Common.Data.Oxide;
+using CalveTor.Nitrogen.Common.Helpers;
+using CalveTor.Nitrogen.Oxide;
+using CalveTor.Nitrogen.Oxide.Contracts.Dtos;
+using CalveTor.Nitrogen.Sqlite.Common;
+using CalveTor.Potassium.Services;
+using CalveTor.Potassium.Services.Contracts;
+using GalaSoft.MvvmLight.Ioc;
+using Syretia.Cerium;
+using Syretia.Cerium.Common;
+using Syretia.Cerium.Contracts;
+using Syretia.Cerium.Contracts.Dtos;
+using Syretia.Cerium.Contracts.Messages.Commands;
+using Syretia.Cerium.Contracts.Messages.Events;
+using Syretia.Cerium.Services;
+using Syretia.Cerium.Services.MessageHandlers;
+using Syretia.Cerium.ViewModels;
+using Syretia.Cerium.Views;
+using Syretia.Samarium.ViewModels;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The Cerium services against a local Cerium (the Helium fake answers any path it is given),
+    /// started as CeriumAppBase starts them, with a member who can sign in.
+    /// </summary>
+    [Collection("Nitrogen")]
+    public sealed class CeriumTests : IDisposable
+    {
+        private readonly string _folder = Directory.CreateTempSubdirectory("cerium-tests").FullName;
+        private readonly FakeHelium _cerium = new FakeHelium();
+        private readonly List<object> _messages = new List<object>();
+
+        public CeriumTests()
+        {
+            Forms.Init(null, null);
+            ClearMessagingCenter();
+            SimpleIoc.Default.Reset();
+            Container.Current.Register<IFileService>(() => new InMemoryFileService());
+            Container.Current.Register<IDatabaseService, DatabaseService>();
+            Container.Current.Register<IHardwareService, TestHardware>();
+            DependencyService.RegisterSingleton<IDatabasePlatformService>(new TempDatabasePlatformService(_folder));
+            DependencyService.Register<IApplicationPlatformService, FixedVersionPlatformService>();
+            DependencyService.RegisterSingleton<IAuthenticationPlatformService>(new SigningInAuthentication());
+            CalveTorInfrastructure.HeliumHostUrlConfigurable = _cerium.Url;
+
+            var defaults = CeriumSettings.DefaultSettings();
+            CompositionRoot.UpdateHeliumSettings(defaults);
+            CompositionRoot.Init();
+            CompositionRoot.RegisterApplicationInformation(new TestCeriumTenant(), new CeriumApplicationState(), defaults);
+            Oxide.Init(new OAuth2Settings());
+            Container.Current.Register<ICeriumClient>(() => new CeriumClient(_cerium.Url));
+            Container.Current.Register<IStylingResourceService, CeriumStylingResource>();
+            Container.Current.Register<IResourceService, TestResources>();
+            Container.Current.RegisterOnce<IUserManagementService, UserManagementService>();
+            Container.Current.RegisterOnce<IRequestManagementService, RequestManagementService>();
+            Container.Current.Register<LandingViewModel>();
+            Container.Current.Register<RegistrationViewModel>();
+            Container.Current.Register<PolicyVerficationErrorViewModel>();
+            Application.Current = new Application { Resources = new CeriumStylingResource().GetResourceDictionary() };
+        }
+
+        public void Dispose()
+        {
+            Container.Current.Resolve<IRequestManagementService>().ClearAllRequests();
+            _cerium.Dispose();
+            ClearMessagingCenter();
+            SimpleIoc.Default.Reset();
+            try { Directory.Delete(_folder, true); } catch (IOException) { }
+        }
+
+        /// <summary>MessagingCenter is process-wide: drops what earlier tests' services subscribed.</summary>
+        private static void ClearMessagingCenter() =>
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+
+        private static IUserManagementService Users => Container.Current.Resolve<IUserManagementService>();
+        private static IRequestManagementService Requests => Container.Current.Resolve<IRequestManagementService>();
+
+        private static void SetMember(RegistrationState state, bool? activePolicy) =>
+            Users.UpdateUser(new User
+            {
+                UserId = Guid.NewGuid(), ProfileId = Guid.NewGuid(), Username = "member", RegistrationState = state,
+                Policy = activePolicy == null ? null : new Policy { IsActive = activePolicy.Value, Vehicles = new List<Vehicle>() }
+            });
+
+        private void Record<T>() where T : class => Messaging.Subscribe<T>(this, m => { lock (_messages) _messages.Add(m); });
+
+        private async Task<T> Next<T>() where T : class
+        {
+            for (var i = 0; i < 200; i++)
+            {
+                lock (_messages)
+                    if (_messages.OfType<T>().FirstOrDefault() is T found) return found;
+                await Task.Delay(50);
+            }
+            throw new TimeoutException(typeof(T).Name);
+        }
+
+        private static string Policy(bool active) =>
+            $"{{\"IsSuccessful\":true,\"IsPolicyActive\":{active.ToString().ToLower()},\"Policy\":{{\"PolicyNumber\":\"P-1\",\"IsActive\":{active.ToString().ToLower()}," +
+            "\"EnabledServices\":[{\"DisplayName\":\"Flat Tyre Assist\",\"Groupings\":\"Roadside Assist\",\"RequiresVehicleSelection\":true," +
+            "\"ServiceDefinitionId\":\"5332f075-0eca-41d9-936c-0d8a4a2988ab\"}],\"Vehicles\":[]}}";
+
+        private AppMessageHandler _gate; // MessagingCenter holds its subscribers weakly
+
+        private Page Gate(out ContentPage landing)
+        {
+            landing = new LandingView();
+            _gate = new AppMessageHandler(landing);
+            Messaging.Send(new ApplicationLoadedEvent());
+            return landing.Navigation.ModalStack.LastOrDefault();
+        }
+
+        [Theory]
+        [InlineData(RegistrationState.NotSet, null, typeof(RegistrationView))]
+        [InlineData(RegistrationState.AwaitingOtpVerfication, null, typeof(RegistrationView))]
+        [InlineData(RegistrationState.Registered, null, typeof(PolicyVerficationErrorView))]
+        [InlineData(RegistrationState.Registered, false, typeof(PolicyVerficationErrorView))]
+        public void LandingGate_WithoutRegistrationOrActivePolicy_ShowsThePageThatIsMissing(RegistrationState state, bool? activePolicy, Type expected)
+        {
+            SetMember(state, activePolicy);
+            Record<DismissLandingPageCommand>();
+
+            var shown = Gate(out _);
+
+            Assert.IsType(expected, shown);
+            Assert.Empty(_messages);
+        }
+
+        [Fact]
+        public async Task LandingGate_RegisteredWithActivePolicy_DismissesLandingAndRefreshesThePolicy()
+        {
+            SetMember(RegistrationState.Registered, true);
+            _cerium.Serve("/cerium/getPolicyInformation", Policy(true));
+            Record<DismissLandingPageCommand>();
+            Record<PolicyInformationUpdatedEvent>();
+
+            Assert.Null(Gate(out _));
+
+            Assert.True((await Next<DismissLandingPageCommand>()).WaitForPolicyRefresh);
+            await Next<PolicyInformationUpdatedEvent>();
+            var service = Users.GetUser().Policy.EnabledServices.Single();
+            Assert.Equal(("P-1", "Roadside Assist"), (Users.GetUser().Policy.PolicyNumber, service.ServiceGroupings.Single()));
+        }
+
+        [Theory]
+        [InlineData(true, null)]
+        [InlineData(false, typeof(PolicyVerficationErrorView))]
+        public async Task Registration_OtpAccepted_RegistersMemberAndGateDecidesOnTheNewPolicy(bool active, Type expected)
+        {
+            var profile = Guid.NewGuid();
+            _cerium.Serve("/cerium/register", $"{{\"IsSuccessful\":true,\"CeriumProfileId\":\"{profile}\"}}");
+            _cerium.Serve("/cerium/submitOtpVerification", "{\"IsSuccessful\":true,\"Username\":\"member\",\"Password\":\"secret\"}");
+            _cerium.Serve("/cerium/getPolicyInformation", Policy(active));
+            Record<DismissLandingPageCommand>();
+            Assert.IsType<RegistrationView>(Gate(out var landing));
+
+            Assert.True((await Users.RegistrationUser("Ann", "Lee", "0820000000", "123")).IsSuccessful);
+            Assert.Equal((RegistrationState.AwaitingOtpVerfication, profile), (Users.GetUser().RegistrationState, Users.GetUser().ProfileId));
+            Assert.True((await Users.SubmitOtp(profile, "1234")).IsSuccessful);
+
+            Assert.Equal(RegistrationState.Registered, Users.GetUser().RegistrationState);
+            Assert.Equal("member", Oxide.LoggedInUsername);
+            if (expected == null)
+                Assert.False((await Next<DismissLandingPageCommand>()).WaitForPolicyRefresh);
+            else
+                Assert.IsType(expected, landing.Navigation.ModalStack.Last());
+        }
+
+        [Fact]
+        public async Task Registration_RefusedByCerium_KeepsMemberUnregisteredWithCeriumsMessage()
+        {
+            _cerium.Serve("/cerium/register", "{\"IsSuccessful\":false,\"UiMessage\":\"Unknown ID number\"}");
+
+            var response = await Users.RegistrationUser("Ann", "Lee", "0820000000", "123");
+
+            Assert.Equal((false, "Unknown ID number"), (response.IsSuccessful, response.UiMessage));
+            Assert.False(Users.HasUser());
+        }
+
+        private async Task<AssistanceRequest> RequestAssistance(string stateReply)
+        {
+            SetMember(RegistrationState.Registered, true);
+            _cerium.Serve("/cerium/requestAssistance", "{\"IsSuccessful\":true,\"Reference\":\"REF-7\",\"BrokerageId\":\"0b0b0b0b-0000-4000-8000-000000000007\"}");
+            if (stateReply != null)
+                _cerium.Serve("/cerium/getAssistanceRequestState", stateReply);
+            var item = new RequestAssistanceActionItem { Description = "Roadside Assist", ServiceType = ServiceType.Roadside };
+            var response = await Requests.CreateRequestAssistance(item, Guid.NewGuid(), null, new AddressLocation { Latitude = 1, Longitude = 2 }, null);
+            Assert.True(response.IsSuccessful);
+            return response.Request;
+        }
+
+        [Theory]
+        [InlineData(2, RequestState.ServiceProviderAssigned, true)]
+        [InlineData(3, RequestState.CompanyAssigned, true)]
+        [InlineData(4, RequestState.Cancelled, false)]
+        [InlineData(5, RequestState.Arrived, false)]
+        public async Task ActiveRequest_MovesToTheStateCeriumReports(int ceriumState, RequestState expected, bool stillActive)
+        {
+            Record<RequestUpdatedEvent>();
+
+            var request = await RequestAssistance($"{{\"IsSuccessful\":true,\"State\":{ceriumState},\"AssignedServiceProvider\":{{\"KnownAs\":\"Sam\",\"Location\":{{\"Latitude\":1.5,\"Longitude\":2.5}}}}}}");
+
+            var updated = (await Next<RequestUpdatedEvent>()).Request;
+            Assert.Equal(("REF-7", expected, "Sam", 1.5), (updated.Reference, updated.RequestStateBase.State, updated.ServiceProviderName, updated.ServiceProviderLocation.Latitude));
+            Assert.Equal(stillActive ? request.BrokerageId : (Guid?)null, Requests.GetActiveAssistanceRequest()?.BrokerageId);
+        }
+
+        [Fact]
+        public async Task ActiveRequest_StateUnreadable_AnnouncesPollingFailure()
+        {
+            Record<RequestStatePollingFailureEvent>();
+
+            var request = await RequestAssistance(null);
+
+            await Next<RequestStatePollingFailureEvent>();
+            Assert.Equal(RequestState.AwaitingAssignment, Requests.GetActiveAssistanceRequest().RequestStateBase.State);
+        }
+
+        [Fact]
+        public async Task CancelRequest_AcceptedByCerium_EndsTheRequest()
+        {
+            var request = await RequestAssistance("{\"IsSuccessful\":true,\"State\":0}");
+            _cerium.Serve("/cerium/cancelAssistanceRequest", "{\"IsSuccessful\":true}");
+
+            Assert.True((await Requests.CancelRequest(request.BrokerageId)).IsSuccessful);
+
+            Assert.Null(Requests.GetActiveAssistanceRequest());
+            Assert.Equal(RequestState.Cancelled, Requests.GetLatestRequest(1).OfType<AssistanceRequest>().Single().RequestStateBase.State);
+        }
+
+        [Fact]
+        public async Task RequestAssistance_RefusedByCerium_KeepsNoRequest()
+        {
+            SetMember(RegistrationState.Registered, true);
+            _cerium.Serve("/cerium/requestAssistance", "{\"IsSuccessful\":false,\"UiMessage\":\"No cover\"}");
+
+            var response = await Requests.CreateRequestAssistance(new RequestAssistanceActionItem(), Guid.NewGuid(), null, new AddressLocation(), null);
+
+            Assert.Equal((false, "No cover"), (response.IsSuccessful, response.UiMessage));
+            Assert.Null(Requests.GetActiveAssistanceRequest());
+        }
+
+        private sealed class TestCeriumTenant : CeriumTenantConfig
+        {
+            public TestCeriumTenant() { ApplicationTitle = "Cerium Test"; AndroidProductPlatformId = TestTenant.ProductId; }
+            public override string CallCentreNumber => "000";
+            public override bool EnableAnimationOnNavigation => false;
+            public override ReleaseNotesBase ReleaseNotes => null;
+            public override List<ViewableActionItem> GetActionItems() => new List<ViewableActionItem>();
+            public override IEnumerable<WorkflowSource> CreateWorkflowSources() => new List<WorkflowSource>();
+            public override CarbonStylingPalette GetCarbonStylingPalette() => new CarbonStylingPalette();
+        }
+
+        private sealed class TestResources : ResourceBase { }
+
+        private sealed class TestHardware : IHardwareService
+        {
+            public string DeviceId => "device-1";
+            public DeviceInfo GetDeviceInfo() => null;
+        }
+
+        /// <summary>The head's account store: any sign-in succeeds, and the account is kept.</summary>
+        private sealed class SigningInAuthentication : IAuthenticationPlatformService
+        {
+            public string AccessToken { get; private set; }
+            public string Username { get; private set; }
+            public string IdentityToken => null;
+            public ICollection<IClaim> GetClaims() => new List<IClaim>();
+            public void LogOut() => AccessToken = Username = null;
+            public Task RefreshTokenAsync() => Task.CompletedTask;
+            public Task<ILoginResponse> Login(string username, string password) => LoginForCreditialSavedUser(username);
+            public Task<ILoginResponse> LoginForCreditialSavedUser(string username)
+            {
+                (AccessToken, Username) = ("token-" + username, username);
+                return Task.FromResult<ILoginResponse>(new LoginResponse { LoggedInSuccessfully = true });
+            }
+            public void UserAuthenticated() { }
+            public void UserNotAuthenticated() { }
+            public void SaveUserCreditials(string username, string password) { }
+            public void DeleteExpiredAccounts(DateTime? expiryDate = null) { }
+        }
+    }
+}
