@@ -4,7 +4,6 @@ using Syretia.Cerium.VALDERO.Resources;
 using Syretia.Cerium.Views;
 using Syretia.Cerium.Views.Main;
 using CalveTor.Nitrogen.Oxide;
-using CalveTor.Nitrogen.Common.Base.Dependency;
 using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.Data.Container;
 using Syretia.Cerium.ViewModels;

@@ -18,10 +18,10 @@ namespace Syretia.Cerium.VALDERO
 
         private static ReleaseNote NewVersion()
         {
-            // Version 0.0.1 with a single "Added" item.
+            // Version 0.0.1 with a single "NewFeature" item.
             return new ReleaseNote(new System.Version(major: 0, minor: 0, build: 1), new List<ReleaseNoteItem>
             {
-                new ReleaseNoteItem("Initial Release.", ReleaseNoteItemType.Added)
+                new ReleaseNoteItem("Initial Release.", ReleaseNoteItemType.NewFeature)
             });
         }
     }

@@ -11,20 +11,16 @@ using Syretia.Samarium.Models;
 using Syretia.Samarium.Resourcing;
 using Syretia.Samarium.ViewModels;
 using CalveTor.Nitrogen.Carbonite.Portable.ViewModels;
-using CalveTor.Nitrogen.Common.Base.Http;
-using CalveTor.Nitrogen.Common.ComponentServices.Initialization;
 using Xamarin.Forms;
 using CalveTor.Nitrogen.Common.Diagnostic;
 using CalveTor.Nitrogen.Common.Helpers;
 using CalveTor.Nitrogen.Oxide;
 using CalveTor.Nitrogen.Common.Services;
 using CalveTor.Nitrogen.Carbonite.Portable.Dtos;
-using CarbonModels = CalveTor.Nitrogen.Carbonite.Portable.Models;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
 using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
 using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.Data.Container;
-using CalveTor.Nitrogen.Common.Base.Dependency;
 
 namespace Syretia.Cerium.VALDERO
 {
@@ -85,22 +81,22 @@ namespace Syretia.Cerium.VALDERO
             // A null result from GetActionableItem is skipped. Items appear in the list in the
             // order of these adds.
             var accidentAssistItem = this.GetActionableItem(
-                SyretiaResources.Imaging.AssistAccident, "Accident Assist", ServiceType.AccidentAssist, user.Policy.EnabledServices, vehicles);
+                SyretiaResources.Imaging.AssistAccident, "Accident Assist", ServiceType.Accident, user.Policy.EnabledServices, vehicles);
             if (accidentAssistItem != null)
                 items.Add(accidentAssistItem);
 
             var roadsideAssistItem = this.GetActionableItem(
-                SyretiaResources.Imaging.AssistRoadside, "Roadside Assist", ServiceType.RoadsideAssist, user.Policy.EnabledServices, vehicles);
+                SyretiaResources.Imaging.AssistRoadside, "Roadside Assist", ServiceType.Roadside, user.Policy.EnabledServices, vehicles);
             if (roadsideAssistItem != null)
                 items.Add(roadsideAssistItem);
 
             var medicalAssistItem = this.GetActionableItem(
-                SyretiaResources.Imaging.AssistMedical, "Medical Assist", ServiceType.MedicalAssist, user.Policy.EnabledServices, vehicles);
+                SyretiaResources.Imaging.AssistMedical, "Medical Assist", ServiceType.Medical, user.Policy.EnabledServices, vehicles);
             if (medicalAssistItem != null)
                 items.Add(medicalAssistItem);
 
             var homeAssistItem = this.GetActionableItem(
-                SyretiaResources.Imaging.AssistHome, "Home Assist", ServiceType.HomeAssist, user.Policy.EnabledServices, vehicles);
+                SyretiaResources.Imaging.AssistHome, "Home Assist", ServiceType.Home, user.Policy.EnabledServices, vehicles);
             if (homeAssistItem != null)
                 items.Add(homeAssistItem);
 
@@ -114,7 +110,7 @@ namespace Syretia.Cerium.VALDERO
                 // checked against EnabledServices nor checked for null.
                 items.Add(
                     GetWorkflowActionItem(SyretiaResources.Imaging.AssistWindscreen, VALDEROCarbonConstants.VALDEROCarbonPackageId, VALDEROCarbonConstants.VALDEROWindscreenWorkflow, 
-                    ServiceType.WindscreenAssist, vehicles));
+                    ServiceType.Claims, vehicles));
             return items;
         }
 
@@ -144,14 +140,14 @@ namespace Syretia.Cerium.VALDERO
                 };
 
                 // ForceNewInstance is set and no vehicle selection is required. The service type
-                // is Unknown because this item is not tied to any ServiceType.
+                // is NotSet because this item is not tied to any ServiceType.
                 var workflowActionItem = new WorkflowActionItem()
                 {
                     ForceNewInstance = true,
                     CarbonPackageId = VALDEROCarbonConstants.VALDEROCarbonPackageId,
                     WorkflowName = VALDEROCarbonConstants.VALDEROInsureNewItemWorkflow,
                     RequiresVehicleSelection = false,
-                    ServiceType = ServiceType.Unknown,                   
+                    ServiceType = ServiceType.NotSet,                   
                     InputParameter = input
                 };
 
@@ -199,13 +195,20 @@ namespace Syretia.Cerium.VALDERO
         }
 
         /// <summary>
-        /// Adds one online source, selected by the fixed file name.
+        /// Adds one online source: the package's container, under the fixed file name.
         /// </summary>
         private static void AddDefaultOnlineWorkflowSource(List<WorkflowSource> workflowSources, Guid modelId)
             => workflowSources.Add(new WorkflowSource()
             {
                 SourceType = WorkflowSourceType.Online,
                 FileName = "CeriumBranerex.0.3.2.carbon",                
+                HeliumServiceUrl = CalveTorInfrastructure.HeliumClientUrl,
+                BlobStoreSasTokenConfigurationProvider = new CalveTor.Nitrogen.Carbonite.Portable.TransferClient.BlobStoreSasTokenConfiguration()
+                {
+                    TokenGenerationClientUrl = new Uri(CalveTorInfrastructure.TokenGenerationClientUrl),
+                    StorageAccountName = CalveTorInfrastructure.CarbonDownloadBlobStorageAccountName,
+                    ContainerName = modelId.ToString()
+                }
             });
 
         public override bool EnableAnimationOnNavigation

@@ -1,7 +1,7 @@
 #region
 
 using Syretia.Cerium.Contracts;
-using Syretia.Cerium.Syretia.Resources;
+using SyretiaResourceDictionary = Syretia.Cerium.QuameDex.Resources.SyretiaResourceDictionary;
 using Syretia.Cerium.Views;
 using Syretia.Cerium.Views.Main;
 using Syretia.Samarium.ViewBases;

@@ -18,10 +18,10 @@ namespace Syretia.Cerium.Syretia
 
         private static ReleaseNote NewVersion()
         {
-            // Version 0.0.1, with a single item of type New.
+            // Version 0.0.1, with a single item of type NewFeature.
             return new ReleaseNote(new Version(0, 0, 1), new List<ReleaseNoteItem>
             {
-                new ReleaseNoteItem("Initial Release.", ReleaseNoteItemType.New, true, true, true)
+                new ReleaseNoteItem("Initial Release.", ReleaseNoteItemType.NewFeature, true, true, true)
             });
         }
     }

@@ -4,15 +4,14 @@ using Syretia.Cerium.Common;
 using Syretia.Cerium.Contracts;
 using Syretia.Cerium.Contracts.Dtos;
 using Syretia.Cerium.Syretia.Services;
-using Syretia.Cerium.Extension;
 using Syretia.Samarium.Resourcing;
 using Syretia.Samarium.ViewModels;
 using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
 using CalveTor.Nitrogen.Carbonite.Portable.Dtos;
 using CalveTor.Nitrogen.Carbonite.Portable.ViewModels;
-using CalveTor.Nitrogen.Carbonite.Portable.ViewModels.Workflows;
 using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
+using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Helpers;
 using System;
@@ -233,16 +232,16 @@ namespace Syretia.Cerium.Syretia
                 actionItems.Add(accidentActionItem);
 
             var roadsideActionItem = GetActionableItem(SyretiaResources.Imaging.AssistRoadside, "Roadside Assist",
-                    ServiceType.RoadsideAssist, user.Policy.EnabledServices, vehicles);
+                    ServiceType.Roadside, user.Policy.EnabledServices, vehicles);
             if (roadsideActionItem != null)
                 actionItems.Add(roadsideActionItem);
 
             var medicalActionItem = GetActionableItem(SyretiaResources.Imaging.AssistMedical, "Medical Assist",
-                    ServiceType.MedicalAssist, user.Policy.EnabledServices, vehicles);
+                    ServiceType.Medical, user.Policy.EnabledServices, vehicles);
             if (medicalActionItem != null)
                 actionItems.Add(medicalActionItem);
 
-            var homeActionItem = GetActionableItem(SyretiaResources.Imaging.AssistHome, "Home Assist", ServiceType.HomeAssist,
+            var homeActionItem = GetActionableItem(SyretiaResources.Imaging.AssistHome, "Home Assist", ServiceType.Home,
                     user.Policy.EnabledServices, vehicles);
             if (homeActionItem != null)
                 actionItems.Add(homeActionItem);
@@ -255,7 +254,7 @@ namespace Syretia.Cerium.Syretia
 
             // Windscreen is a packaged workflow rather than an enabled service, so it is added
             // whatever the policy's services are. Its result is added without a null check.
-            actionItems.Add(GetWorkflowActionItem(SyretiaResources.Imaging.AssistWindscreen, SyretiaCarbonConstants.SyretiaCarbonPackageId, SyretiaCarbonConstants.SyretiaWindscreenWorkflow, ServiceType.WindscreenAssist, vehicles));
+            actionItems.Add(GetWorkflowActionItem(SyretiaResources.Imaging.AssistWindscreen, SyretiaCarbonConstants.SyretiaCarbonPackageId, SyretiaCarbonConstants.SyretiaWindscreenWorkflow, ServiceType.Claims, vehicles));
             return actionItems;
         }
 
@@ -281,14 +280,14 @@ namespace Syretia.Cerium.Syretia
                 };
 
                 // Every call starts a new instance. No vehicle is asked for, and the service type
-                // is None.
+                // is NotSet.
                 var workflowActionItem = new WorkflowActionItem
                 {
                     ForceNewInstance = true,
                     CarbonPackageId = SyretiaCarbonConstants.SyretiaCarbonPackageId,
                     WorkflowName = SyretiaCarbonConstants.SyretiaInsureNewItemWorkflow,
                     RequiresVehicleSelection = false,
-                    ServiceType = ServiceType.None,
+                    ServiceType = ServiceType.NotSet,
                     InputParameter = input
                 };
 
@@ -349,7 +348,14 @@ namespace Syretia.Cerium.Syretia
             var defaultOnlineSource = new WorkflowSource()
             {
                 SourceType = WorkflowSourceType.Online,
-                FileName = $@"CeriumBranerex.0.3.2.carbon"
+                FileName = $@"CeriumBranerex.0.3.2.carbon",
+                HeliumServiceUrl = CalveTorInfrastructure.HeliumClientUrl,
+                BlobStoreSasTokenConfigurationProvider = new CalveTor.Nitrogen.Carbonite.Portable.TransferClient.BlobStoreSasTokenConfiguration()
+                {
+                    TokenGenerationClientUrl = new Uri(CalveTorInfrastructure.TokenGenerationClientUrl),
+                    StorageAccountName = CalveTorInfrastructure.CarbonDownloadBlobStorageAccountName,
+                    ContainerName = modelId.ToString()
+                }
             };
             workflowSources.Add(defaultOnlineSource);
         }

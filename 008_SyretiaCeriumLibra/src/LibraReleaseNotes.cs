@@ -17,7 +17,7 @@ namespace Syretia.Cerium.Libra
 		{
 			// The version string must parse as a System.Version, or construction throws.
 			return new ReleaseNote(new Version("0.0.1"), new List<ReleaseNoteItem>
-				{ new ReleaseNoteItem("Initial Release.", ReleaseNoteItemType.Update, true, true, true) });
+				{ new ReleaseNoteItem("Initial Release.", ReleaseNoteItemType.Improvement, true, true, true) });
 		}
 	}
 }

@@ -1,13 +1,9 @@
 using Syretia.Cerium.Common;
-using Syretia.Cerium.Common.Contracts.Dtos;
 using Syretia.Cerium.Contracts;
 using Syretia.Cerium.Contracts.Dtos;
 using Syretia.Cerium.Contracts.Messages.Commands;
-using Syretia.Cerium.Services.Helpers;
-using Syretia.Cerium.Services.ServiceResults;
 using Syretia.Samarium.Resourcing;
 using Syretia.Samarium.Services;
-using Syretia.Samarium.Services.Contracts;
 using Syretia.Samarium.ViewModels;
 using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
 using CalveTor.Nitrogen.Carbonite.Portable.Dtos;
@@ -21,7 +17,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Syretia.Cerium.QuameDex.Pages.V1;
 
 namespace Syretia.Cerium.QuameDex
 {
@@ -273,19 +268,19 @@ namespace Syretia.Cerium.QuameDex
                 items.Add(medicalAction);
 
             // Home item
-            var homeAction = this.GetActionableItem(SyretiaResources.Imaging.AssistHome, "Home Assist", ServiceType.HomeAssistance, user.Policy.EnabledServices, vehicles);
+            var homeAction = this.GetActionableItem(SyretiaResources.Imaging.AssistHome, "Home Assist", ServiceType.Home, user.Policy.EnabledServices, vehicles);
             if (homeAction != null)
                 items.Add(homeAction);
 
             // Drive item
-            var driveAction = this.GetActionableItem(SyretiaResources.Imaging.AssistDrive, "Drive Assist", ServiceType.PestControl, user.Policy.EnabledServices, vehicles, requiresDestinationSelection: true);
+            var driveAction = this.GetActionableItem(SyretiaResources.Imaging.AssistDrive, "Drive Assist", ServiceType.DriveAssist, user.Policy.EnabledServices, vehicles, requiresDestinationSelection: true);
             if (driveAction != null)
                 items.Add(driveAction);
 
             // The windscreen claim action is added unconditionally, without a null check. It is
             // launched from the workflow package by name rather than from the policy's enabled
             // services.
-            items.Add(GetWorkflowActionItem(SyretiaResources.Imaging.AssistWindscreen, SyretiaCarbonConstants.SyretiaCarbonPackageId, SyretiaCarbonConstants.SyretiaWindscreenWorkflow, ServiceType.Windscreen, vehicles));
+            items.Add(GetWorkflowActionItem(SyretiaResources.Imaging.AssistWindscreen, SyretiaCarbonConstants.SyretiaCarbonPackageId, SyretiaCarbonConstants.SyretiaWindscreenWorkflow, ServiceType.Claims, vehicles));
             #endregion
 
             return items;
@@ -328,7 +323,7 @@ namespace Syretia.Cerium.QuameDex
                                        CarbonPackageId = SyretiaCarbonConstants.SyretiaCarbonPackageId,
                                        WorkflowName = SyretiaCarbonConstants.SyretiaInsureNewItemWorkflow,
                                        RequiresVehicleSelection = false,
-                                       ServiceType = ServiceType.Unknown,
+                                       ServiceType = ServiceType.NotSet,
                                        InputParameter = parameters
                                    };
 
@@ -393,7 +388,7 @@ namespace Syretia.Cerium.QuameDex
             // local
             workflowSources.Add(new WorkflowSource()
                                 {
-                                    SourceType = WorkflowSourceType.CarbonFile,
+                                    SourceType = WorkflowSourceType.File,
                                     FileName = "CeriumBranerex.0.3.2.carbon"
                                 });
         }
@@ -432,7 +427,7 @@ namespace Syretia.Cerium.QuameDex
             var version = new Version(0, 0, 1);
             var notes = new List<ReleaseNoteItem>()
                         {
-                            new ReleaseNoteItem("Initial Release.", ReleaseNoteItemType.Added),
+                            new ReleaseNoteItem("Initial Release.", ReleaseNoteItemType.NewFeature),
                         };
 
             return new ReleaseNote(version, notes);

@@ -1,6 +1,5 @@
 using Syretia.Cerium.QuameDex.Resources;
 using Syretia.Cerium.ViewModels;
-using Syretia.Cerium.ViewModels.Providence.Ambulance.DispatchWorkflow;
 using Syretia.Cerium.Views;
 using Syretia.Cerium.Views.Main;
 using Syretia.Samarium.ViewBases;
@@ -12,13 +11,12 @@ using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
 using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.Data.Container;
-using CalveTor.Nitrogen.Common.Data.Container.Extensions;
 using CalveTor.Nitrogen.Common.Diagnostic;
 using CalveTor.Nitrogen.Oxide;
-using CalveTor.Nitrogen.Oxide.Diagnostic;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Container = CalveTor.Nitrogen.Common.Data.Container.Container;
 
 namespace Syretia.Cerium.QuameDex
 {

@@ -18,9 +18,9 @@ namespace Syretia.Cerium.Branerex
             // during construction.
             return new ReleaseNote(
                 version: new System.Version("0.0.1"),
-                releaseNoteItems: new List<ReleaseNoteItem>()
+                allReleaseNoteItems: new List<ReleaseNoteItem>()
                 {
-                    new ReleaseNoteItem(text: "Initial Release.", itemType: ReleaseNoteItemType.New, bold: true, printVersion: true, printType: true)
+                    new ReleaseNoteItem(description: "Initial Release.", type: ReleaseNoteItemType.NewFeature, appliesToDroid: true, appliesToWin: true, appliesToIos: true)
                 });
         }
     }

@@ -10,7 +10,6 @@ using CalveTor.Nitrogen.Common.Contracts.Messages.Events;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Diagnostic;
 using CalveTor.Nitrogen.Common.Location.Contracts;
-using CalveTor.Nitrogen.Common.Navigation;
 using CalveTor.Nitrogen.Common.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;

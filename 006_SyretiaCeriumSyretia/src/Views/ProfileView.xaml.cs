@@ -6,7 +6,6 @@ namespace Syretia.Cerium.Syretia.Views
 	using Xamarin.Forms;
 	using Xamarin.Forms.Xaml;
 
-	[XamlFilePath("Views\\ProfileView.xaml")]
 	public partial class ProfileView : ContentPage, IPageActions
 	{
 		private readonly ProfileViewModel _viewModel;

@@ -8,23 +8,25 @@ namespace Syretia.Cerium.QuameDex.Resources
 	/// Maps eight tenant colours onto the fifteen Samarium palette slots plus the yes, no and ok
 	/// colours, so several slots share a colour.
 	/// </summary>
-	internal class SyretiaResourceDictionary : SamariumResourceDictionary
+	public class SyretiaResourceDictionary : SamariumResourceDictionary
 	{
 		#region Fields
-		private readonly Color _red;
-		private readonly Color _green;
-		private readonly Color _okColor;
-		private readonly Color _syretiaBlue;
-		private readonly Color _lightBlue;
-		private readonly Color _mediumBlue;
-		private readonly Color _syretiaOrange;
-		private readonly Color _white;
+		// Color.FromHex accepts the hex digits without a leading '#', unlike the "#" form used
+		// in the styling service.
+		private readonly Color _red = Color.FromHex("C1292E");
+		private readonly Color _green = Color.FromHex("44AF69");
+		private readonly Color _okColor = Color.FromHex("1C77C8");
+		private readonly Color _syretiaBlue = Color.FromHex("1564AB");
+		private readonly Color _lightBlue = Color.FromHex("E7ECEF");
+		private readonly Color _mediumBlue = Color.FromHex("3DADE2");
+		private readonly Color _syretiaOrange = Color.FromHex("FF8000");
+		private readonly Color _white = Color.FromHex("FFFFFF");
 		#endregion
 
 		#region Properties
 		/// <summary>
-		/// These overrides read fields set in the constructor body. If the base constructor reads
-		/// any of these properties, it gets default(Color), because the body has not run yet.
+		/// These overrides read fields set by their initializers, which run before the base
+		/// constructor, so the base constructor reads these colours too.
 		/// </summary>
 		public override Color SamariumPrimaryColor { get { return _syretiaBlue; } }
 
@@ -71,16 +73,6 @@ namespace Syretia.Cerium.QuameDex.Resources
 		public SyretiaResourceDictionary(ResourceDictionary dictionaryToMergeWith = null)
 			: base(dictionaryToMergeWith)
 		{
-			// Color.FromHex accepts the hex digits without a leading '#', unlike the "#" form used
-			// in the styling service.
-			_red = Color.FromHex("C1292E");
-			_green = Color.FromHex("44AF69");
-			_okColor = Color.FromHex("1C77C8");
-			_syretiaBlue = Color.FromHex("1564AB");
-			_lightBlue = Color.FromHex("E7ECEF");
-			_mediumBlue = Color.FromHex("3DADE2");
-			_syretiaOrange = Color.FromHex("FF8000");
-			_white = Color.FromHex("FFFFFF");
 		}
 		#endregion
 	}
