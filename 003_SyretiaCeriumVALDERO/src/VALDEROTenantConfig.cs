@@ -35,8 +35,8 @@ namespace Syretia.Cerium.VALDERO
             ClientName = "VALDERO";
             ApplicationTitle = "Northwind Cover";
             ProjectElement = "cerium";
-            AndroidProductPlatformId = "YOUR_ANDROID_PRODUCT_PLATFORM_ID";
-            iOSProductPlatformId = "YOUR_IOS_PRODUCT_PLATFORM_ID";
+            AndroidProductPlatformId = "0094f30c-393e-4f5d-8377-d7d7b5bc4449";
+            iOSProductPlatformId = "e561e9de-5576-4696-939f-ea2704ab7f7d";
 
             // Built once, and the ReleaseNotes property returns this same instance every time.
             _releaseNotes = new VALDEROReleaseNotes();

@@ -21,8 +21,8 @@ namespace Syretia.Silicon.Fleet
             ClientName = "Syretia";
             ApplicationTitle = "Syretia Fleet";
             ProjectElement = "silicon";
-            AndroidProductPlatformId = "ANDROID_PRODUCT_PLATFORM_ID";
-            iOSProductPlatformId = "IOS_PRODUCT_PLATFORM_ID";
+            AndroidProductPlatformId = "571aac7c-91de-465e-baed-d0c031ec119c";
+            iOSProductPlatformId = "69963bc4-ae75-4118-8d07-8a9188a71588";
             _releaseNotes = new SyretiaReleaseNotes();
         }
         public override IEnumerable<WorkflowSource> CreateWorkflowSources()
