@@ -10,9 +10,10 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The Silicon apps started through the Android host as their start command starts them
-    /// (dotnet run --project stubs/AndroidHost -- app), each with its own device storage. No
-    /// server is there, so the first page may be the version check that cannot reach one.
+    /// The apps started through the Android host as their start command starts them (dotnet run
+    /// --project stubs/AndroidHost -- app), each with its own device storage. No server is there,
+    /// so a Silicon app's first page may be the version check that cannot reach one; a Cerium app
+    /// has no member yet, so its landing gate shows the registration page over the landing page.
     /// </summary>
     public sealed class HostTests
     {
@@ -23,33 +24,35 @@ namespace Tests
 #endif
 
         [Theory]
-        [InlineData("silicon-fleet")]
-        [InlineData("silicon-syretia")]
-        public async Task TheAppsFirstPageShows(string app)
+        [InlineData("silicon-fleet", "syretia.silicon.fleet.droid", null)]
+        [InlineData("silicon-syretia", "calvetor.silicon.syretia.droid", null)]
+        [InlineData("cerium-valdero", "syretia.cerium.valdero.droid", "=== Northwind Cover (RegistrationView) ===")]
+        [InlineData("cerium-syretia", "syretia.cerium.syretia.droid", "=== Syretia Assist (RegistrationView) ===")]
+        [InlineData("cerium-quamedex", "syretia.cerium.quamedex.droid", "=== Syretia Assist (RegistrationView) ===")]
+        public async Task TheAppsFirstPageShows(string app, string package, string firstPage)
         {
             string data = Directory.CreateTempSubdirectory("android-host-tests").FullName;
             try
             {
                 using var host = StartHost(app, data);
-                List<string> screen = await ReadScreen(host, TimeSpan.FromSeconds(90));
+                List<string> screen = await ReadScreen(host, TimeSpan.FromSeconds(90), firstPage);
 
                 Assert.Matches(new Regex(@"^=== .+ \(\w+\) ===$"), screen[0]);
                 Assert.Contains(screen, line => Regex.IsMatch(line, @"^\s+1 \[\w+\] "));
+                if (firstPage != null)
+                    Assert.Contains("  5 [button] Register", screen);
 
                 await host.StandardInput.WriteLineAsync("quit");
                 host.StandardInput.Close();
                 Assert.True(host.WaitForExit(30000), "the host did not end on quit");
                 Assert.Equal(0, host.ExitCode);
-                Assert.True(File.Exists(Path.Combine(data, "data", HeadPackage(app), "files", "VersionedBlob.db3")), "the app's database is not in its files folder");
+                Assert.True(File.Exists(Path.Combine(data, "data", package, "files", "VersionedBlob.db3")), "the app's database is not in its files folder");
             }
             finally
             {
                 try { Directory.Delete(data, true); } catch (IOException) { }
             }
         }
-
-        private static string HeadPackage(string app) =>
-            app == "silicon-fleet" ? "syretia.silicon.fleet.droid" : "calvetor.silicon.syretia.droid";
 
         private static Process StartHost(string app, string data)
         {
@@ -70,8 +73,12 @@ namespace Tests
             return host;
         }
 
-        /// <summary>The lines of the first screen the host prints, from its "===" line to its "---" line.</summary>
-        private static async Task<List<string>> ReadScreen(Process host, TimeSpan timeout)
+        /// <summary>
+        /// The lines of the first screen the host prints, from its "===" line to its "---" line;
+        /// with a header given, of the first screen with that header (one shown while the app
+        /// starts may come before it).
+        /// </summary>
+        private static async Task<List<string>> ReadScreen(Process host, TimeSpan timeout, string header = null)
         {
             var lines = new List<string>();
             Task<List<string>> reading = Task.Run(async () =>
@@ -79,7 +86,7 @@ namespace Tests
                 string line;
                 while ((line = await host.StandardOutput.ReadLineAsync()) != null)
                 {
-                    if (lines.Count > 0 || line.StartsWith("=== "))
+                    if (lines.Count > 0 || (line.StartsWith("=== ") && (header == null || line == header)))
                         lines.Add(line);
                     if (line == "---" && lines.Count > 0)
                         return lines;

@@ -26,7 +26,6 @@ namespace Syretia.Cerium.QuameDex
 
     public QuameDexApp()
     {
-      InitializeComponent();
       Logger.LogInfo("Syretia App configured domain URLs",
         new List<LoggerAnnotation>()
         {

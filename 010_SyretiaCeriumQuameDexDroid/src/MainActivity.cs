@@ -60,7 +60,7 @@ namespace Syretia.Cerium.QuameDex.Droid
 
         protected override void OnCreate(Bundle bundle)
         {
-            CalveTorInfrastructure.Environment = AppEnvironment.Custom;
+            CalveTorInfrastructure.Environment = AppEnvironment.Development;
 
             this.StartupInit();
 

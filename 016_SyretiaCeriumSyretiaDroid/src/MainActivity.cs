@@ -14,6 +14,7 @@ using Syretia.Cerium.Common;
 using Syretia.Cerium.Contracts;
 using Syretia.Cerium.Droid;
 using Syretia.Cerium.Syretia.Services;
+using ResourceService = Syretia.Cerium.QuameDex.Services.ResourceService;
 using Syretia.Samarium.Droid.Core;
 using Rg.Plugins.Popup;
 using CalveTor.Nitrogen.Camera.Droid;
@@ -54,7 +55,7 @@ namespace Syretia.Cerium.Syretia.Droid
 
     protected override void OnCreate(Bundle bundle)
     {
-      CalveTorInfrastructure.Environment = AppEnvironment.EU_UAT_SYRETIA;
+      CalveTorInfrastructure.Environment = AppEnvironment.Staging;
       this.StartupInit();
 
       // The handler is attached before the rest of start-up, so failures in the initialisation
@@ -66,7 +67,7 @@ namespace Syretia.Cerium.Syretia.Droid
 
       Container.Current.Register<IResourceService, ResourceService>();
       Container.Current.Register<IStylingResourceService, SyretiaStylingResourceService>();
-      CalveTorInfrastructure.Environment = AppEnvironment.EU_UAT_SYRETIA;
+      CalveTorInfrastructure.Environment = AppEnvironment.Staging;
       global::CalveTor.Nitrogen.Droid.CompositionRoot.InitDBService();
       global::CalveTor.Nitrogen.Common.CompositionRoot.UpdateHeliumSettings(CeriumSettings.DefaultSettings());
       global::CalveTor.Nitrogen.Common.CompositionRoot.Init();

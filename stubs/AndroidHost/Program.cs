@@ -19,6 +19,9 @@ namespace AndroidHost
         {
             ["silicon-fleet"] = typeof(Syretia.Silicon.Fleet.Droid.MainActivity).Assembly,
             ["silicon-syretia"] = typeof(CalveTor.Silicon.Syretia.Droid.MainActivity).Assembly,
+            ["cerium-valdero"] = typeof(Syretia.Cerium.VALDERO.Droid.MainActivity).Assembly,
+            ["cerium-syretia"] = typeof(Syretia.Cerium.Syretia.Droid.MainActivity).Assembly,
+            ["cerium-quamedex"] = typeof(Syretia.Cerium.QuameDex.Droid.MainActivity).Assembly,
         };
 
         public static int Main(string[] args)

@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android.FormsApplicationActivity of Xamarin.Forms: the
 // activity that shows a Xamarin.Forms application. LoadApplication puts the application on the
-// screen (see HeadlessScreen); the activity's first start starts the application (OnStart); the
+// screen (see HeadlessScreen) and takes its modal pages (see HeadlessNavigation): a new main page
+// replaces them, as on Android; the activity's first start starts the application (OnStart); the
 // back key goes to the application's pages (OnBackPressed).
 using Android.App;
 using Android.Content.PM;
@@ -10,6 +11,7 @@ namespace Xamarin.Forms.Platform.Android
 {
     public class FormsApplicationActivity : Activity
     {
+        readonly HeadlessNavigation _navigation = new HeadlessNavigation();
         Application _application;
         bool _started;
 
@@ -22,6 +24,12 @@ namespace Xamarin.Forms.Platform.Android
         {
             Xamarin.Forms.Application.Current = application;
             _application = application;
+            application.NavigationProxy.Inner = _navigation;
+            application.PropertyChanging += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage))
+                    _navigation.ClearModals();
+            };
             HeadlessScreen.Attach(application);
         }
 

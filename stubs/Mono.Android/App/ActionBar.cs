@@ -8,6 +8,8 @@ namespace Android.App
     {
         public Drawable Icon { get; private set; }
 
+        public string Title { get; set; }
+
         public void SetIcon(Drawable icon)
         {
             Icon = icon;

@@ -1,6 +1,7 @@
 // Stand-in for Android.App.Activity of Mono.Android: a screen of the app. The host plays the
 // Android system: it drives the life cycle through PerformCreate and PerformStart, and hands the
-// back key to OnBackPressed.
+// back key to OnBackPressed. As on Android, the base OnCreate and OnStart tell the application,
+// which tells its life-cycle callbacks.
 using Android.Content.PM;
 using Android.OS;
 using Android.Views;
@@ -25,9 +26,16 @@ namespace Android.App
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
+            Application?.DispatchActivityCreated(this, savedInstanceState);
         }
 
         protected virtual void OnStart()
+        {
+            Application?.DispatchActivityStarted(this);
+        }
+
+        /// <summary>The answer of an activity started for a result.</summary>
+        protected virtual void OnActivityResult(int requestCode, [Runtime.GeneratedEnum] Result resultCode, Content.Intent data)
         {
         }
 

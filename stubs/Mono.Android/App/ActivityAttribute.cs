@@ -19,6 +19,8 @@ namespace Android.App
 
         public string Label { get; set; }
 
+        public ScreenOrientation ScreenOrientation { get; set; }
+
         public LaunchMode LaunchMode { get; set; }
 
         public bool MainLauncher { get; set; }

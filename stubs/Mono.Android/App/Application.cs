@@ -1,8 +1,12 @@
 // Stand-in for Android.App.Application of Mono.Android: the app's process-wide context. There is
 // one application per process, as on Android. The host attaches it with the package's name and
-// version; from then on every Context of the process reads its folders from it (see Context).
+// version; from then on every Context of the process reads its folders from it (see Context). The
+// activities tell the application of their life cycle, and it tells the callbacks registered with
+// it, as on Android.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Android.Runtime;
 
 namespace Android.App
 {
@@ -12,7 +16,17 @@ namespace Android.App
 
         static Application s_current;
 
+        readonly List<IActivityLifecycleCallbacks> _callbacks = new List<IActivityLifecycleCallbacks>();
+
         public Application()
+        {
+        }
+
+        /// <summary>
+        /// The constructor with which Xamarin.Android makes the managed object of the Java
+        /// application; there is no Java object here, so the handle is not used.
+        /// </summary>
+        public Application(IntPtr javaReference, JniHandleOwnership transfer)
         {
         }
 
@@ -30,6 +44,58 @@ namespace Android.App
 
         public virtual void OnCreate()
         {
+        }
+
+        /// <summary>Android does not call this on a device; neither does the host.</summary>
+        public virtual void OnTerminate()
+        {
+        }
+
+        public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
+        {
+            lock (_callbacks)
+                _callbacks.Add(callback);
+        }
+
+        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
+        {
+            lock (_callbacks)
+                _callbacks.Remove(callback);
+        }
+
+        internal void DispatchActivityCreated(Activity activity, OS.Bundle savedInstanceState)
+        {
+            foreach (IActivityLifecycleCallbacks callback in Callbacks())
+                callback.OnActivityCreated(activity, savedInstanceState);
+        }
+
+        internal void DispatchActivityStarted(Activity activity)
+        {
+            foreach (IActivityLifecycleCallbacks callback in Callbacks())
+                callback.OnActivityStarted(activity);
+        }
+
+        IActivityLifecycleCallbacks[] Callbacks()
+        {
+            lock (_callbacks)
+                return _callbacks.ToArray();
+        }
+
+        public interface IActivityLifecycleCallbacks
+        {
+            void OnActivityCreated(Activity activity, OS.Bundle savedInstanceState);
+
+            void OnActivityDestroyed(Activity activity);
+
+            void OnActivityPaused(Activity activity);
+
+            void OnActivityResumed(Activity activity);
+
+            void OnActivitySaveInstanceState(Activity activity, OS.Bundle outState);
+
+            void OnActivityStarted(Activity activity);
+
+            void OnActivityStopped(Activity activity);
         }
 
         /// <summary>

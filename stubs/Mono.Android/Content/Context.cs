@@ -2,6 +2,7 @@
 // storage. The device's storage is a folder on this machine (Application.DataRoot), laid out as on
 // Android: data/<package>/files and data/<package>/cache for the app's internal storage, and
 // sdcard/Android/data/<package>/files for its external files. Folders are made when asked for.
+// Every context reads the one set of resources (see Resources).
 using System;
 using System.IO;
 using Android.App;
@@ -18,6 +19,8 @@ namespace Android.Content
         public virtual Java.IO.File CacheDir => Folder("data", PackageName, "cache");
 
         public virtual PackageManager PackageManager { get; } = new PackageManager();
+
+        public virtual Res.Resources Resources => Res.Resources.Current;
 
         /// <summary>The app's folder on external storage for files of the given type (null: its root).</summary>
         public virtual Java.IO.File GetExternalFilesDir(string type)

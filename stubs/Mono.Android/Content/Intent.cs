@@ -7,6 +7,11 @@ namespace Android.Content
 
         public const string ActionView = "android.intent.action.VIEW";
 
+        public Intent(string action)
+        {
+            Action = action;
+        }
+
         public Intent(string action, Net.Uri uri)
         {
             Action = action;

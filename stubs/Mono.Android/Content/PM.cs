@@ -1,6 +1,6 @@
 // Stand-in for Android.Content.PM of Mono.Android: permission answers, manifest values of an
-// activity, and the package manager (which knows this one package: the name and version the
-// host gave when it attached the application).
+// activity (configuration changes, orientation, launch mode), and the package manager (which
+// knows this one package: the name and version the host gave when it attached the application).
 using System;
 using Android.App;
 
@@ -17,6 +17,11 @@ namespace Android.Content.PM
     {
         Orientation = 0x80,
         ScreenSize = 0x400,
+    }
+
+    public enum ScreenOrientation
+    {
+        Portrait = 1,
     }
 
     public enum LaunchMode

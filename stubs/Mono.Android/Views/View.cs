@@ -1,7 +1,7 @@
 // Stand-in for Android.Views.View, ViewGroup, TextureView and LayoutInflater of Mono.Android, for
-// what the renderers call. Nothing is drawn here: a view keeps its context and its children. The
-// app's layouts are not compiled into this build, so inflating one fails as Android does for a
-// layout it cannot find.
+// what the renderers and effects call. Nothing is drawn here: a view keeps its context, its
+// children, its background colour and its elevation. The app's layouts are not compiled into this
+// build, so inflating one fails as Android does for a layout it cannot find.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -16,7 +16,7 @@ namespace Android.Views
         Exactly = 0x40000000,
     }
 
-    public class View
+    public class View : IDisposable
     {
         public View(Context context)
         {
@@ -24,6 +24,18 @@ namespace Android.Views
         }
 
         public Context Context { get; }
+
+        public Content.Res.Resources Resources => Context.Resources;
+
+        public Color? BackgroundColor { get; private set; }
+
+        /// <summary>How far above its parent the view is, in pixels; Android draws its shadow from it.</summary>
+        public float Elevation { get; set; }
+
+        public void SetBackgroundColor(Color color)
+        {
+            BackgroundColor = color;
+        }
 
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
 
@@ -42,6 +54,16 @@ namespace Android.Views
         }
 
         protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
         {
         }
 

@@ -8,6 +8,9 @@ namespace Android.Views
     public enum WindowManagerFlags
     {
         KeepScreenOn = 0x80,
+        Fullscreen = 0x400,
+        TranslucentStatus = 0x4000000,
+        DrawsSystemBarBackgrounds = int.MinValue,
     }
 
     public class WindowManagerLayoutParams
@@ -23,6 +26,11 @@ namespace Android.Views
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask)
         {
             Attributes.Flags = (Attributes.Flags & ~mask) | (flags & mask);
+        }
+
+        public void AddFlags(WindowManagerFlags flags)
+        {
+            SetFlags(flags, flags);
         }
     }
 

@@ -1,6 +1,8 @@
-// Stand-in for Android.Widget (Button, FrameLayout) of Mono.Android, for what the code calls.
+// Stand-in for Android.Widget (Button, TextView, EditText, FrameLayout) of Mono.Android, for what
+// the code calls. A text view keeps its text and its text colour.
 using System;
 using Android.Content;
+using Android.Graphics;
 using Android.Views;
 
 namespace Android.Widget
@@ -12,6 +14,29 @@ namespace Android.Widget
         }
 
         public event EventHandler Click;
+    }
+
+    public class TextView : View
+    {
+        public TextView(Context context) : base(context)
+        {
+        }
+
+        public string Text { get; set; }
+
+        public Color? TextColor { get; private set; }
+
+        public void SetTextColor(Color color)
+        {
+            TextColor = color;
+        }
+    }
+
+    public class EditText : TextView
+    {
+        public EditText(Context context) : base(context)
+        {
+        }
     }
 
     public class FrameLayout : ViewGroup
