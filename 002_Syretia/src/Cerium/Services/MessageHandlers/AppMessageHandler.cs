@@ -33,8 +33,12 @@ namespace Syretia.Cerium.Services.MessageHandlers
             Messaging.Subscribe<KillApplicationMessage>(this, HandleKillApplicationMessage);
         }
 
+        /// <summary>
+        /// The loaded app checks its version with the server, as the Silicon app does at start.
+        /// </summary>
         private void HandleApplicationLoadedEvent(ApplicationLoadedEvent evt)
         {
+            Messaging.Send(new CheckApplicationUsabilityCommand());
             DecideLandingPage(policyJustRead: false);
         }
 
