@@ -13,6 +13,8 @@ namespace CalveTor.Silicon.ViewModels.Login
         private bool _showErrorMessage;
         private bool _isTimerButtonEnabled = true;
         private bool _isTimerButtonBusy;
+        private bool _isOTPTimerButtonEnabled = true;
+        private bool _isOTPTimerButtonBusy;
 
         public string ErrorMessage
         {
@@ -62,6 +64,42 @@ namespace CalveTor.Silicon.ViewModels.Login
                 _isTimerButtonBusy = value;
                 RaisePropertyChanged(() => IsTimerButtonBusy);
             }
+        }
+
+        /// <summary>
+        /// The OTP request button, disabled on a timer of its own.
+        /// </summary>
+        public bool IsOTPTimerButtonEnabled
+        {
+            get { return _isOTPTimerButtonEnabled; }
+            set
+            {
+                _isOTPTimerButtonEnabled = value;
+                IsOTPTimerButtonBusy = !value;
+                RaisePropertyChanged(() => IsOTPTimerButtonEnabled);
+            }
+        }
+
+        public bool IsOTPTimerButtonBusy
+        {
+            get { return _isOTPTimerButtonBusy; }
+            set
+            {
+                _isOTPTimerButtonBusy = value;
+                RaisePropertyChanged(() => IsOTPTimerButtonBusy);
+            }
+        }
+
+        protected void BeginOtpButtonDisabledTimer(int timerIntervalInSeconds = 20)
+        {
+            IsOTPTimerButtonEnabled = false;
+            DeviceTimerHelper.StartTimerSafely(timerIntervalInSeconds, OtpTimerElapsed);
+        }
+
+        private bool OtpTimerElapsed()
+        {
+            IsOTPTimerButtonEnabled = true;
+            return false;
         }
 
         /// <summary>

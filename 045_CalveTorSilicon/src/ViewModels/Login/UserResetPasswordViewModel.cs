@@ -25,8 +25,6 @@ namespace CalveTor.Silicon.ViewModels.Login
         private string _pin;
         private string _confirmationPin;
         private bool _otpRequested;
-        private bool _isOTPTimerButtonEnabled = true;
-        private bool _isOTPTimerButtonBusy;
         private RelayCommand _requestOtpCommand;
         private RelayCommand _resetCommand;
         private RelayCommand _cancelCommand;
@@ -120,27 +118,6 @@ namespace CalveTor.Silicon.ViewModels.Login
 
         public string RequestOtpButtonLabel => OtpRequested ? "Resend OTP" : "Request OTP";
 
-        public bool IsOTPTimerButtonEnabled
-        {
-            get { return _isOTPTimerButtonEnabled; }
-            set
-            {
-                _isOTPTimerButtonEnabled = value;
-                IsOTPTimerButtonBusy = !value;
-                RaisePropertyChanged(() => IsOTPTimerButtonEnabled);
-            }
-        }
-
-        public bool IsOTPTimerButtonBusy
-        {
-            get { return _isOTPTimerButtonBusy; }
-            set
-            {
-                _isOTPTimerButtonBusy = value;
-                RaisePropertyChanged(() => IsOTPTimerButtonBusy);
-            }
-        }
-
         public RelayCommand RequestOtpCommand
         {
             get
@@ -155,16 +132,9 @@ namespace CalveTor.Silicon.ViewModels.Login
                     }
 
                     Messaging.Send(new RequestPinResetOtpCommand(_currentUserId));
-                    IsOTPTimerButtonEnabled = false;
-                    DeviceTimerHelper.StartTimerSafely(20, OtpTimerElapsed);
+                    BeginOtpButtonDisabledTimer();
                 }));
             }
-        }
-
-        private bool OtpTimerElapsed()
-        {
-            IsOTPTimerButtonEnabled = true;
-            return false;
         }
 
         public RelayCommand ResetCommand

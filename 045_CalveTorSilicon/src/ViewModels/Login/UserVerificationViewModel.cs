@@ -18,8 +18,6 @@ namespace CalveTor.Silicon.ViewModels.Login
         private string _cellphone;
         private string _otp;
         private bool _otpRequested;
-        private bool _isOTPTimerButtonEnabled = true;
-        private bool _isOTPTimerButtonBusy;
         private RelayCommand _requestOtpCommand;
         private RelayCommand _submitCommand;
         private RelayCommand _cancelCommand;
@@ -67,27 +65,6 @@ namespace CalveTor.Silicon.ViewModels.Login
         /// </summary>
         public bool CanCancel => _userManagementService.GetRegisteredUserCount() > 0;
 
-        public bool IsOTPTimerButtonEnabled
-        {
-            get { return _isOTPTimerButtonEnabled; }
-            set
-            {
-                _isOTPTimerButtonEnabled = value;
-                IsOTPTimerButtonBusy = !value;
-                RaisePropertyChanged(() => IsOTPTimerButtonEnabled);
-            }
-        }
-
-        public bool IsOTPTimerButtonBusy
-        {
-            get { return _isOTPTimerButtonBusy; }
-            set
-            {
-                _isOTPTimerButtonBusy = value;
-                RaisePropertyChanged(() => IsOTPTimerButtonBusy);
-            }
-        }
-
         public RelayCommand RequestOtpCommand
         {
             get
@@ -102,16 +79,9 @@ namespace CalveTor.Silicon.ViewModels.Login
                     }
 
                     Messaging.Send(new ConfirmPersonExistanceCommand(Cellphone, OtpRequested));
-                    IsOTPTimerButtonEnabled = false;
-                    DeviceTimerHelper.StartTimerSafely(20, OtpTimerElapsed);
+                    BeginOtpButtonDisabledTimer();
                 }));
             }
-        }
-
-        private bool OtpTimerElapsed()
-        {
-            IsOTPTimerButtonEnabled = true;
-            return false;
         }
 
         public RelayCommand SubmitCommand
