@@ -142,9 +142,9 @@ namespace Tests
             var view = await Until(() => app.MainPage.Navigation.ModalStack.OfType<WorkflowView>().SingleOrDefault(), "the workflow page is pushed");
             var entry = await Until(() => Descendants(view).OfType<CarbonEntry>().SingleOrDefault(), "the Capture step shows its controls");
             entry.Text = "Alice";
-            Tap(view, "Yes");
-            Tap(view, "Next");   // Capture -> Decide (approved) -> Accepted
-            Tap(view, "Submit"); // Accepted -> Done
+            await Tap(view, "Yes");
+            await Tap(view, "Next");   // Capture -> Decide (approved) -> Accepted
+            await Tap(view, "Submit"); // Accepted -> Done
             await Until(() => app.MainPage.Navigation.ModalStack.Count == 0 ? "closed" : null, "the workflow page closes");
 
             var store = Container.Current.Resolve<ICarbonWorkflowManagementService>();
@@ -163,11 +163,13 @@ namespace Tests
                 (exported.Element("Id").Value, exported.Element("WorkflowName").Value, exported.Element("MetaData").Element("CapturedBySubjectId").Value));
         }
 
-        /// <summary>Taps the button with the text, as the user would (its command runs on the "main thread").</summary>
-        private void Tap(Element page, string text)
+        /// <summary>
+        /// Taps the button with the text once the page shows it, as the user would (the page adds its
+        /// controls one by one on the "main thread"; the button's command runs there too).
+        /// </summary>
+        private async Task Tap(Element page, string text)
         {
-            var button = Descendants(page).OfType<Button>().SingleOrDefault(b => b.Text == text && b.IsVisible);
-            Assert.True(button != null, $"no '{text}' button on the page\n{_log}");
+            var button = await Until(() => Descendants(page).OfType<Button>().SingleOrDefault(b => b.Text == text && b.IsVisible), $"the page shows a '{text}' button");
             ((IButtonController)button).SendClicked();
         }
 
@@ -178,7 +180,9 @@ namespace Tests
         {
             for (var waited = 0; waited < 15000; waited += 50)
             {
-                var value = probe();
+                T value;
+                try { value = probe(); }
+                catch (InvalidOperationException) { value = null; } // the page was changing under the look-up
                 if (value != null)
                     return value;
                 await Task.Delay(50);
