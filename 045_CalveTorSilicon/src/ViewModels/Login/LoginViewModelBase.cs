@@ -90,6 +90,27 @@ namespace CalveTor.Silicon.ViewModels.Login
             }
         }
 
+        /// <summary>
+        /// The rule for a new PIN: one is entered and its confirmation matches it; otherwise the error
+        /// says which.
+        /// </summary>
+        protected bool IsNewPinValid(string pin, string confirmationPin)
+        {
+            if (String.IsNullOrWhiteSpace(pin))
+            {
+                ErrorMessage = "Enter a PIN";
+                return false;
+            }
+
+            if (pin != confirmationPin)
+            {
+                ErrorMessage = "The PINs do not match";
+                return false;
+            }
+
+            return true;
+        }
+
         protected void BeginOtpButtonDisabledTimer(int timerIntervalInSeconds = 20)
         {
             IsOTPTimerButtonEnabled = false;

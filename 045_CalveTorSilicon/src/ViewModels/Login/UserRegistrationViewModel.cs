@@ -51,15 +51,8 @@ namespace CalveTor.Silicon.ViewModels.Login
                 return _submitCommand ?? (_submitCommand = new RelayCommand(() =>
                 {
                     ErrorMessage = null;
-                    if (String.IsNullOrWhiteSpace(Pin))
+                    if (!IsNewPinValid(Pin, ConfirmationPin))
                     {
-                        ErrorMessage = "Enter a PIN";
-                        return;
-                    }
-
-                    if (Pin != ConfirmationPin)
-                    {
-                        ErrorMessage = "The PINs do not match";
                         return;
                     }
 

@@ -150,15 +150,8 @@ namespace CalveTor.Silicon.ViewModels.Login
                         return;
                     }
 
-                    if (String.IsNullOrWhiteSpace(Pin))
+                    if (!IsNewPinValid(Pin, ConfirmationPin))
                     {
-                        ErrorMessage = "Enter a PIN";
-                        return;
-                    }
-
-                    if (Pin != ConfirmationPin)
-                    {
-                        ErrorMessage = "The PINs do not match";
                         return;
                     }
 
