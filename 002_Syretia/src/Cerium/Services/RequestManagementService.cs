@@ -303,12 +303,6 @@ namespace Syretia.Cerium.Services
             }
         }
 
-        private static async Task<string> GetAccessToken()
-        {
-            if (!Oxide.IsLoggedIn)
-                await UserManagementService.ForceAutoLogin(UserManagementService.GetUser().UserId).ConfigureAwait(false);
-
-            return Oxide.LoggedInAccessToken;
-        }
+        private static Task<string> GetAccessToken() => Services.UserManagementService.GetAccessToken(UserManagementService);
     }
 }

@@ -196,18 +196,11 @@ namespace Syretia.Cerium.Services
         {
             try
             {
-                var user = GetUser();
-                var request = new GetPolicyInformationRequest(
-                    ApplicationInformation.Current.DeviceId,
-                    ApplicationInformation.Current.LogicalDeviceId,
-                    user.ProfileId,
-                    ApplicationInformation.Current.ProductPlatformId);
-
-                var response = await CeriumClient.GetPolicyInformation(request, await GetAccessToken().ConfigureAwait(false)).ConfigureAwait(false);
+                var response = await CeriumClient.GetPolicyInformation(PolicyRequestFor(GetUser()), await GetAccessToken().ConfigureAwait(false)).ConfigureAwait(false);
                 if (!response.IsSuccessful)
                     return Failed(response.UiMessage);
 
-                user = GetUser();
+                var user = GetUser();
                 user.Policy = ToPolicy(response.Policy, response.IsPolicyActive);
                 if (isRegistration)
                     user.RegistrationState = RegistrationState.Registered;
@@ -227,14 +220,7 @@ namespace Syretia.Cerium.Services
         {
             try
             {
-                var user = GetUser();
-                var request = new GetPolicyInformationRequest(
-                    ApplicationInformation.Current.DeviceId,
-                    ApplicationInformation.Current.LogicalDeviceId,
-                    user.ProfileId,
-                    ApplicationInformation.Current.ProductPlatformId);
-
-                var response = await CeriumClient.RequestPolicyPdf(request, await GetAccessToken().ConfigureAwait(false)).ConfigureAwait(false);
+                var response = await CeriumClient.RequestPolicyPdf(PolicyRequestFor(GetUser()), await GetAccessToken().ConfigureAwait(false)).ConfigureAwait(false);
                 return response.IsSuccessful ? Succeeded() : Failed(response.UiMessage);
             }
             catch (Exception ex)
@@ -260,16 +246,25 @@ namespace Syretia.Cerium.Services
             UserNotificationHelper.ShowAlert(ApplicationInformation.Current.TenantConfig.ApplicationTitle, text.ToString());
         }
 
+        private Task<string> GetAccessToken() => GetAccessToken(this);
+
         /// <summary>
-        /// The member's access token, signing in again first when there is none.
+        /// The member's access token, signing in again first when there is none. The request
+        /// service asks for it through the same rule.
         /// </summary>
-        private async Task<string> GetAccessToken()
+        internal static async Task<string> GetAccessToken(IUserManagementService users)
         {
             if (!Oxide.IsLoggedIn)
-                await ForceAutoLogin(GetUser().UserId).ConfigureAwait(false);
+                await users.ForceAutoLogin(users.GetUser().UserId).ConfigureAwait(false);
 
             return Oxide.LoggedInAccessToken;
         }
+
+        private static GetPolicyInformationRequest PolicyRequestFor(User user) => new GetPolicyInformationRequest(
+            ApplicationInformation.Current.DeviceId,
+            ApplicationInformation.Current.LogicalDeviceId,
+            user.ProfileId,
+            ApplicationInformation.Current.ProductPlatformId);
 
         private static Policy ToPolicy(PolicyDto policy, bool isActive)
         {
