@@ -21,20 +21,7 @@ namespace CalveTor.Silicon.Common
         /// </summary>
         public virtual SasTokenConfiguration CreateWorkflowDataSasTokenConfiguration()
         {
-            var tokenGenerationClientUrl = new Uri(CalveTorInfrastructure.TokenGenerationClientUrl);
-            return new SasTokenConfiguration
-            {
-                BlobStoreSasTokenConfiguration = new BlobStoreSasTokenConfiguration
-                {
-                    TokenGenerationClientUrl = tokenGenerationClientUrl,
-                    StorageAccountName = CalveTorInfrastructure.CarbonUploadBlobStorageAccountName
-                },
-                ServiceBusSasTokenConfiguration = new ServiceBusSasTokenConfiguration
-                {
-                    TokenGenerationClientUrl = tokenGenerationClientUrl,
-                    NamespaceName = CalveTorInfrastructure.ServiceBusSendUri
-                }
-            };
+            return SasTokenConfiguration.ForWorkflowData();
         }
     }
 }

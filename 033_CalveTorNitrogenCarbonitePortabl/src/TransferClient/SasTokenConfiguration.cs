@@ -1,5 +1,6 @@
 using System;
 using CalveTor.Beryllium.ArgumentValidation;
+using CalveTor.Nitrogen.Common.Data;
 
 namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
 {
@@ -10,6 +11,28 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
     {
         public ServiceBusSasTokenConfiguration ServiceBusSasTokenConfiguration { get; set; }
         public BlobStoreSasTokenConfiguration BlobStoreSasTokenConfiguration { get; set; }
+
+        /// <summary>
+        /// Workflow data goes to the Carbon upload storage account, with tokens from the token
+        /// generation service, and its completion to the service bus of the CalveTor infrastructure.
+        /// </summary>
+        public static SasTokenConfiguration ForWorkflowData()
+        {
+            var tokenGenerationClientUrl = new Uri(CalveTorInfrastructure.TokenGenerationClientUrl);
+            return new SasTokenConfiguration
+            {
+                BlobStoreSasTokenConfiguration = new BlobStoreSasTokenConfiguration
+                {
+                    TokenGenerationClientUrl = tokenGenerationClientUrl,
+                    StorageAccountName = CalveTorInfrastructure.CarbonUploadBlobStorageAccountName
+                },
+                ServiceBusSasTokenConfiguration = new ServiceBusSasTokenConfiguration
+                {
+                    TokenGenerationClientUrl = tokenGenerationClientUrl,
+                    NamespaceName = CalveTorInfrastructure.ServiceBusSendUri
+                }
+            };
+        }
     }
 
     public sealed class ServiceBusSasTokenConfiguration
