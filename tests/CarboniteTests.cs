@@ -130,7 +130,7 @@ namespace Tests
             StartApplication();
             var definition = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Data", "SimpleWorkflow.xml"));
             definition.Root.Add(XElement.Parse(Presentation));
-            _files.WriteAllText("Simple.workflow", definition.ToString(), StorageLocation.UserContent);
+            _files.WriteAllText("Simple.workflow", definition.ToString(), StorageLocation.ApplicationData); // where the model downloader stores packages
             app.MainPage = new WorkflowsPage();
             var startable = new StartableWorkflowViewModel
             {

@@ -26,9 +26,9 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
         {
             var fileService = Container.Current.Resolve<IFileService>();
 
-            // First, attempt to load the workflow file from external storage
-            if (fileService.FileExists(_workflowFileName, StorageLocation.UserContent))
-                return Task.FromResult(fileService.ReadAsStream(_workflowFileName, StorageLocation.UserContent));
+            // First, attempt to load the workflow file where the model downloader stores it
+            if (fileService.FileExists(_workflowFileName, StorageLocation.ApplicationData))
+                return Task.FromResult(fileService.ReadAsStream(_workflowFileName, StorageLocation.ApplicationData));
 
             // Failing that, extract it from the compiled assembly
             var assembly = Application.Current.GetType().GetTypeInfo().Assembly;
