@@ -20,6 +20,8 @@ namespace Tests
         [InlineData("cerium-valdero", "syretia.cerium.valdero.droid", "=== Northwind Cover (RegistrationView) ===")]
         [InlineData("cerium-syretia", "syretia.cerium.syretia.droid", "=== Syretia Assist (RegistrationView) ===")]
         [InlineData("cerium-quamedex", "syretia.cerium.quamedex.droid", "=== Syretia Assist (RegistrationView) ===")]
+        [InlineData("cerium-libra", "syretia.cerium.libra.droid", "=== Libra (RegistrationView) ===")]
+        [InlineData("cerium-branerex", "syretia.cerium.branerex.droid", "=== Branerex (RegistrationView) ===")]
         public async Task TheAppsFirstPageShows(string app, string package, string firstPage)
         {
             using var host = AppHost.Start(app);

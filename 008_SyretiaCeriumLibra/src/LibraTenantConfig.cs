@@ -13,6 +13,7 @@ namespace Syretia.Cerium.Libra
 
 		public LibraTenantConfig() : base("Libra")
 		{
+			AndroidProductPlatformId = "8dd4c228-27c7-40e2-84e4-309147ac5bc5";
 		}
 
 		public override ReleaseNotesBase ReleaseNotes => _releaseNotes;

@@ -13,6 +13,7 @@ namespace Syretia.Cerium.Branerex
 
         public BranerexTenantConfig() : base("Branerex")
         {
+            AndroidProductPlatformId = "e80b703f-ab66-4c46-a8d1-1f538f041ece";
         }
 
         public override ReleaseNotesBase ReleaseNotes => _releaseNotes;

@@ -22,6 +22,8 @@ namespace AndroidHost
             ["cerium-valdero"] = typeof(Syretia.Cerium.VALDERO.Droid.MainActivity).Assembly,
             ["cerium-syretia"] = typeof(Syretia.Cerium.Syretia.Droid.MainActivity).Assembly,
             ["cerium-quamedex"] = typeof(Syretia.Cerium.QuameDex.Droid.MainActivity).Assembly,
+            ["cerium-libra"] = typeof(Syretia.Cerium.Libra.Droid.MainActivity).Assembly,
+            ["cerium-branerex"] = typeof(Syretia.Cerium.Branerex.Droid.MainActivity).Assembly,
         };
 
         public static int Main(string[] args)
