@@ -299,6 +299,7 @@ namespace CalveTor.Silicon
             SubscribeToMessages();
             // IsResuming is true only after OnResume. Start and sleep clear it.
             ApplicationState.IsResuming = false;
+            Messaging.Send(new RefreshApplicationSettingsCommand());
         }
 
         protected override void OnResume()

@@ -21,12 +21,14 @@ using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Carbonite.Portable.ViewModels;
 using System.Collections.Generic;
 using CalveTor.Nitrogen.Carbonite.Portable;
+using CalveTor.Nitrogen.Tracking.Common;
 using CalveTor.Nitrogen.Tracking.Common.Contracts.Interfaces;
 using Syretia.Cerium.Views;
 using CalveTor.Nitrogen.Carbonite.Portable.TransferClient;
 using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
 using CalveTor.Nitrogen.Carbonite.Portable.Services;
 using CalveTor.Nitrogen.Common.Contracts;
+using CalveTor.Nitrogen.Common.Contracts.Messages.Commands;
 using CalveTor.Nitrogen.Common.Diagnostic;
 using CalveTor.Nitrogen.Common.Helpers;
 using CalveTor.Nitrogen.Common.Services;
@@ -125,7 +127,7 @@ namespace Syretia.Cerium
 
         protected override void OnStart()
         {
-
+            Messaging.Send(new RefreshApplicationSettingsCommand());
         }
 
         protected override void OnSleep()
@@ -213,6 +215,8 @@ namespace Syretia.Cerium
             InitOxide();
 
             Container.Current.Register<IConnectivityService, ConnectivityService>();
+            Container.Current.RegisterOnce<ITrackingService, TrackingService>();
+            Container.Current.Resolve<ITrackingService>();
             Container.Current.RegisterOnce<IApplicationUsabilityService, ApplicationUsabilityService>();
             // The Resolve calls right after registration create these services eagerly during
             // startup rather than on first use.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CalveTor.Nitrogen.Common.Contracts;
+using CalveTor.Nitrogen.Common.Contracts.Dtos;
 using CalveTor.Nitrogen.Common.Contracts.Messages.Events;
 using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.Helpers;
@@ -10,7 +11,8 @@ using Xamarin.Forms;
 namespace CalveTor.Nitrogen.Common.Services
 {
     /// <summary>
-    /// The device's connection as the platform reports it; a change of it is announced with
+    /// The device's connection as the platform reports it, read again every
+    /// ConnectivityBetweenAttemptsToReachWebInSeconds; a change of it is announced with
     /// ConnectionEstablishedEvent or ConnectionLostEvent, and ConnectionStateChangedEvent.
     /// </summary>
     public class ConnectivityService : IConnectivityService
@@ -23,6 +25,13 @@ namespace CalveTor.Nitrogen.Common.Services
             _platformService = DependencyService.Get<IConnectivityPlatformService>();
             _isConnectionEnabled = _platformService.HasConnectionEnabled;
             HeliumHostUrl = CalveTorInfrastructure.HeliumHostUrl;
+            DeviceTimerHelper.StartTimerSafely(
+                ApplicationInformation.Current.ApplicationSettings.ConnectivityBetweenAttemptsToReachWebInSeconds,
+                () =>
+                {
+                    UpdateConnectionEnabled(_platformService.HasConnectionEnabled);
+                    return true;
+                });
         }
 
         public bool IsConnected => _isConnectionEnabled;

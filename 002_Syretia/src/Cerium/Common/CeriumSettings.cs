@@ -3,13 +3,16 @@ using System.Collections.Generic;
 using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
 using CalveTor.Nitrogen.Carbonite.Portable.ExtensionMethods;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
+using CalveTor.Nitrogen.Tracking.Common.Contracts.Interfaces;
+using CalveTor.Nitrogen.Tracking.Common.ExtenstionMethods;
 
 namespace Syretia.Cerium.Common
 {
     /// <summary>
-    /// The Cerium apps' settings blob: the framework's settings and the workflow uploader's.
+    /// The Cerium apps' settings blob: the framework's settings, the workflow uploader's and the
+    /// tracking service's.
     /// </summary>
-    public class CeriumSettings : ApplicationSettings, ICarboniteSettings
+    public class CeriumSettings : ApplicationSettings, ICarboniteSettings, ITrackingSettings
     {
         private static readonly Guid SettingsId = new Guid("c3e1a5b2-0002-4c0e-9a11-000000000002");
 
@@ -18,6 +21,16 @@ namespace Syretia.Cerium.Common
         public double CarboniteWorkflowUploaderBandwidthUtilization { get; set; }
 
         public int CarboniteDaysToKeepUploadedWorkflows { get; set; }
+
+        public int TrackingResolutionInMeters { get; set; }
+
+        public int TrackingSamplingIntervalInMs { get; set; }
+
+        public int TrackingSamplesPerSubmission { get; set; }
+
+        public int TrackingDurationBeforeConsideredNotUploadingInSeconds { get; set; }
+
+        public bool? TrackingShouldAutoRestartUploadWorker { get; set; }
 
         /// <summary>
         /// The settings a device starts with before Helium sends its own.
@@ -33,11 +46,14 @@ namespace Syretia.Cerium.Common
         {
             base.SetDefaultsForMissingSettings();
             this.SetDefaultsForMissingCarboniteSettings();
+            this.SetDefaultsForMissingTrackingSettings();
         }
 
         protected override List<string> UpdateSpecficSettingsAndSendEvents(ApplicationSettings newSettings)
         {
-            return this.UpdateCarbiniteSettings((ICarboniteSettings)newSettings);
+            var changed = this.UpdateCarbiniteSettings((ICarboniteSettings)newSettings);
+            changed.AddRange(this.UpdateTrackingSettings((ITrackingSettings)newSettings));
+            return changed;
         }
     }
 }
