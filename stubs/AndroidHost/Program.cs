@@ -15,7 +15,7 @@ namespace AndroidHost
     public static class Program
     {
         /// <summary>The apps, by the name given on the command line, and their heads.</summary>
-        static readonly Dictionary<string, Assembly> Apps = new Dictionary<string, Assembly>
+        public static readonly Dictionary<string, Assembly> Apps = new Dictionary<string, Assembly>
         {
             ["silicon-fleet"] = typeof(Syretia.Silicon.Fleet.Droid.MainActivity).Assembly,
             ["silicon-syretia"] = typeof(CalveTor.Silicon.Syretia.Droid.MainActivity).Assembly,
@@ -43,7 +43,7 @@ namespace AndroidHost
         /// The package is named after the head's assembly and has its version; the application is
         /// attached and created, then the launcher activity is created and started.
         /// </summary>
-        static Activity Start(Assembly head)
+        public static Activity Start(Assembly head)
         {
             Type[] types = head.GetTypes();
             Type applicationType = types.FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && !t.IsAbstract);

@@ -1,7 +1,9 @@
 // Stand-in for Azure Blob Storage at the blob hosts (*.blob.core.windows.net) that 001
 // SharedAccessSignature calls with SAS URLs: each request is passed on to Azurite (npm, run by
 // stubs/servers/start on 127.0.0.1:10000) in its path style, /{account}/{container}/{blob}, so
-// Azurite checks the SAS signatures itself. The accounts and their keys are in .state/blob-accounts
+// Azurite checks the SAS signatures itself. A request signed with the account key (001
+// AzureBlobStorage, "SharedKey account:signature") is checked here, as Azure checks it, and goes on
+// with an account SAS instead, since Azurite signs its path-style URL, account included. The accounts and their keys are in .state/blob-accounts
 // (made by start, which gives the same list to Azurite). Also here: signing service SAS tokens
 // (for the SAS generation service), account SAS for the servers' own calls, and the upload of the
 // workflow packages that data/helium.json names (container = package id, blob = version).
@@ -77,7 +79,7 @@ public sealed class BlobAccounts
     }
 
     /// <summary>An account SAS for the servers' own calls: every blob operation, for a few minutes.</summary>
-    private string AccountSas(string account)
+    public string AccountSas(string account)
     {
         var start = Time(DateTime.UtcNow.AddMinutes(-5));
         var expiry = Time(DateTime.UtcNow.AddMinutes(15));
@@ -85,6 +87,43 @@ public sealed class BlobAccounts
         var toSign = string.Join("\n", account, permissions, "b", "sco", start, expiry, string.Empty, string.Empty, SasVersion, string.Empty);
         var signature = Convert.ToBase64String(HMACSHA256.HashData(_keys[account], Encoding.UTF8.GetBytes(toSign)));
         return $"sv={SasVersion}&ss=b&srt=sco&sp={permissions}&st={Uri.EscapeDataString(start)}&se={Uri.EscapeDataString(expiry)}&sig={Uri.EscapeDataString(signature)}";
+    }
+
+    /// <summary>
+    /// Whether a SharedKey Authorization holds for the account's key: the string-to-sign of the
+    /// version the request names in x-ms-version, or the one of before 2009-09-19 when it names none
+    /// (verb, Content-MD5, Content-Type, Date, the x-ms- headers, the resource with only ?comp).
+    /// </summary>
+    public bool VerifySharedKey(string account, HttpRequest request)
+    {
+        string Header(string name) => request.Headers[name].ToString();
+        var headers = string.Concat(request.Headers
+            .Where(h => h.Key.StartsWith("x-ms-", StringComparison.OrdinalIgnoreCase))
+            .OrderBy(h => h.Key.ToLowerInvariant(), StringComparer.Ordinal)
+            .Select(h => $"{h.Key.ToLowerInvariant()}:{h.Value.ToString().Trim()}\n"));
+        var resource = $"/{account}{request.Path}";
+        var version = Header("x-ms-version");
+        string toSign;
+        if (string.CompareOrdinal(version, "2009-09-19") < 0)
+        {
+            var comp = request.Query["comp"].ToString();
+            toSign = string.Join("\n", request.Method, Header("Content-MD5"), Header("Content-Type"), Header("Date")) + "\n"
+                + headers + resource + (comp.Length > 0 ? "?comp=" + comp : string.Empty);
+        }
+        else
+        {
+            var length = request.ContentLength?.ToString() ?? string.Empty;
+            if (length == "0" && string.CompareOrdinal(version, "2015-02-21") >= 0)
+                length = string.Empty;
+            toSign = string.Join("\n", request.Method, Header("Content-Encoding"), Header("Content-Language"), length,
+                    Header("Content-MD5"), Header("Content-Type"), Header("Date"), Header("If-Modified-Since"), Header("If-Match"),
+                    Header("If-None-Match"), Header("If-Unmodified-Since"), Header("Range")) + "\n"
+                + headers + resource + string.Concat(request.Query
+                    .OrderBy(q => q.Key.ToLowerInvariant(), StringComparer.Ordinal)
+                    .Select(q => $"\n{q.Key.ToLowerInvariant()}:{q.Value}"));
+        }
+        var expected = $"SharedKey {account}:" + Convert.ToBase64String(HMACSHA256.HashData(_keys[account], Encoding.UTF8.GetBytes(toSign)));
+        return request.Headers.Authorization.ToString() == expected;
     }
 
     /// <summary>Creates the container when it is missing; true when it exists afterwards.</summary>
@@ -174,13 +213,27 @@ public static class BlobProxy
                 return;
             }
             var target = $"{blobs.Azurite}/{account}{context.Request.Path}{context.Request.QueryString}";
+            var sharedKey = context.Request.Headers.Authorization.ToString().StartsWith("SharedKey ", StringComparison.Ordinal);
+            if (sharedKey)
+            {
+                if (!blobs.VerifySharedKey(account, context.Request))
+                {
+                    Console.WriteLine($"Blob store: SharedKey signature refused for {account}{context.Request.Path}");
+                    context.Response.StatusCode = 403;
+                    context.Response.ContentType = "application/xml";
+                    await context.Response.WriteAsync("<?xml version=\"1.0\" encoding=\"utf-8\"?><Error><Code>AuthenticationFailed</Code>" +
+                        "<Message>The MAC signature found in the HTTP request is not the same as any computed signature.</Message></Error>");
+                    return;
+                }
+                target += (context.Request.QueryString.HasValue ? "&" : "?") + blobs.AccountSas(account);
+            }
             var request = new HttpRequestMessage(new HttpMethod(context.Request.Method), target);
             var hasBody = context.Request.ContentLength > 0 || context.Request.Headers.TransferEncoding.Count > 0;
             if (hasBody)
                 request.Content = new StreamContent(context.Request.Body);
             foreach (var header in context.Request.Headers)
             {
-                if (HopHeaders.Contains(header.Key))
+                if (HopHeaders.Contains(header.Key) || (sharedKey && header.Key == "Authorization"))
                     continue;
                 if (!request.Headers.TryAddWithoutValidation(header.Key, (IEnumerable<string>)header.Value) && request.Content != null)
                     request.Content.Headers.TryAddWithoutValidation(header.Key, (IEnumerable<string>)header.Value);

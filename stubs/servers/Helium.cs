@@ -51,6 +51,7 @@ public static class Helium
             var entry = Guid.TryParse(id, out var guid) ? Find(paths.ReadData("helium.json")["settings"], "id", guid) : null;
             if (entry == null || (string)entry["version"] != version)
                 return Results.NotFound();
+            Console.WriteLine($"Helium: settings blob {entry["name"]} {version} read at its StoreUrl");
             return Results.Text(File.ReadAllText(Path.Combine(paths.Data, (string)entry["file"])), "application/json");
         });
     }

@@ -9,8 +9,9 @@
 //   /signalr/abort                     ends the connection
 // Hubs ChemicalHub, ProviderHub and ConsumerHub. Methods answered: HandleNotifyConnectionEstablishedCommand
 // (the device is noted as connected), HandleKeepAliveCommand (pushes HandleKeptAliveEvent with the
-// command's correlation id), HandlePingCommand (pushes HandlePongEvent with its message); any other
-// method gets an error result. Messages are JSON as Newtonsoft writes them by default (PascalCase).
+// command's correlation id), HandlePingCommand (pushes HandlePongEvent with its message),
+// HandleLongRunningRequest (answers a LongRunningResponse with the request's correlation id once
+// its TimeToWaitInSeconds, at most 60, have passed); any other method gets an error result. Messages are JSON as Newtonsoft writes them by default (PascalCase).
 using System.Collections.Concurrent;
 using System.Text.Json.Nodes;
 using System.Threading.Channels;
@@ -92,7 +93,7 @@ public static class Iron
             }
             if (invocation == null)
                 return Results.BadRequest("data is not a hub invocation");
-            return Json(Invoke(connection, invocation));
+            return Json(await Invoke(connection, invocation));
         });
 
         group.Map("/signalr/poll", (Delegate)Poll);
@@ -133,7 +134,7 @@ public static class Iron
     }
 
     /// <summary>Runs a hub method for the connection and gives its result message.</summary>
-    private static JsonObject Invoke(Connection connection, JsonObject invocation)
+    private static async Task<JsonObject> Invoke(Connection connection, JsonObject invocation)
     {
         var id = invocation["I"]?.ToString() ?? "0";
         var method = (string)invocation["M"];
@@ -153,6 +154,11 @@ public static class Iron
                 pong["Message"] = (string)argument?["Message"];
                 Push(connection, "HandlePongEvent", pong);
                 return new JsonObject { ["I"] = id };
+            case "HandleLongRunningRequest":
+                var seconds = Math.Clamp((int?)argument?["TimeToWaitInSeconds"] ?? 0, 0, 60);
+                await Task.Delay(TimeSpan.FromSeconds(seconds));
+                Console.WriteLine($"Iron: {connection.Hub} answered a long-running request after {seconds} s");
+                return new JsonObject { ["I"] = id, ["R"] = Event("HandleLongRunningResponse", correlationId) };
             default:
                 Console.WriteLine($"Iron: {connection.Hub}.{method} from {connection.DeviceId} is not handled");
                 return new JsonObject { ["I"] = id, ["E"] = $"The hub method '{method}' is not served by this stand-in." };

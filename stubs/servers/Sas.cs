@@ -10,7 +10,8 @@
 // Rights are BlobStoreAccessRights names (Read, Write, List, ListWrite, or a comma list): Read → r,
 // Write → c and w, List → l. The signatures are real: made with the account keys that Azurite
 // checks. Also the event hub hosts (*.servicebus.windows.net): POST /{hub}/messages with such a
-// token, as 021 EventHubSasClient sends telemetry.
+// token, as 021 EventHubSasClient sends telemetry (and 017 AzureServiceBusPortableRestClient a queue
+// message, to /{queue}.request/messages).
 using System.Text.Json.Nodes;
 
 namespace Servers;
