@@ -6,22 +6,34 @@
 // numbered ("  3 [button] Sign in"), and a line "---". On screen is the newest open dialog (an
 // alert, action sheet, prompt or a picker's list), else the top modal page, else the main page,
 // down through navigation, tabbed and flyout pages; items are texts, entries, buttons, switches,
-// pickers, list rows, tappable views, tabs, the flyout menu and toolbar items. The screen is
-// printed when it has settled (looked the same twice, a quarter second apart) and has changed since
-// it was last printed, also while the host waits for input.
+// pickers, tappable views, tabs, the flyout menu and toolbar items; a list shows its
+// pull-to-refresh ("[list]"), then each row ("[row]", the texts of its cell) followed by the
+// controls in the row's cell; a map shows the region in view and the pins its renderer draws
+// ("[map]", "[pin]"), a web view the page it shows ("[web]"). The screen is printed when it has
+// settled (looked the same twice, a quarter second apart) and has changed since it was last
+// printed, also while the host waits for input. What the app hands to the system (an intent, such
+// as Device.OpenUri's tel: or store address) is shown as a line "(the system opens ...)".
 //
 // Commands: "tap N" (press a button, toolbar item, row, tab, tappable view, switch, or a dialog's
 // choice), "type N text" (fill in entry N and complete it), "pick N" (open picker N; in a dialog,
-// take choice N), "back" (the back key: closes a dialog, else goes to the activity) and "quit".
+// take choice N), "refresh N" (pull list N down to refresh it), "back" (the back key: closes a
+// dialog, else goes to the activity) and "quit".
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
+using Android.Gms.Maps;
+using Android.Gms.Maps.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xamarin.Forms.Maps;
+using Xamarin.Forms.Platform.Android;
 using Activity = Android.App.Activity;
 
 namespace AndroidHost
@@ -35,6 +47,7 @@ namespace AndroidHost
         readonly Activity _activity;
         readonly object _gate = new object();
         readonly List<Dialog> _dialogs = new List<Dialog>();
+        readonly ConditionalWeakTable<Map, GoogleMap> _maps = new ConditionalWeakTable<Map, GoogleMap>();
         List<Item> _items = new List<Item>();
         string _printed;
 
@@ -50,6 +63,9 @@ namespace AndroidHost
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => Open(Dialog.ActionSheet(args)));
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => Open(Dialog.Prompt(args)));
             Forms.QuitRequested += (sender, e) => Environment.Exit(0);
+            Android.Content.Context.ActivityRequested += intent => Say($"(the system opens {intent?.Data} for {intent?.Action})");
+            // As Forms.Init does on Android: the renderers the assemblies export (the app's are loaded by now).
+            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
 
             var watcher = new Thread(Watch) { IsBackground = true, Name = "screen" };
             watcher.Start();
@@ -88,6 +104,7 @@ namespace AndroidHost
                     case "tap":
                     case "pick":
                     case "type":
+                    case "refresh":
                         Item item = Find(words.Length > 1 ? words[1] : null);
                         if (item == null)
                             Say($"(no item {(words.Length > 1 ? words[1] : "")} on screen)");
@@ -95,11 +112,13 @@ namespace AndroidHost
                             Act(item.Type == null ? null : (Action)(() => item.Type(words.Length > 2 ? words[2] : string.Empty)), "typed into");
                         else if (words[0] == "pick")
                             Act(item.Pick ?? item.Tap, "picked");
+                        else if (words[0] == "refresh")
+                            Act(item.Refresh, "refreshed");
                         else
                             Act(item.Tap, "tapped");
                         return true;
                     default:
-                        Say("(commands: tap N, type N text, pick N, back, quit)");
+                        Say("(commands: tap N, type N text, pick N, refresh N, back, quit)");
                         return true;
                 }
             }
@@ -400,6 +419,12 @@ namespace AndroidHost
                 case ListView list:
                     WalkList(list, rendering);
                     return;
+                case Map map:
+                    WalkMap(map, rendering);
+                    return;
+                case WebView web:
+                    rendering.Add("web", WebContent(web.Source));
+                    return;
                 case CollectionView collection:
                     WalkCollection(collection, rendering);
                     return;
@@ -415,36 +440,125 @@ namespace AndroidHost
                 Walk(child, rendering);
         }
 
+        /// <summary>
+        /// A list: its pull-to-refresh (when it has one), then each row as Android shows it, the
+        /// list's own cell for the item; a row is tapped as a whole, and the controls in its cell
+        /// are items too. Grouped lists show each group's header first.
+        /// </summary>
         void WalkList(ListView list, Rendering rendering)
         {
             Walk(list.HeaderElement, rendering);
-            IEnumerable source = list.ItemsSource;
-            if (source != null)
-            {
-                int group = 0;
-                foreach (object entry in source.Cast<object>().ToList())
-                {
-                    if (list.IsGroupingEnabled)
-                    {
-                        rendering.Add("group", entry?.ToString());
-                        int row = 0;
-                        foreach (object item in ((IEnumerable)entry).Cast<object>().ToList())
-                        {
-                            int g = group, r = row++;
-                            rendering.Add("row", CellText(list, item), () => list.NotifyRowTapped(g, r, null));
-                        }
-                    }
-                    else
-                    {
-                        int r = group;
-                        rendering.Add("row", CellText(list, entry), () => list.NotifyRowTapped(r, null));
-                    }
+            var controller = (IListViewController)list;
+            if (list.IsPullToRefreshEnabled)
+                rendering.Add("list", list.IsRefreshing ? "refreshing..." : "pull to refresh" + Disabled(controller.RefreshAllowed),
+                    refresh: list.IsRefreshing || !controller.RefreshAllowed ? (Action)null : controller.SendRefreshing);
 
-                    group++;
+            ITemplatedItemsList<Cell> cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            if (list.IsGroupingEnabled)
+            {
+                for (int g = 0; g < cells.Count; g++)
+                {
+                    var group = cells.GetGroup(g);
+                    rendering.Add("group", CellText(group.HeaderContent) ?? group.BindingContext?.ToString());
+                    for (int r = 0; r < group.Count; r++)
+                    {
+                        int gi = g, ri = r;
+                        Cell cell = group[r];
+                        WalkCell(cell, () => list.NotifyRowTapped(gi, ri, cell), rendering);
+                    }
+                }
+            }
+            else
+            {
+                for (int r = 0; r < cells.Count; r++)
+                {
+                    int ri = r;
+                    Cell cell = cells[r];
+                    WalkCell(cell, () => list.NotifyRowTapped(ri, cell), rendering);
                 }
             }
 
             Walk(list.FooterElement, rendering);
+        }
+
+        /// <summary>A list's row, then the controls of its cell (switch, entry, the buttons and the like of a view).</summary>
+        void WalkCell(Cell cell, Action tap, Rendering rendering)
+        {
+            rendering.Add("row", CellText(cell) + Disabled(cell.IsEnabled), cell.IsEnabled ? tap : null);
+            switch (cell)
+            {
+                case SwitchCell switchCell:
+                    rendering.Add("switch", switchCell.On ? "on" : "off", () => switchCell.On = !switchCell.On);
+                    break;
+                case EntryCell entryCell:
+                    rendering.Add("entry", Describe(entryCell.Placeholder, entryCell.Text, false), type: text =>
+                    {
+                        entryCell.Text = text;
+                        ((IEntryCellController)entryCell).SendCompleted();
+                    });
+                    break;
+                case ViewCell viewCell:
+                    rendering.ControlsOnly = true;
+                    Walk(viewCell.View, rendering);
+                    rendering.ControlsOnly = false;
+                    break;
+            }
+        }
+
+        /// <summary>A map as its renderer draws it: the region in view and the markers on it.</summary>
+        void WalkMap(Map map, Rendering rendering)
+        {
+            MapSpan region = map.VisibleRegion;
+            rendering.Add("map", region == null ? "(no region yet)" : $"centre {region.Center.Latitude:0.#####}, {region.Center.Longitude:0.#####}");
+            foreach (Marker marker in DrawnMap(map).Markers.ToList())
+                rendering.Add("pin", $"{marker.Title} at {marker.Position.Latitude:0.#####}, {marker.Position.Longitude:0.#####}");
+        }
+
+        /// <summary>
+        /// The Google map that the map's renderer draws on: the renderer is made, as on Android, from
+        /// the renderer registered for the map's type when the map is first on screen, and follows it from then on.
+        /// </summary>
+        GoogleMap DrawnMap(Map map)
+        {
+            lock (_gate)
+            {
+                if (!_maps.TryGetValue(map, out GoogleMap drawn))
+                {
+                    Type type = Registrar.Registered.GetHandlerTypeForObject(map);
+                    var renderer = (ViewRenderer<Map, MapView>)(type.GetConstructor(new[] { typeof(Android.Content.Context) }) != null
+                        ? Activator.CreateInstance(type, Android.App.Application.Context)
+                        : Activator.CreateInstance(type));
+                    renderer.SetElement(map);
+                    var ready = new MapReady();
+                    renderer.Control.GetMapAsync(ready);
+                    drawn = ready.Map;
+                    _maps.Add(map, drawn);
+                }
+
+                return drawn;
+            }
+        }
+
+        sealed class MapReady : IOnMapReadyCallback
+        {
+            public GoogleMap Map;
+
+            public void OnMapReady(GoogleMap googleMap) => Map = googleMap;
+        }
+
+        /// <summary>What a web view shows: the page at its address, or its HTML's text.</summary>
+        static string WebContent(WebViewSource source)
+        {
+            switch (source)
+            {
+                case UrlWebViewSource url:
+                    return "page at " + url.Url;
+                case HtmlWebViewSource html:
+                    string text = WebUtility.HtmlDecode(Regex.Replace(html.Html ?? string.Empty, "<[^>]*>", " "));
+                    return Regex.Replace(text, @"\s+", " ").Trim();
+                default:
+                    return "(empty page)";
+            }
         }
 
         void WalkCollection(CollectionView collection, Rendering rendering)
@@ -467,25 +581,21 @@ namespace AndroidHost
             }
         }
 
-        /// <summary>What a list row shows: its cell made from the list's template, bound to the item.</summary>
-        static string CellText(ListView list, object item)
+        /// <summary>What a list row shows: the texts of its cell.</summary>
+        static string CellText(Cell cell)
         {
-            DataTemplate template = Template(list.ItemTemplate, item, list);
-            if (template == null || !(template.CreateContent() is Cell cell))
-                return item?.ToString();
-            cell.BindingContext = item;
             switch (cell)
             {
                 case TextCell textCell:
                     return string.IsNullOrEmpty(textCell.Detail) ? textCell.Text : textCell.Text + " - " + textCell.Detail;
                 case SwitchCell switchCell:
-                    return switchCell.Text + (switchCell.On ? ": on" : ": off");
+                    return switchCell.Text;
                 case EntryCell entryCell:
-                    return entryCell.Label + ": " + entryCell.Text;
+                    return entryCell.Label;
                 case ViewCell viewCell:
                     return string.Join(" | ", Texts(viewCell.View));
                 default:
-                    return item?.ToString();
+                    return cell?.BindingContext?.ToString();
             }
         }
 
@@ -553,13 +663,18 @@ namespace AndroidHost
             public readonly List<Item> Items = new List<Item>();
             public string Text;
 
+            /// <summary>Set while a list cell's view is walked: its plain texts are in the row already.</summary>
+            public bool ControlsOnly;
+
             public void Header(string title) => Builder.Append("=== ").Append(title).AppendLine(" ===");
 
             public void Line(string text) => Builder.Append("    ").AppendLine(text);
 
-            public void Add(string kind, string text, Action tap = null, Action<string> type = null, Action pick = null)
+            public void Add(string kind, string text, Action tap = null, Action<string> type = null, Action pick = null, Action refresh = null)
             {
-                Items.Add(new Item { Tap = tap, Type = type, Pick = pick });
+                if (ControlsOnly && kind == "text" && tap == null)
+                    return;
+                Items.Add(new Item { Tap = tap, Type = type, Pick = pick, Refresh = refresh });
                 Builder.Append($"{Items.Count,3} [{kind}] ").AppendLine((text ?? "").Replace("\r", "").Replace("\n", " / "));
             }
         }
@@ -569,6 +684,7 @@ namespace AndroidHost
             public Action Tap;
             public Action<string> Type;
             public Action Pick;
+            public Action Refresh;
         }
 
         /// <summary>A dialog over the app: its choices, and the answer when it is dismissed.</summary>

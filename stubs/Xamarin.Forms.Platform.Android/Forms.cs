@@ -39,7 +39,7 @@ namespace Xamarin.Forms
             }
         }
 
-        /// <summary>Addresses passed to Device.OpenUri, in order; nothing is opened.</summary>
+        /// <summary>Addresses passed to Device.OpenUri, in order; they go to the application's context as VIEW intents.</summary>
         public static IReadOnlyList<Uri> OpenedUris
         {
             get { lock (s_openedUris) return s_openedUris.ToArray(); }

@@ -110,7 +110,13 @@ namespace Xamarin.Forms.Platform.Android
 
         public IIsolatedStorageFile GetUserStoreForApplication() => new HeadlessIsolatedStorage();
 
-        public void OpenUriAction(Uri uri) => Forms.RecordOpenedUri(uri);
+        /// <summary>As on Android: a VIEW intent for the address, started from the application's context when there is one.</summary>
+        public void OpenUriAction(Uri uri)
+        {
+            Forms.RecordOpenedUri(uri);
+            global::Android.App.Application.Context?.StartActivity(
+                new global::Android.Content.Intent(global::Android.Content.Intent.ActionView, global::Android.Net.Uri.Parse(uri.ToString())));
+        }
 
         public void QuitApplication() => Forms.RaiseQuitRequested();
 

@@ -1,10 +1,15 @@
 // Stand-in for Xamarin.Forms.Maps.Android.MapRenderer of the Xamarin.Forms.Maps package (its
 // Android assembly): the renderer of a Map, whose native control is a MapView and whose NativeMap
-// is the view's Google map, ready as soon as the renderer gets its first element.
+// is the view's Google map, ready as soon as the renderer gets its first element. As in the
+// package, it is exported as the renderer of Map.
 using System;
 using global::Android.Content;
 using global::Android.Gms.Maps;
+using Xamarin.Forms;
+using Xamarin.Forms.Maps;
 using Xamarin.Forms.Platform.Android;
+
+[assembly: ExportRenderer(typeof(Map), typeof(Xamarin.Forms.Maps.Android.MapRenderer))]
 
 namespace Xamarin.Forms.Maps.Android
 {

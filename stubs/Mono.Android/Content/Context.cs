@@ -31,12 +31,17 @@ namespace Android.Content
         }
 
         /// <summary>
-        /// No other app is here to take the intent; the device log tells what was asked for.
+        /// No other app is here to take the intent; the device log tells what was asked for, and
+        /// the host (the system) shows it on the screen.
         /// </summary>
         public virtual void StartActivity(Intent intent)
         {
             Console.Error.WriteLine($"[Android] StartActivity: {intent?.Action} {intent?.Data}");
+            ActivityRequested?.Invoke(intent);
         }
+
+        /// <summary>An intent the app hands to the system (StartActivity), for the host.</summary>
+        internal static event Action<Intent> ActivityRequested;
 
         static Java.IO.File Folder(params string[] parts)
         {
