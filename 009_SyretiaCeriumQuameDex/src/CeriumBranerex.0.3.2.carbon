@@ -1,5 +1,5 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- The Cerium tenants' workflow package (stand-in servers): WindscreenClaim and InsureNewItem, the workflows the tenants start by name. -->
+<!-- The Cerium tenants' workflow package: WindscreenClaim and InsureNewItem, the workflows the tenants start by name. QuameDex reads it as its local package (embedded in Syretia.Cerium.QuameDex); the stand-in servers upload this same file as the package's version 0.3.2 for the tenants that download it. -->
 <carbonModel Id="c0000000-0000-4000-8000-000000000002" name="CeriumBranerex" packageId="dbf8fb3f-655f-008c-4ce4-70a6cb863e7e" packageVersionMajor="0" packageVersionMinor="3" packageVersionBuild="2">
   <dataGroups>
     <carbonModelHasDataGroups><dataGroup Id="c0000000-0000-4000-8000-000000000021" name="Windscreen"><dataItems><dataGroupHasDataItems>
