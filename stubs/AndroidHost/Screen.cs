@@ -63,7 +63,8 @@ namespace AndroidHost
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => Open(Dialog.ActionSheet(args)));
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => Open(Dialog.Prompt(args)));
             Forms.QuitRequested += (sender, e) => Environment.Exit(0);
-            Android.Content.Context.ActivityRequested += intent => Say($"(the system opens {intent?.Data} for {intent?.Action})");
+            Android.Content.Context.ActivityRequested += intent =>
+                Say(intent?.Data == null ? $"(the system opens {intent?.Action})" : $"(the system opens {intent.Data} for {intent.Action})");
             // As Forms.Init does on Android: the renderers the assemblies export (the app's are loaded by now).
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
 
@@ -555,7 +556,8 @@ namespace AndroidHost
                     return "page at " + url.Url;
                 case HtmlWebViewSource html:
                     string text = WebUtility.HtmlDecode(Regex.Replace(html.Html ?? string.Empty, "<[^>]*>", " "));
-                    return Regex.Replace(text, @"\s+", " ").Trim();
+                    text = Regex.Replace(text, @"\s+", " ").Trim();
+                    return text.Length == 0 ? "(empty page)" : text;
                 default:
                     return "(empty page)";
             }
