@@ -499,9 +499,10 @@ namespace AndroidHost
                     });
                     break;
                 case ViewCell viewCell:
+                    bool outer = rendering.ControlsOnly;
                     rendering.ControlsOnly = true;
                     Walk(viewCell.View, rendering);
-                    rendering.ControlsOnly = false;
+                    rendering.ControlsOnly = outer;
                     break;
             }
         }
