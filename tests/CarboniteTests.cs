@@ -58,7 +58,7 @@ namespace Tests
         private const string Subject = "0a7e5b1c-0000-4000-8000-000000000003";
 
         /// <summary>An Android presentation for Data/SimpleWorkflow.xml: the Capture step shows both items.</summary>
-        private const string Presentation = @"<presentations><carbonModelHasPresentations>
+        internal const string Presentation = @"<presentations><carbonModelHasPresentations>
   <presentation Id='00000000-0000-0000-0000-000000000050' targets='AndroidPhone'><stepPresentations><presentationHasStepPresentations>
     <stepPresentation Id='00000000-0000-0000-0000-000000000051' caption='Your details'>
       <dataCaptureStep><stepPresentationReferencesDataCaptureStep><dataCaptureStep Id='00000000-0000-0000-0000-000000000021' /></stepPresentationReferencesDataCaptureStep></dataCaptureStep>
@@ -173,7 +173,7 @@ namespace Tests
             ((IButtonController)button).SendClicked();
         }
 
-        private static IEnumerable<Element> Descendants(Element element) =>
+        internal static IEnumerable<Element> Descendants(Element element) =>
             ((IElementController)element).LogicalChildren.SelectMany(c => new[] { c }.Concat(Descendants(c)));
 
         private async Task<T> Until<T>(Func<T> probe, string what) where T : class

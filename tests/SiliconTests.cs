@@ -10,9 +10,11 @@ using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
 using CalveTor.Nitrogen.Carbonite.Portable.Dtos;
 using CalveTor.Nitrogen.Carbonite.Portable.Services;
 using CalveTor.Nitrogen.Carbonite.Portable.ViewModels;
+using CalveTor.Nitrogen.Carbonite.Portable.Views;
 using CalveTor.Nitrogen.Common;
 using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
+using CalveTor.Nitrogen.Common.Converters;
 using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Data.Oxide;
@@ -27,15 +29,19 @@ using CalveTor.Silicon.Common;
 using CalveTor.Silicon.Common.Common;
 using CalveTor.Silicon.Common.Contracts;
 using CalveTor.Silicon.Common.Contracts.Dtos;
+using CalveTor.Silicon.Common.Contracts.Messages.Command;
 using CalveTor.Silicon.Common.Contracts.Messages.Event;
 using CalveTor.Silicon.Common.Services;
 using CalveTor.Silicon.Common.TaskListeners;
 using CalveTor.Silicon.ViewModels;
 using CalveTor.Silicon.ViewModels.Login;
+using CalveTor.Silicon.Views;
+using CalveTor.Silicon.Views.Login;
 using GalaSoft.MvvmLight.Ioc;
 using Syretia.Silicon.Fleet;
 using Syretia.Silicon.Fleet.Services;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Tests
@@ -47,7 +53,7 @@ namespace Tests
     [Collection("Nitrogen")]
     public sealed class SiliconTests : IDisposable
     {
-        private const string NewPerson = "082 555 0101", PersonWithLogin = "+27 82 555 0202", Stranger = "082 555 0999";
+        private const string NewPerson = "082 555 0101", PersonWithLogin = "+27 82 555 0202", Stranger = "082 555 0999", OtherNewPerson = "082 555 0303";
         private static readonly Guid NorthPackage = new Guid("a1000000-0000-4000-8000-00000000000a"), SouthPackage = new Guid("b2000000-0000-4000-8000-00000000000b");
         private readonly string _folder = Directory.CreateTempSubdirectory("silicon-tests").FullName;
         private readonly FakePotassium _potassium = new FakePotassium();
@@ -78,6 +84,7 @@ namespace Tests
             CalveTorInfrastructure.HeliumHostUrlConfigurable = _helium.Url;
             _potassium.Knows(NewPerson, "Thandi", "Mokoena");
             _potassium.Knows(PersonWithLogin, "Pieter", "Botha", "pbotha", "4321");
+            _potassium.Knows(OtherNewPerson, "Lerato", "Dlamini");
             Record<ConfirmPersonExistanceSuccessEvent>(_ => "OTP sent");
             Record<ConfirmPersonExistanceFailureEvent>(e => "OTP refused: " + e.ErrorMessage);
             Record<ValidateOTPFailureEvent>(e => "OTP rejected: " + e.ErrorMessage);
@@ -154,18 +161,7 @@ namespace Tests
         [Fact]
         public async Task ChosenStockyard_HomeListHoldsOnlyTheWorkflowsOfItsPackages()
         {
-            var pieter = _potassium.PersonWith(PersonWithLogin);
-            pieter.Yards.Add(new EnabledCarbonWorkflowDto { NodeId = Guid.NewGuid(), DisplayName = "North Yard", LinkedCarbonWorkflows = new() { NorthPackage } });
-            pieter.Yards.Add(new EnabledCarbonWorkflowDto { NodeId = Guid.NewGuid(), DisplayName = "South Yard", LinkedCarbonWorkflows = new() { SouthPackage } });
-            StoreDownloadedWorkflow(NorthPackage, "Intake");
-            StoreDownloadedWorkflow(SouthPackage, "Dispatch");
-            _ = new Application();
-            StartApplication(withCarbonite: true);
-            var login = new UserLoginViewModel { SelectedItem = await Register(PersonWithLogin, null), Pin = "4321" };
-            login.SignInCommand.Execute(null); // signs in, fetches the person's yards, then their workflows
-            await Until(() => _events.Contains("logged in"), "the user is logged in");
-            var models = Container.Current.Resolve<ICarbonModelService>();
-            await Until(() => models.AllWorkflows.Count == 2 && !models.IsBusyRefreshing, "the yards' workflows are loaded");
+            await SignInWithYards(("North Yard", NorthPackage, "Intake"), ("South Yard", SouthPackage, "Dispatch"));
 
             var home = new MainHomeViewModel();
             Assert.Empty(home.Workflows); // no yard chosen yet
@@ -178,6 +174,90 @@ namespace Tests
                 Assert.Equal(new[] { workflow }, home.Workflows.OfType<StartableWorkflowViewModel>().Select(w => w.WorkflowName));
             }
             Assert.Equal(2, _events.Count(e => e == "yard changed"));
+        }
+
+        [Fact]
+        public async Task WorkflowStartedFromTheHomeList_AsTheDownloaderStoredIt_RunsToTheEndAndWaitsForUpload()
+        {
+            var user = await SignInWithYards(("North Yard", NorthPackage, "Intake"));
+            var home = Show(() => new MainHomeView());
+            _users.SetSelectedStockyard(user.UserId, user.Stockyards.Single().NodeId);
+
+            ((MainHomeViewModel)home.BindingContext).Workflows.OfType<StartableWorkflowViewModel>().Single().StartWorkflowCommand.Execute(null);
+            var view = await Until(() => home.Navigation.ModalStack.OfType<WorkflowView>().SingleOrDefault(), "the workflow page is pushed");
+            (await Until(() => CarboniteTests.Descendants(view).OfType<Entry>().SingleOrDefault(), "the Capture step shows")).Text = "Alice";
+            await Tap(view, "Yes");
+            await Tap(view, "Next");
+            await Tap(view, "Submit");
+            await Until(() => home.Navigation.ModalStack.Count == 0, "the workflow page closes");
+
+            var item = Container.Current.Resolve<ICarbonWorkflowManagementService>().GetNextCarbonWorkflowItemForUpload();
+            Assert.True(item != null, "no workflow waits for upload\n" + _log);
+            Assert.Equal((NorthPackage, "Intake"), (item.ModelPackageId, item.WorkflowInitiationName));
+            Assert.Contains(item.WorkflowItemState, new[] { CarbonWorkflowItemState.PendingUpload, CarbonWorkflowItemState.UploadFailed }); // offline, the uploader may have tried already
+            Assert.Equal("Alice", XDocument.Load(item.UploadItems.Single().Path).Root.Element("CapturedData").Element("Person").Element("FullName").Value);
+        }
+
+        [Fact]
+        public async Task TwoPeopleRegisterInOneRun_EachStartsFromAnEmptyForm()
+        {
+            StartApplication();
+            var page = Show(() => new LoginManagerView());
+
+            foreach (var cellphone in new[] { NewPerson, OtherNewPerson })
+            {
+                Messaging.Send(new LoginManagerChangeViewToNewUserCommand()); // "New User"
+                var verification = await Until(() => Shown<UserVerificationView>(page), "the verification form");
+                var entries = CarboniteTests.Descendants(verification).OfType<Entry>().ToList(); // the number, the OTP
+                Assert.Equal((true, false), (string.IsNullOrEmpty(entries[0].Text), ((View)entries[1].Parent).IsVisible));
+                entries[0].Text = cellphone;
+                await Tap(verification, "Request OTP");
+                await Until(() => ((View)entries[1].Parent).IsVisible, "the OTP field");
+                entries[1].Text = _potassium.SmsTo(cellphone);
+                await Tap(verification, "Submit");
+                var registration = await Until(() => Shown<UserRegistrationView>(page), "the PIN form");
+                var pins = CarboniteTests.Descendants(registration).OfType<Entry>().ToList();
+                Assert.All(pins, pin => Assert.True(string.IsNullOrEmpty(pin.Text)));
+                pins[0].Text = pins[1].Text = "2580";
+                await Tap(registration, "Submit");
+                await Until(() => Shown<UserLoginView>(page), "the sign-in form");
+            }
+
+            Assert.All(new[] { NewPerson, OtherNewPerson }, cellphone => Assert.True(_users.GetUserByCellphoneNumber(cellphone)?.IsRegistered));
+        }
+
+        [Fact]
+        public async Task ClearAllUsers_Confirmed_RemovesEveryUserAndShowsRegistration()
+        {
+            StartApplication();
+            await Register(NewPerson, "2580");
+            var page = Show(() => new LoginManagerView());
+            var alerts = new ConcurrentQueue<string>();
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (_, alert) =>
+            {
+                alerts.Enqueue($"{alert.Title}: {alert.Accept}/{alert.Cancel}");
+                alert.SetResult(true);
+            });
+
+            Container.Current.Resolve<UserLoginViewModel>().ClearAllUsersCommand.Execute(null);
+
+            await Until(() => Shown<UserVerificationView>(page), "the registration form");
+            Assert.Equal(new[] { "Remove All Users: Remove All/Cancel" }, alerts);
+            Assert.Empty(_users.GetAllRegisteredUsers());
+        }
+
+        [Fact]
+        public async Task RefreshWorkflows_WhenTheRefreshEnds_TheButtonIsEnabledAgain()
+        {
+            await SignInWithYards(("North Yard", NorthPackage, "Intake"));
+            var page = Show(() => new ApplicationInformationView());
+            var button = CarboniteTests.Descendants(page).OfType<Button>().Single(b => b.Text == "Refresh Workflows");
+            var spinner = (ActivityIndicator)((Grid)button.Parent).Children.Single(c => c is ActivityIndicator);
+
+            await Tap(page, "Refresh Workflows");
+
+            Assert.False(button.IsEnabled && !spinner.IsVisible, "the refresh did not start");
+            await Until(() => button.IsEnabled && !spinner.IsVisible, "the refresh ends");
         }
 
         /// <summary>The verification page, wired as UserVerificationView wires it: the number typed, an OTP requested.</summary>
@@ -213,13 +293,68 @@ namespace Tests
             return _users.GetUserByCellphoneNumber(cellphone);
         }
 
+        /// <summary>
+        /// Pieter, with a yard for each package, signs in; the packages are kept as the downloader
+        /// keeps them, and the yards' workflows are loaded.
+        /// </summary>
+        private async Task<User> SignInWithYards(params (string Yard, Guid Package, string Workflow)[] yards)
+        {
+            foreach (var (yard, package, workflow) in yards)
+            {
+                _potassium.PersonWith(PersonWithLogin).Yards.Add(new EnabledCarbonWorkflowDto { NodeId = Guid.NewGuid(), DisplayName = yard, LinkedCarbonWorkflows = new() { package } });
+                StoreDownloadedWorkflow(package, workflow);
+            }
+            _ = new Application(); // the head loads the app, whose constructor starts the services
+            StartApplication(withCarbonite: true);
+            var login = new UserLoginViewModel { SelectedItem = await Register(PersonWithLogin, null), Pin = "4321" };
+            login.SignInCommand.Execute(null); // signs in, fetches the person's yards, then their workflows
+            await Until(() => _events.Contains("logged in"), "the user is logged in");
+            var models = Container.Current.Resolve<ICarbonModelService>();
+            await Until(() => models.AllWorkflows.Count == yards.Length && !models.IsBusyRefreshing, "the yards' workflows are loaded");
+            return _users.GetLoggedInUser();
+        }
+
+        /// <summary>
+        /// A page of the app as App shows it: App's resources (the styling dictionary, App.xaml's
+        /// converter, the texts) and view models are there when it is made, then it is the main page.
+        /// </summary>
+        private static T Show<T>(Func<T> page) where T : Page
+        {
+            var app = Application.Current ?? new Application();
+            foreach (var resource in Container.Current.Resolve<IStylingResourceService>().GetResourceDictionary())
+                app.Resources[resource.Key] = resource.Value;
+            app.Resources["boolToInvalidEntryStyleConverter"] = new BooleanToObjectConverter<Style>();
+            app.Resources["LocalizedStrings"] = Container.Current.Resolve<IResourceService>();
+            Container.Current.RegisterOnce<UserLoginViewModel>();
+            Container.Current.RegisterOnce<UserVerificationViewModel>();
+            Container.Current.RegisterOnce<UserRegistrationViewModel>();
+            Container.Current.RegisterOnce<UserResetPasswordViewModel>();
+            Container.Current.RegisterOnce<ApplicationInformationViewModel>();
+            Container.Current.RegisterOnce<StatusBarViewModel>();
+            var shown = page();
+            app.MainPage = shown;
+            (shown as IPageActions)?.OnNavigatingTo();
+            return shown;
+        }
+
+        /// <summary>The login step that the login page shows now.</summary>
+        private static T Shown<T>(Page page) where T : View => CarboniteTests.Descendants(page).OfType<T>().SingleOrDefault();
+
+        /// <summary>Taps the button with the text once the page shows it enabled.</summary>
+        private async Task Tap(Element page, string text)
+        {
+            Button button = null;
+            await Until(() => (button = CarboniteTests.Descendants(page).OfType<Button>().FirstOrDefault(b => b.Text == text && b.IsVisible && b.IsEnabled)) != null, $"a '{text}' button");
+            ((IButtonController)button).SendClicked();
+        }
+
         /// <summary>Data/SimpleWorkflow.xml as a package's model kept by the downloader, the version Helium recommends.</summary>
         private void StoreDownloadedWorkflow(Guid packageId, string workflowName)
         {
             var model = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Data", "SimpleWorkflow.xml"));
             model.Root.SetAttributeValue("packageId", packageId);
             model.Descendants("workflow").Single(w => (string)w.Attribute("name") == "Simple").SetAttributeValue("name", workflowName);
-            model.Root.Add(XElement.Parse("<presentations><carbonModelHasPresentations><presentation Id='00000000-0000-0000-0000-000000000050' targets='AndroidPhone' /></carbonModelHasPresentations></presentations>"));
+            model.Root.Add(XElement.Parse(CarboniteTests.Presentation));
             _files.WriteAllText($"{packageId}-1.0.0.workflow", model.ToString(), StorageLocation.ApplicationData);
             _helium.ServeVersion(packageId.ToString(), "1.0.0", "1.0.0");
         }
@@ -229,6 +364,18 @@ namespace Tests
         /// <summary>MessagingCenter is process-wide: drops what earlier tests' services subscribed.</summary>
         private static void ClearMessagingCenter() =>
             typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+
+        private async Task<T> Until<T>(Func<T> probe, string what) where T : class
+        {
+            T value = null;
+            await Until(() =>
+            {
+                try { value = probe(); }
+                catch (InvalidOperationException) { } // the page was changing under the look-up
+                return value != null;
+            }, what);
+            return value;
+        }
 
         private async Task Until(Func<bool> probe, string what)
         {

@@ -62,11 +62,10 @@ namespace CalveTor.Silicon.ViewModels
 
         private void UpdateWorkflowInformationString()
         {
-            // Also clears the workflows busy flag through the field, so no property change is
-            // raised and the refresh command's can-execute state is not re-evaluated.
+            // Also clears the workflows busy flag, which turns the refresh command back on.
             Device.BeginInvokeOnMainThread(() => {
                 WorkflowInformation = _carbonModelService.GetWorkflowsLoadedAboutInfo();
-                _isBusyRefreshingWorkflows = false;
+                IsBusyRefreshingWorkflows = false;
             });
         }
         

@@ -22,6 +22,8 @@ namespace CalveTor.Silicon.ViewModels.Login
         public UserRegistrationViewModel()
         {
             _userManagementService = Container.Current.Resolve<IUserManagementService>();
+            // The next person registering finds the form empty and its button on.
+            Messaging.Subscribe<RegisterUserSuccessEvent>(this, _ => { Pin = ConfirmationPin = null; IsTimerButtonEnabled = true; });
         }
 
         public string Pin

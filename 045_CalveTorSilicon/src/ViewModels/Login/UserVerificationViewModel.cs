@@ -118,10 +118,11 @@ namespace CalveTor.Silicon.ViewModels.Login
         {
             var user = _userManagementService.GetRegisteringUser();
             _userId = user?.UserId ?? Guid.Empty;
-            Cellphone = user?.MobileNumber;
+            Cellphone = user?.MobileNumber ?? string.Empty;
             OtpRequested = user?.HasRequestedOtp ?? false;
             Otp = null;
             ErrorMessage = null;
+            IsTimerButtonEnabled = true;
             RaisePropertyChanged(() => CanCancel);
         }
 
