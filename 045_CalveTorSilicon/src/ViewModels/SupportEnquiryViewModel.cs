@@ -133,8 +133,8 @@ namespace CalveTor.Silicon.ViewModels
                 return _sendEmailCommand ?? (_sendEmailCommand = new RelayCommand(async () =>
                 {
                     // The contact number is checked before the details, so only the first missing
-                    // field is reported. When both are present the user is told the email cannot
-                    // be sent, and SendEmail is not called here.
+                    // field is reported. When both are present the enquiry goes to the device's
+                    // e-mail composer, if it can send.
                     if (String.IsNullOrWhiteSpace(ContactNumber))
                     {
                         ShowAlert("Support Enquiry", "Please provide a contact number");
@@ -142,6 +142,10 @@ namespace CalveTor.Silicon.ViewModels
                     else if (String.IsNullOrWhiteSpace(EnquiryDetail))
                     {
                         ShowAlert("Support Enquiry", "Please provide the details of the enquiry");
+                    }
+                    else if (CrossMessaging.Current.EmailMessenger.CanSendEmail)
+                    {
+                        await SendEmail(CrossMessaging.Current.EmailMessenger);
                     }
                     else
                     {
