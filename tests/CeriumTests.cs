@@ -21,6 +21,7 @@ using CalveTor.Potassium.Services.Contracts;
 using GalaSoft.MvvmLight.Ioc;
 using Syretia.Cerium;
 using Syretia.Cerium.Common;
+using Syretia.Cerium.Common.Messages.Requests;
 using Syretia.Cerium.Contracts;
 using Syretia.Cerium.Contracts.Dtos;
 using Syretia.Cerium.Contracts.Messages.Commands;
@@ -64,7 +65,8 @@ namespace Tests
             CompositionRoot.Init();
             CompositionRoot.RegisterApplicationInformation(new TestCeriumTenant(), new CeriumApplicationState(), defaults);
             Oxide.Init(new OAuth2Settings());
-            Container.Current.Register<ICeriumClient>(() => new CeriumClient(_cerium.Url));
+            var client = new CeriumClient(_cerium.Url); // one client for the app's life, as CeriumAppBase keeps it
+            Container.Current.Register<ICeriumClient>(() => client);
             Container.Current.Register<IStylingResourceService, CeriumStylingResource>();
             Container.Current.Register<IResourceService, TestResources>();
             Container.Current.RegisterOnce<IUserManagementService, UserManagementService>();
@@ -191,6 +193,21 @@ namespace Tests
 
             Assert.Equal((false, "Unknown ID number"), (response.IsSuccessful, response.UiMessage));
             Assert.False(Users.HasUser());
+        }
+
+        [Fact]
+        public async Task CeriumCalls_EachCarriesOnlyItsOwnToken()
+        {
+            _cerium.Serve("/cerium/getPolicyInformation", Policy(true));
+            _cerium.Serve("/cerium/register", "{\"IsSuccessful\":false}");
+            var client = Container.Current.Resolve<ICeriumClient>();
+
+            await Task.WhenAll(Enumerable.Range(0, 8).Select(i => client.GetPolicyInformation(new GetPolicyInformationRequest(), "t" + i)));
+            await Users.RegistrationUser("Ann", "Lee", "0820000000", "123");
+
+            var received = _cerium.Received.ToList();
+            Assert.Equal(Enumerable.Range(0, 8).Select(i => "Bearer t" + i).OrderBy(t => t), received.Where(r => r.Path == "/cerium/getPolicyInformation").Select(r => r.Authorization).OrderBy(t => t));
+            Assert.Null(received.Single(r => r.Path == "/cerium/register").Authorization);
         }
 
         private async Task<AssistanceRequest> RequestAssistance(string stateReply)

@@ -184,6 +184,9 @@ namespace Tests
 
         public void Serve(string path, string body) => _replies[path] = body;
 
+        /// <summary>The path and Authorization header of each request, in the order they came.</summary>
+        public ConcurrentQueue<(string Path, string Authorization)> Received { get; } = new ConcurrentQueue<(string, string)>();
+
         /// <summary>Helium's version record; versions are sent as _Major/_Minor/_Build/_Revision objects.</summary>
         public void ServeVersion(string id, string latest, string minimum, string storeUrl = null) =>
             Serve("/api/appversion/" + id,
@@ -203,6 +206,7 @@ namespace Tests
                 HttpListenerContext context;
                 try { context = await _listener.GetContextAsync(); }
                 catch (Exception) { return; }
+                Received.Enqueue((context.Request.Url.AbsolutePath, context.Request.Headers["Authorization"]));
                 var found = _replies.TryGetValue(context.Request.Url.AbsolutePath, out var body);
                 var bytes = Encoding.UTF8.GetBytes(body ?? string.Empty);
                 context.Response.StatusCode = found ? 200 : 404;

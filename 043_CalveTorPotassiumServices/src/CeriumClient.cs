@@ -32,14 +32,16 @@ namespace CalveTor.Potassium.Services
         /// </summary>
         protected async Task<T> Post<T>(CeriumRequest request, string route, string accessToken = null)
         {
-            // The bearer header is set only when a non-blank token is passed. It goes on the
-            // shared client's default headers, not on this one request.
+            // The bearer header is set only when a non-blank token is passed, on this one request.
+            var message = new HttpRequestMessage(HttpMethod.Post, BaseApiUrl + "/" + route)
+            {
+                Content = new StringContent(Serialize(request), Encoding.UTF8, "application/json")
+            };
             if (!string.IsNullOrWhiteSpace(accessToken))
             {
-                _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
+                message.Headers.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
             }
-            var json = new StringContent(Serialize(request), Encoding.UTF8, "application/json");
-            var result = await _httpClient.PostAsync(BaseApiUrl + "/" + route, json).ConfigureAwait(false);
+            var result = await _httpClient.SendAsync(message).ConfigureAwait(false);
             if (!result.IsSuccessStatusCode)
             {
                 throw new Exception($"Request failed with ErrorCode:{result.StatusCode}");
