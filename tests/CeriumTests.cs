@@ -32,6 +32,7 @@ using Syretia.Cerium.ViewModels;
 using Syretia.Cerium.Views;
 using Syretia.Samarium.ViewModels;
 using Xamarin.Forms;
+using AlertArguments = Xamarin.Forms.Internals.AlertArguments;
 using Xunit;
 
 namespace Tests
@@ -158,6 +159,28 @@ namespace Tests
             await Next<PolicyInformationUpdatedEvent>();
             var service = Users.GetUser().Policy.EnabledServices.Single();
             Assert.Equal(("P-1", "Roadside Assist"), (Users.GetUser().Policy.PolicyNumber, service.ServiceGroupings.Single()));
+        }
+
+        [Fact]
+        public async Task LandingGate_PolicyRefreshFails_TellsTheMemberWhoRetries()
+        {
+            SetMember(RegistrationState.Registered, true);
+            Application.Current.MainPage = new ContentPage();
+            var alerts = new List<AlertArguments>();
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => { lock (alerts) alerts.Add(alert); });
+            Record<PolicyInformationUpdatedEvent>();
+
+            Gate(out _);
+            for (var i = 0; i < 100 && alerts.Count == 0; i++)
+                await Task.Delay(50);
+
+            var shown = Assert.Single(alerts);
+            Assert.Equal(("Policy Information", "Retry"), (shown.Title, shown.Accept));
+            Assert.Empty(_messages);
+            _cerium.Serve("/cerium/getPolicyInformation", Policy(true));
+            shown.SetResult(true);
+            await Next<PolicyInformationUpdatedEvent>();
+            Assert.Equal("P-1", Users.GetUser().Policy.PolicyNumber);
         }
 
         [Theory]

@@ -73,7 +73,26 @@ namespace Syretia.Cerium.Services.MessageHandlers
             Messaging.Send(new DismissLandingPageCommand(waitForPolicyRefresh: !policyJustRead));
 
             if (!policyJustRead)
-                userManagementService.UpdatePolicyInformation().ContinueWith(t => Logger.LogException(t.Exception), System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted);
+                RefreshPolicy(userManagementService);
+        }
+
+        /// <summary>
+        /// A failed read is shown on the main page; the member retries (signing in again when
+        /// needed), or goes on with the policy kept from the last read.
+        /// </summary>
+        private async void RefreshPolicy(IUserManagementService userManagementService)
+        {
+            var response = await userManagementService.UpdatePolicyInformation().ConfigureAwait(false);
+            if (response.IsSuccessful)
+                return;
+
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                if (await Application.Current.MainPage.DisplayAlert("Policy Information", response.UiMessage, "Retry", "OK"))
+                    RefreshPolicy(userManagementService);
+                else
+                    Messaging.Send(new PolicyInformationUpdatedEvent());
+            });
         }
 
         private void ShowOverLanding<TPage>() where TPage : Page, new()
