@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using CalveTor.Nitrogen.Carbonite.Portable.Dtos;
+using CalveTor.Nitrogen.Carbonite.Portable.Messages;
 using CalveTor.Nitrogen.Carbonite.Portable.ViewModels;
 using CalveTor.Nitrogen.Common;
 using CalveTor.Nitrogen.Common.Contracts;
@@ -146,16 +147,18 @@ namespace Tests
         }
 
         [Fact]
-        public async Task LandingGate_RegisteredWithActivePolicy_DismissesLandingAndRefreshesThePolicy()
+        public async Task LandingGate_RegisteredWithActivePolicy_DismissesLandingRefreshesThePolicyAndStartsUploads()
         {
             SetMember(RegistrationState.Registered, true);
             _cerium.Serve("/cerium/getPolicyInformation", Policy(true));
             Record<DismissLandingPageCommand>();
             Record<PolicyInformationUpdatedEvent>();
+            Record<StartWorkflowDataUploaderCommand>();
 
             Assert.Null(Gate(out _));
 
             Assert.True((await Next<DismissLandingPageCommand>()).WaitForPolicyRefresh);
+            await Next<StartWorkflowDataUploaderCommand>();
             await Next<PolicyInformationUpdatedEvent>();
             var service = Users.GetUser().Policy.EnabledServices.Single();
             Assert.Equal(("P-1", "Roadside Assist"), (Users.GetUser().Policy.PolicyNumber, service.ServiceGroupings.Single()));
@@ -294,6 +297,24 @@ namespace Tests
 
             Assert.Equal((false, "No cover"), (response.IsSuccessful, response.UiMessage));
             Assert.Null(Requests.GetActiveAssistanceRequest());
+        }
+
+        [Fact]
+        public async Task WorkflowPage_OverTheFlyoutMainPage_IsPushedOverIt()
+        {
+            var app = new Application { MainPage = new FlyoutPage { Flyout = new ContentPage { Title = "Menu" }, Detail = new ContentPage() } };
+            new Head().Load(app); // Android's navigation: no page stack outside a NavigationPage
+            await NavigationHelper.PushModalAsync(new ContentPage());
+            var workflowPage = new ContentPage();
+
+            await NavigationHelper.PopToRootAndPushModalAsync(workflowPage, animated: false, clearModalStack: true);
+
+            Assert.Same(workflowPage, Assert.Single(app.MainPage.Navigation.ModalStack));
+        }
+
+        private sealed class Head : Xamarin.Forms.Platform.Android.FormsApplicationActivity
+        {
+            public void Load(Application app) => LoadApplication(app);
         }
 
         private sealed class TestCeriumTenant : CeriumTenantConfig

@@ -52,7 +52,9 @@ namespace CalveTor.Nitrogen.Common.Helpers
                 await Navigation.PopModalAsync(animated);
             }
 
-            await Navigation.PopToRootAsync(animated);
+            // Only a page stack (a NavigationPage's) has a root to pop to.
+            if (Navigation.NavigationStack.Count > 1)
+                await Navigation.PopToRootAsync(animated);
             await Navigation.PushModalAsync(page, animated);
         }
     }

@@ -4,6 +4,7 @@ using Syretia.Cerium.Contracts;
 using Syretia.Cerium.Contracts.Messages.Commands;
 using Syretia.Cerium.Contracts.Messages.Events;
 using Syretia.Cerium.Views;
+using CalveTor.Nitrogen.Carbonite.Portable.Messages;
 using CalveTor.Nitrogen.Common.Contracts.Messages;
 using CalveTor.Nitrogen.Common.Contracts.Messages.Commands;
 using CalveTor.Nitrogen.Common.Data.Container;
@@ -17,7 +18,7 @@ namespace Syretia.Cerium.Services.MessageHandlers
     /// The landing gate, and the end of the app. Once the app is loaded, and after each policy
     /// read while the landing page shows, it decides where the member goes: an unregistered member
     /// registers, a member without an active policy sees the policy error page, and any other
-    /// member goes on to the main page.
+    /// member goes on to the main page, and the member's workflow data is uploaded from then on.
     /// </summary>
     public class AppMessageHandler
     {
@@ -71,6 +72,7 @@ namespace Syretia.Cerium.Services.MessageHandlers
 
             _landingDismissed = true;
             Messaging.Send(new DismissLandingPageCommand(waitForPolicyRefresh: !policyJustRead));
+            Messaging.Send(new StartWorkflowDataUploaderCommand());
 
             if (!policyJustRead)
                 RefreshPolicy(userManagementService);

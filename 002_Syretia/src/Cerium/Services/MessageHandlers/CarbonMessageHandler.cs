@@ -280,6 +280,7 @@ namespace Syretia.Cerium.Services.MessageHandlers
                 {
                     Logger.LogException(ex);
                     PromptUserError();
+                    CleanupForNonCompletedWorkflow();
                 }
             });
         }
@@ -311,6 +312,7 @@ namespace Syretia.Cerium.Services.MessageHandlers
                 {
                     Logger.LogException(ex);
                     PromptUserError();
+                    _workflowStateService.IsBusyWithWorkflow = false;
                 }
             });
         }
