@@ -14,6 +14,8 @@ using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Data.Oxide;
 using CalveTor.Nitrogen.Common.Helpers;
+using CalveTor.Nitrogen.Common.Location;
+using CalveTor.Nitrogen.Common.Location.Contracts;
 using CalveTor.Nitrogen.Oxide;
 using CalveTor.Nitrogen.Oxide.Contracts.Dtos;
 using CalveTor.Nitrogen.Sqlite.Common;
@@ -31,6 +33,7 @@ using Syretia.Cerium.Services;
 using Syretia.Cerium.Services.MessageHandlers;
 using Syretia.Cerium.ViewModels;
 using Syretia.Cerium.Views;
+using Syretia.Cerium.Views.Main;
 using Syretia.Samarium.ViewModels;
 using Xamarin.Forms;
 using AlertArguments = Xamarin.Forms.Internals.AlertArguments;
@@ -262,6 +265,23 @@ namespace Tests
             var updated = (await Next<RequestUpdatedEvent>()).Request;
             Assert.Equal(("REF-7", expected, "Sam", 1.5), (updated.Reference, updated.RequestStateBase.State, updated.ServiceProviderName, updated.ServiceProviderLocation.Latitude));
             Assert.Equal(stillActive ? request.BrokerageId : (Guid?)null, Requests.GetActiveAssistanceRequest()?.BrokerageId);
+        }
+
+        [Fact]
+        public async Task HomeCard_ActiveRequest_ShowsEachNewStateAndProvider()
+        {
+            Application.Current.Resources = new Syretia.Cerium.VALDERO.Resources.VALDEROResourceDictionary(); // as the app's main page has them
+            Container.Current.Register<HomeViewModel>();
+            Container.Current.Register<ILocationService>(() => new LocationService(new LocationConfig(), new NoTaskListeners()));
+            var home = new HomeView();
+            Record<RequestUpdatedEvent>();
+
+            await RequestAssistance("{\"IsSuccessful\":true,\"State\":2,\"AssignedServiceProvider\":{\"KnownAs\":\"Sam\"}}");
+            await Next<RequestUpdatedEvent>();
+
+            var card = ((IElementController)home.assistanceRequestedView).LogicalChildren.SelectMany(c => ((IElementController)c).LogicalChildren.Prepend(c)).OfType<Label>().Select(l => l.Text);
+            Assert.Contains("Sam", card);
+            Assert.Contains(RequestState.ServiceProviderAssigned.ToString(), string.Join("|", card));
         }
 
         [Fact]

@@ -57,6 +57,8 @@ namespace Syretia.Cerium.Views.Main
             else
                 SetupMenuBar();
 
+            // The request changes in place: its card reads it afresh.
+            assistanceRequestedView.BindingContext = null;
             assistanceRequestedView.BindingContext = open ? request : null;
             assistanceRequestedView.IsVisible = open;
             actionMenu.IsVisible = !open;
