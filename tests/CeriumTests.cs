@@ -34,6 +34,7 @@ using Syretia.Cerium.Services.MessageHandlers;
 using Syretia.Cerium.ViewModels;
 using Syretia.Cerium.Views;
 using Syretia.Cerium.Views.Main;
+using Plugin.Geolocator;
 using Syretia.Samarium.ViewModels;
 using Xamarin.Forms;
 using AlertArguments = Xamarin.Forms.Internals.AlertArguments;
@@ -267,13 +268,35 @@ namespace Tests
             Assert.Equal(stillActive ? request.BrokerageId : (Guid?)null, Requests.GetActiveAssistanceRequest()?.BrokerageId);
         }
 
+        /// <summary>Home as the main page makes it, with the tenant's resources the main page sets.</summary>
+        private static HomeView NewHome()
+        {
+            Application.Current.Resources = new Syretia.Cerium.VALDERO.Resources.VALDEROResourceDictionary();
+            Container.Current.Register<HomeViewModel>();
+            Container.Current.Register<MainMenuViewModel>();
+            Container.Current.Register<ILocationService>(() => new LocationService(new LocationConfig(), new NoTaskListeners()));
+            return new HomeView();
+        }
+
+        [Fact]
+        public async Task Home_Shown_SendsAssistanceToTheMembersGpsPosition()
+        {
+            SetMember(RegistrationState.Registered, true);
+            ((GeolocatorImplementation)CrossGeolocator.Current).Position = new Plugin.Geolocator.Abstractions.Position(-33.9, 18.4);
+            var home = NewHome();
+
+            _ = new MasterPage(new MainMenuView(), home);
+
+            var location = Container.Current.Resolve<HomeViewModel>().AssistanceLocation;
+            for (var i = 0; i < 100 && location.Latitude == 0; i++)
+                await Task.Delay(20);
+            Assert.Equal((-33.9, 18.4), (location.Latitude, location.Longitude));
+        }
+
         [Fact]
         public async Task HomeCard_ActiveRequest_ShowsEachNewStateAndProvider()
         {
-            Application.Current.Resources = new Syretia.Cerium.VALDERO.Resources.VALDEROResourceDictionary(); // as the app's main page has them
-            Container.Current.Register<HomeViewModel>();
-            Container.Current.Register<ILocationService>(() => new LocationService(new LocationConfig(), new NoTaskListeners()));
-            var home = new HomeView();
+            var home = NewHome();
             Record<RequestUpdatedEvent>();
 
             await RequestAssistance("{\"IsSuccessful\":true,\"State\":2,\"AssignedServiceProvider\":{\"KnownAs\":\"Sam\"}}");

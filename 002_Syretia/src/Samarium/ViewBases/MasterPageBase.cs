@@ -17,6 +17,7 @@ namespace Syretia.Samarium.ViewBases
             Master = new ContentPage { Title = "Menu", Content = menu };
             _detail = new ContentPage { Content = home };
             Detail = _detail;
+            home.Genisis();
 
             MessagingService.Subscribe<MainMenuNavigationMessage>(this, HandleMainMenuNavigationMessage);
         }

@@ -89,8 +89,13 @@ namespace Syretia.Cerium.Views.Main
             return InvokeAction(new ActionPrompt("Cancel Request", "Are you sure you want to cancel?", true, () => _viewModel.CancelActiveRequest()));
         }
 
+        /// <summary>
+        /// Shown, Home centres the map on the member's position, where assistance is sent unless
+        /// a place is searched.
+        /// </summary>
         public override void Genisis()
         {
+            _ = homeMap.MoveToGpsLocation();
         }
     }
 }
