@@ -4,6 +4,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using CalveTor.Nitrogen.Carbonite.Portable;
+using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
+using CalveTor.Nitrogen.Carbonite.Portable.TransferClient;
+using CalveTor.Nitrogen.Common.Services;
 using CalveTor.Nitrogen.Carbonite.Portable.Dtos;
 using CalveTor.Nitrogen.Carbonite.Portable.Messages;
 using CalveTor.Nitrogen.Carbonite.Portable.ViewModels;
@@ -35,6 +39,7 @@ using Syretia.Cerium.ViewModels;
 using Syretia.Cerium.Views;
 using Syretia.Cerium.Views.Main;
 using Plugin.Geolocator;
+using Syretia.Samarium.Controls;
 using Syretia.Samarium.ViewModels;
 using Xamarin.Forms;
 using AlertArguments = Xamarin.Forms.Internals.AlertArguments;
@@ -173,15 +178,12 @@ namespace Tests
         {
             SetMember(RegistrationState.Registered, true);
             Application.Current.MainPage = new ContentPage();
-            var alerts = new List<AlertArguments>();
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => { lock (alerts) alerts.Add(alert); });
+            var alerts = RecordAlerts();
             Record<PolicyInformationUpdatedEvent>();
 
             Gate(out _);
-            for (var i = 0; i < 100 && alerts.Count == 0; i++)
-                await Task.Delay(50);
 
-            var shown = Assert.Single(alerts);
+            var shown = Assert.Single(await UntilAlerts(alerts));
             Assert.Equal(("Policy Information", "Retry"), (shown.Title, shown.Accept));
             Assert.Empty(_messages);
             _cerium.Serve("/cerium/getPolicyInformation", Policy(true));
@@ -294,6 +296,83 @@ namespace Tests
         }
 
         [Fact]
+        public async Task MenuFooter_EnvironmentTapped_OpensApplicationInformationWithItsDeveloperMenu()
+        {
+            SetMember(RegistrationState.Registered, true);
+            var styling = Application.Current.Resources;
+            var app = new Application { Resources = styling };
+            new Head().Load(app);
+            var home = NewHome();
+            Container.Current.Register<CarbonConfiguration>();
+            Container.Current.Register(() => new SasTokenConfiguration { BlobStoreSasTokenConfiguration = new BlobStoreSasTokenConfiguration(), ServiceBusSasTokenConfiguration = new ServiceBusSasTokenConfiguration() });
+            var listeners = new NoTaskListeners();
+            Container.Current.Register<ILocationTaskListener>(() => listeners);
+            Container.Current.Register<ICarboniteTaskListener>(() => listeners);
+            Container.Current.Register<IConnectivityService, ConnectivityService>();
+            DependencyService.RegisterSingleton<IConnectivityPlatformService>(new OfflineConnectivityPlatformService());
+            Carbonite.Init();
+            Container.Current.Register<ApplicationInformationViewModel>();
+            app.MainPage = new MasterPage(new MainMenuView(), home);
+
+            var footer = Descendants(((FlyoutPage)app.MainPage).Flyout).OfType<MainMenuFooter>().Single();
+            Assert.DoesNotContain(Descendants(footer), e => e is Button b && b.IsVisible); // no log-out command is bound
+            Descendants(footer).OfType<Label>().Single(l => l.Text == "Production").GestureRecognizers.OfType<TapGestureRecognizer>().Single().Command.Execute(null);
+
+            var page = Assert.IsType<ApplicationInformationView>(await Until(() => app.MainPage.Navigation.ModalStack.LastOrDefault()));
+            var developerMenu = Descendants(page).OfType<Label>().Single(l => l.Text == "Developer Menu").Parent;
+            Assert.False(((VisualElement)developerMenu).IsVisible);
+            ((ApplicationInformationViewModel)page.BindingContext).ShowDeveloperMenuCommand.Execute(null);
+            Assert.True(((VisualElement)developerMenu).IsVisible);
+
+            var alerts = RecordAlerts();
+            ((IButtonController)Descendants(page).OfType<Button>().Single(b => b.Text == "Release Notes")).SendClicked();
+            var notes = Assert.Single(await UntilAlerts(alerts));
+            Assert.Equal("Cerium Test", notes.Title);
+            Assert.Contains("Initial Release", notes.Message);
+        }
+
+        [Fact]
+        public async Task Profile_RequestPolicyDocument_CeriumSendsItAndTheMemberIsTold()
+        {
+            SetMember(RegistrationState.Registered, true);
+            _cerium.Serve("/cerium/requestPolicyPdf", "{\"IsSuccessful\":true}");
+            Application.Current.MainPage = new ContentPage();
+            var alerts = RecordAlerts();
+
+            ((IButtonController)Descendants(new Profile()).OfType<Button>().Single(b => b.Text == "Request Policy Document")).SendClicked();
+
+            Assert.Equal("Policy Document", Assert.Single(await UntilAlerts(alerts)).Title);
+            Assert.Equal("Bearer token-member", _cerium.Received.Single(r => r.Path == "/cerium/requestPolicyPdf").Authorization);
+        }
+
+        private List<AlertArguments> RecordAlerts()
+        {
+            var alerts = new List<AlertArguments>();
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => { lock (alerts) alerts.Add(alert); });
+            return alerts;
+        }
+
+        private static async Task<List<AlertArguments>> UntilAlerts(List<AlertArguments> alerts)
+        {
+            for (var i = 0; i < 100 && alerts.Count == 0; i++)
+                await Task.Delay(50);
+            return alerts;
+        }
+
+        private static IEnumerable<Element> Descendants(Element element) =>
+            ((IElementController)element).LogicalChildren.SelectMany(c => new[] { c }.Concat(Descendants(c)));
+
+        private static async Task<T> Until<T>(Func<T> probe) where T : class
+        {
+            for (var i = 0; i < 200; i++)
+            {
+                if (probe() is T found) return found;
+                await Task.Delay(25);
+            }
+            return null;
+        }
+
+        [Fact]
         public async Task HomeCard_ActiveRequest_ShowsEachNewStateAndProvider()
         {
             var home = NewHome();
@@ -365,7 +444,7 @@ namespace Tests
             public TestCeriumTenant() { ApplicationTitle = "Cerium Test"; AndroidProductPlatformId = TestTenant.ProductId; }
             public override string CallCentreNumber => "000";
             public override bool EnableAnimationOnNavigation => false;
-            public override ReleaseNotesBase ReleaseNotes => null;
+            public override ReleaseNotesBase ReleaseNotes { get; } = new Syretia.Cerium.VALDERO.VALDEROReleaseNotes();
             public override List<ViewableActionItem> GetActionItems() => new List<ViewableActionItem>();
             public override IEnumerable<WorkflowSource> CreateWorkflowSources() => new List<WorkflowSource>();
             public override CarbonStylingPalette GetCarbonStylingPalette() => new CarbonStylingPalette();

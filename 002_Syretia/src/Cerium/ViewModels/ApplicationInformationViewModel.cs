@@ -85,6 +85,8 @@ namespace Syretia.Cerium.ViewModels
 
         public RelayCommand CancelActiveRequestCommand => new RelayCommand(() => _requestManagementService.ClearAllRequests());
 
+        public RelayCommand ShowReleaseNotesCommand => new RelayCommand(_userManagementService.ShowReleaseNotes);
+
         public RelayCommand UpdateAppVersionCommand => new RelayCommand(ApplicationUsabilityHelper.SendOpenStoreFrontCommand);
 
         /// <summary>

@@ -1,14 +1,17 @@
 using System.Windows.Input;
+using Syretia.Cerium.Views;
+using CalveTor.Nitrogen.Common.Helpers;
 using Xamarin.Forms;
 
 namespace Syretia.Samarium.Controls
 {
     /// <summary>
-    /// The foot of the main menu: the environment the app runs in and the log-out button.
+    /// The foot of the main menu: the environment the app runs in, which opens the application's
+    /// information, and the log-out button.
     /// </summary>
     public class MainMenuFooter : SyretiaControl
     {
-        private readonly Button _logoutButton = new Button();
+        private readonly Button _logoutButton = new Button { IsVisible = false };
         private readonly Label _environmentLabel = new Label { HorizontalOptions = LayoutOptions.Center };
 
         public static readonly BindableProperty IconSourceProperty = CreateBindable<ImageSource>(nameof(IconSource), OnIconSourceChanged);
@@ -17,6 +20,8 @@ namespace Syretia.Samarium.Controls
 
         public MainMenuFooter()
         {
+            // The environment opens the application's information, with its developer menu.
+            _environmentLabel.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => NavigationHelper.PushModalAsync(new ApplicationInformationView())) });
             Children.Add(_logoutButton);
             Children.Add(_environmentLabel);
         }

@@ -1,3 +1,7 @@
+using System;
+using Syretia.Cerium.Contracts;
+using CalveTor.Nitrogen.Common.Data.Container;
+using CalveTor.Nitrogen.Common.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -12,6 +16,15 @@ namespace Syretia.Cerium.Views.Main
         public Profile()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Cerium sends the member the policy document; the member is told whether it will.
+        /// </summary>
+        private async void RequestPolicyDocument(object sender, EventArgs e)
+        {
+            var response = await Container.Current.Resolve<IUserManagementService>().SendRequestPolicyPdf();
+            UserNotificationHelper.ShowAlert("Policy Document", response.IsSuccessful ? "Your policy document is on its way." : response.UiMessage);
         }
     }
 }
