@@ -66,6 +66,7 @@ namespace Syretia.Cerium.Syretia
 
             Container.Current.RegisterOnce<Samarium.ViewModels.MainMenuViewModel>();
             Container.Current.RegisterOnce<Cerium.ViewModels.HomeViewModel>();
+            Container.Current.RegisterOnce<ViewModels.RequestHistoryViewModel>();
         }
 
         /// <summary>

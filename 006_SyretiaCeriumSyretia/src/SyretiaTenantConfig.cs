@@ -4,6 +4,8 @@ using Syretia.Cerium.Common;
 using Syretia.Cerium.Contracts;
 using Syretia.Cerium.Contracts.Dtos;
 using Syretia.Cerium.Syretia.Services;
+using Syretia.Cerium.Syretia.Views;
+using Syretia.Samarium.Controls;
 using Syretia.Samarium.Resourcing;
 using Syretia.Samarium.ViewModels;
 using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
@@ -207,6 +209,23 @@ namespace Syretia.Cerium.Syretia
 
                 new Guid("380F833E-7108-4A08-B138-7AD68600EA3B")
             });
+        }
+
+        /// <summary>
+        /// The shared menu, with the member's request history after the uploads.
+        /// </summary>
+        public override MainMenuItemCollection GetMainMenuItems()
+        {
+            var items = base.GetMainMenuItems();
+            items.Insert(4, new MainMenuItem(SyretiaResources.Imaging.AgreementIcon, "History", new Command(ShowRequestHistory)));
+            return items;
+        }
+
+        private static async void ShowRequestHistory()
+        {
+            var history = new RequestHistoryView();
+            history.OnNavigatingTo();
+            await NavigationHelper.PushModalAsync(history);
         }
 
         /// <summary>
