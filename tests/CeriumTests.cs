@@ -63,7 +63,8 @@ namespace Tests
             Forms.Init(null, null);
             ClearMessagingCenter();
             SimpleIoc.Default.Reset();
-            Container.Current.Register<IFileService>(() => new InMemoryFileService());
+            var files = new DiskFileService(_folder);
+            Container.Current.Register<IFileService>(() => files);
             Container.Current.Register<IDatabaseService, DatabaseService>();
             Container.Current.Register<IHardwareService, TestHardware>();
             DependencyService.RegisterSingleton<IDatabasePlatformService>(new TempDatabasePlatformService(_folder));
@@ -295,8 +296,8 @@ namespace Tests
             Assert.Equal((-33.9, 18.4), (location.Latitude, location.Longitude));
         }
 
-        [Fact]
-        public async Task MenuFooter_EnvironmentTapped_OpensApplicationInformationWithItsDeveloperMenu()
+        /// <summary>The main page as the app makes it once the member is through the gate, with Carbonite started.</summary>
+        private Application StartMainPage()
         {
             SetMember(RegistrationState.Registered, true);
             var styling = Application.Current.Resources;
@@ -313,6 +314,28 @@ namespace Tests
             Carbonite.Init();
             Container.Current.Register<ApplicationInformationViewModel>();
             app.MainPage = new MasterPage(new MainMenuView(), home);
+            return app;
+        }
+
+        [Fact]
+        public void UploadsPage_ListsTheMembersWorkflowUploadsWithTheirStates()
+        {
+            var app = StartMainPage();
+            Container.Current.Resolve<ICarbonWorkflowManagementService>().WorkflowCapturingCompleted(new CarbonWorkflowItemMeta
+                { WorkflowInstanceId = Guid.NewGuid(), ModelPackageId = Guid.NewGuid(), WorkflowInitiationName = "WindscreenClaim", DisplayName = "WindscreenClaim" });
+
+            ((IButtonController)CeriumAppBase.TenantConfig.GetMainMenuItems().Select(i => (Button)i.Children.Single()).Single(b => b.Text == "Uploads")).SendClicked();
+
+            var list = Descendants(((FlyoutPage)app.MainPage).Detail).OfType<ListView>().Single();
+            var upload = Assert.Single(list.ItemsSource.Cast<CarbonWorkflowItemViewModel>());
+            Assert.Equal("WindscreenClaim", upload.Name);
+            Assert.False(string.IsNullOrEmpty(upload.StateMessage));
+        }
+
+        [Fact]
+        public async Task MenuFooter_EnvironmentTapped_OpensApplicationInformationWithItsDeveloperMenu()
+        {
+            var app = StartMainPage();
 
             var footer = Descendants(((FlyoutPage)app.MainPage).Flyout).OfType<MainMenuFooter>().Single();
             Assert.DoesNotContain(Descendants(footer), e => e is Button b && b.IsVisible); // no log-out command is bound
