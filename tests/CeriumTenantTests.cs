@@ -99,7 +99,7 @@ namespace Tests
 
             var texts = Tenant(tenant).GetMainMenuItems().Select(i => ((Button)i.Children.Single()).Text);
 
-            Assert.Equal(new[] { "Home", "Profile", "T&Cs", "Uploads" }.Concat(tenant == "Syretia" ? new[] { "History" } : new string[0]).Append("Exit"), texts);
+            Assert.Equal(new[] { "Home", "Profile", "T&Cs", "Uploads" }.Concat(tenant == "Syretia" ? new[] { "History" } : new string[0]).Append("Insure New Item").Append("Exit"), texts);
         }
 
         [Theory]

@@ -317,6 +317,23 @@ namespace Tests
             return app;
         }
 
+        [Theory]
+        [InlineData(typeof(Syretia.Cerium.VALDERO.VALDEROTenantConfig))]
+        [InlineData(typeof(Syretia.Cerium.Syretia.SyretiaTenantConfig))]
+        [InlineData(typeof(Syretia.Cerium.QuameDex.SyretiaTenantConfig))]
+        public void InsureNewItem_FromTheMenu_StartsTheTenantsWorkflowOnceTheMemberAgrees(Type tenant)
+        {
+            var app = StartMainPage();
+            Record<InvokeWorkFlowItemCommand>();
+            var menu = ((CeriumTenantConfig)Activator.CreateInstance(tenant)).GetMainMenuItems();
+
+            ((IButtonController)menu.Select(i => (Button)i.Children.Single()).Single(b => b.Text == "Insure New Item")).SendClicked();
+            Assert.IsType<SyretiaPopup>(app.MainPage.Navigation.ModalStack.Last()).ConfirmAction.Execute(null);
+
+            var started = Assert.IsType<InvokeWorkFlowItemCommand>(Assert.Single(_messages)).WorkflowActionItem;
+            Assert.Equal(("InsureNewItem", true), (started.WorkflowName, started.ForceNewInstance));
+        }
+
         [Fact]
         public void UploadsPage_ListsTheMembersWorkflowUploadsWithTheirStates()
         {

@@ -50,8 +50,10 @@ namespace Syretia.Cerium.VALDERO
             items.Add<ProfileView>(SyretiaResources.Imaging.ProfileIcon, "Profile");
             items.Add<AgreementView>(SyretiaResources.Imaging.AgreementIcon, "T&Cs");
             items.Add<UploadView>(SyretiaResources.Imaging.UploadsIcon, "Uploads");
+            AddInsureNewItem(items);
 
-            // The Exit entry exists only on Android. On other platforms the menu ends at Uploads.
+            // The Exit entry exists only on Android. On other platforms the menu ends at Insure New
+            // Item.
             if (Device.RuntimePlatform == "Android")
             {
                 items.Add(

@@ -60,6 +60,7 @@ namespace Syretia.Cerium.Contracts.Dtos
             items.Add<ProfileView>(SyretiaResources.Imaging.ProfileIcon, "Profile");
             items.Add<AgreementView>(SyretiaResources.Imaging.AgreementIcon, "T&Cs");
             items.Add<UploadView>(SyretiaResources.Imaging.UploadsIcon, "Uploads");
+            AddInsureNewItem(items);
 
             if (Device.RuntimePlatform == "Android")
             {
@@ -73,6 +74,15 @@ namespace Syretia.Cerium.Contracts.Dtos
 
         protected virtual void InsureNewItem()
         {
+        }
+
+        /// <summary>
+        /// The menu entry that starts the tenant's insure-new-item workflow, once the member agrees.
+        /// </summary>
+        protected void AddInsureNewItem(MainMenuItemCollection items)
+        {
+            items.Add(SyretiaResources.Imaging.AgreementIcon, "Insure New Item",
+                new ActionPrompt("Insure New Item", "Do you want to insure a new item?", true, InsureNewItem));
         }
 
         protected void ExitApp()
