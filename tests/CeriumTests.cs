@@ -4,7 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using CalveTor.Nitrogen.Carbonite.Portable;
+using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
+using CalveTor.Nitrogen.Carbonite.Portable.TransferClient;
+using CalveTor.Nitrogen.Common.Services;
 using CalveTor.Nitrogen.Carbonite.Portable.Dtos;
+using CalveTor.Nitrogen.Carbonite.Portable.Messages;
 using CalveTor.Nitrogen.Carbonite.Portable.ViewModels;
 using CalveTor.Nitrogen.Common;
 using CalveTor.Nitrogen.Common.Contracts;
@@ -13,6 +18,8 @@ using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Data.Oxide;
 using CalveTor.Nitrogen.Common.Helpers;
+using CalveTor.Nitrogen.Common.Location;
+using CalveTor.Nitrogen.Common.Location.Contracts;
 using CalveTor.Nitrogen.Oxide;
 using CalveTor.Nitrogen.Oxide.Contracts.Dtos;
 using CalveTor.Nitrogen.Sqlite.Common;
@@ -21,6 +28,7 @@ using CalveTor.Potassium.Services.Contracts;
 using GalaSoft.MvvmLight.Ioc;
 using Syretia.Cerium;
 using Syretia.Cerium.Common;
+using Syretia.Cerium.Common.Messages.Requests;
 using Syretia.Cerium.Contracts;
 using Syretia.Cerium.Contracts.Dtos;
 using Syretia.Cerium.Contracts.Messages.Commands;
@@ -29,8 +37,12 @@ using Syretia.Cerium.Services;
 using Syretia.Cerium.Services.MessageHandlers;
 using Syretia.Cerium.ViewModels;
 using Syretia.Cerium.Views;
+using Syretia.Cerium.Views.Main;
+using Plugin.Geolocator;
+using Syretia.Samarium.Controls;
 using Syretia.Samarium.ViewModels;
 using Xamarin.Forms;
+using AlertArguments = Xamarin.Forms.Internals.AlertArguments;
 using Xunit;
 
 namespace Tests
@@ -51,7 +63,8 @@ namespace Tests
             Forms.Init(null, null);
             ClearMessagingCenter();
             SimpleIoc.Default.Reset();
-            Container.Current.Register<IFileService>(() => new InMemoryFileService());
+            var files = new DiskFileService(_folder);
+            Container.Current.Register<IFileService>(() => files);
             Container.Current.Register<IDatabaseService, DatabaseService>();
             Container.Current.Register<IHardwareService, TestHardware>();
             DependencyService.RegisterSingleton<IDatabasePlatformService>(new TempDatabasePlatformService(_folder));
@@ -64,7 +77,8 @@ namespace Tests
             CompositionRoot.Init();
             CompositionRoot.RegisterApplicationInformation(new TestCeriumTenant(), new CeriumApplicationState(), defaults);
             Oxide.Init(new OAuth2Settings());
-            Container.Current.Register<ICeriumClient>(() => new CeriumClient(_cerium.Url));
+            var client = new CeriumClient(_cerium.Url); // one client for the app's life, as CeriumAppBase keeps it
+            Container.Current.Register<ICeriumClient>(() => client);
             Container.Current.Register<IStylingResourceService, CeriumStylingResource>();
             Container.Current.Register<IResourceService, TestResources>();
             Container.Current.RegisterOnce<IUserManagementService, UserManagementService>();
@@ -143,19 +157,40 @@ namespace Tests
         }
 
         [Fact]
-        public async Task LandingGate_RegisteredWithActivePolicy_DismissesLandingAndRefreshesThePolicy()
+        public async Task LandingGate_RegisteredWithActivePolicy_DismissesLandingRefreshesThePolicyAndStartsUploads()
         {
             SetMember(RegistrationState.Registered, true);
             _cerium.Serve("/cerium/getPolicyInformation", Policy(true));
             Record<DismissLandingPageCommand>();
             Record<PolicyInformationUpdatedEvent>();
+            Record<StartWorkflowDataUploaderCommand>();
 
             Assert.Null(Gate(out _));
 
             Assert.True((await Next<DismissLandingPageCommand>()).WaitForPolicyRefresh);
+            await Next<StartWorkflowDataUploaderCommand>();
             await Next<PolicyInformationUpdatedEvent>();
             var service = Users.GetUser().Policy.EnabledServices.Single();
             Assert.Equal(("P-1", "Roadside Assist"), (Users.GetUser().Policy.PolicyNumber, service.ServiceGroupings.Single()));
+        }
+
+        [Fact]
+        public async Task LandingGate_PolicyRefreshFails_TellsTheMemberWhoRetries()
+        {
+            SetMember(RegistrationState.Registered, true);
+            Application.Current.MainPage = new ContentPage();
+            var alerts = RecordAlerts();
+            Record<PolicyInformationUpdatedEvent>();
+
+            Gate(out _);
+
+            var shown = Assert.Single(await UntilAlerts(alerts));
+            Assert.Equal(("Policy Information", "Retry"), (shown.Title, shown.Accept));
+            Assert.Empty(_messages);
+            _cerium.Serve("/cerium/getPolicyInformation", Policy(true));
+            shown.SetResult(true);
+            await Next<PolicyInformationUpdatedEvent>();
+            Assert.Equal("P-1", Users.GetUser().Policy.PolicyNumber);
         }
 
         [Theory]
@@ -193,6 +228,21 @@ namespace Tests
             Assert.False(Users.HasUser());
         }
 
+        [Fact]
+        public async Task CeriumCalls_EachCarriesOnlyItsOwnToken()
+        {
+            _cerium.Serve("/cerium/getPolicyInformation", Policy(true));
+            _cerium.Serve("/cerium/register", "{\"IsSuccessful\":false}");
+            var client = Container.Current.Resolve<ICeriumClient>();
+
+            await Task.WhenAll(Enumerable.Range(0, 8).Select(i => client.GetPolicyInformation(new GetPolicyInformationRequest(), "t" + i)));
+            await Users.RegistrationUser("Ann", "Lee", "0820000000", "123");
+
+            var received = _cerium.Received.ToList();
+            Assert.Equal(Enumerable.Range(0, 8).Select(i => "Bearer t" + i).OrderBy(t => t), received.Where(r => r.Path == "/cerium/getPolicyInformation").Select(r => r.Authorization).OrderBy(t => t));
+            Assert.Null(received.Single(r => r.Path == "/cerium/register").Authorization);
+        }
+
         private async Task<AssistanceRequest> RequestAssistance(string stateReply)
         {
             SetMember(RegistrationState.Registered, true);
@@ -219,6 +269,161 @@ namespace Tests
             var updated = (await Next<RequestUpdatedEvent>()).Request;
             Assert.Equal(("REF-7", expected, "Sam", 1.5), (updated.Reference, updated.RequestStateBase.State, updated.ServiceProviderName, updated.ServiceProviderLocation.Latitude));
             Assert.Equal(stillActive ? request.BrokerageId : (Guid?)null, Requests.GetActiveAssistanceRequest()?.BrokerageId);
+        }
+
+        /// <summary>Home as the main page makes it, with the tenant's resources the main page sets.</summary>
+        private static HomeView NewHome()
+        {
+            Application.Current.Resources = new Syretia.Cerium.VALDERO.Resources.VALDEROResourceDictionary();
+            Container.Current.Register<HomeViewModel>();
+            Container.Current.Register<MainMenuViewModel>();
+            Container.Current.Register<ILocationService>(() => new LocationService(new LocationConfig(), new NoTaskListeners()));
+            return new HomeView();
+        }
+
+        [Fact]
+        public async Task Home_Shown_SendsAssistanceToTheMembersGpsPosition()
+        {
+            SetMember(RegistrationState.Registered, true);
+            ((GeolocatorImplementation)CrossGeolocator.Current).Position = new Plugin.Geolocator.Abstractions.Position(-33.9, 18.4);
+            var home = NewHome();
+
+            _ = new MasterPage(new MainMenuView(), home);
+
+            var location = Container.Current.Resolve<HomeViewModel>().AssistanceLocation;
+            for (var i = 0; i < 100 && location.Latitude == 0; i++)
+                await Task.Delay(20);
+            Assert.Equal((-33.9, 18.4), (location.Latitude, location.Longitude));
+        }
+
+        /// <summary>The main page as the app makes it once the member is through the gate, with Carbonite started.</summary>
+        private Application StartMainPage()
+        {
+            SetMember(RegistrationState.Registered, true);
+            var styling = Application.Current.Resources;
+            var app = new Application { Resources = styling };
+            new Head().Load(app);
+            var home = NewHome();
+            Container.Current.Register<CarbonConfiguration>();
+            Container.Current.Register(() => new SasTokenConfiguration { BlobStoreSasTokenConfiguration = new BlobStoreSasTokenConfiguration(), ServiceBusSasTokenConfiguration = new ServiceBusSasTokenConfiguration() });
+            var listeners = new NoTaskListeners();
+            Container.Current.Register<ILocationTaskListener>(() => listeners);
+            Container.Current.Register<ICarboniteTaskListener>(() => listeners);
+            Container.Current.Register<IConnectivityService, ConnectivityService>();
+            DependencyService.RegisterSingleton<IConnectivityPlatformService>(new OfflineConnectivityPlatformService());
+            Carbonite.Init();
+            Container.Current.Register<ApplicationInformationViewModel>();
+            app.MainPage = new MasterPage(new MainMenuView(), home);
+            return app;
+        }
+
+        [Theory]
+        [InlineData(typeof(Syretia.Cerium.VALDERO.VALDEROTenantConfig))]
+        [InlineData(typeof(Syretia.Cerium.Syretia.SyretiaTenantConfig))]
+        [InlineData(typeof(Syretia.Cerium.QuameDex.SyretiaTenantConfig))]
+        public void InsureNewItem_FromTheMenu_StartsTheTenantsWorkflowOnceTheMemberAgrees(Type tenant)
+        {
+            var app = StartMainPage();
+            Record<InvokeWorkFlowItemCommand>();
+            var menu = ((CeriumTenantConfig)Activator.CreateInstance(tenant)).GetMainMenuItems();
+
+            ((IButtonController)menu.Select(i => (Button)i.Children.Single()).Single(b => b.Text == "Insure New Item")).SendClicked();
+            Assert.IsType<SyretiaPopup>(app.MainPage.Navigation.ModalStack.Last()).ConfirmAction.Execute(null);
+
+            var started = Assert.IsType<InvokeWorkFlowItemCommand>(Assert.Single(_messages)).WorkflowActionItem;
+            Assert.Equal(("InsureNewItem", true), (started.WorkflowName, started.ForceNewInstance));
+        }
+
+        [Fact]
+        public void UploadsPage_ListsTheMembersWorkflowUploadsWithTheirStates()
+        {
+            var app = StartMainPage();
+            Container.Current.Resolve<ICarbonWorkflowManagementService>().WorkflowCapturingCompleted(new CarbonWorkflowItemMeta
+                { WorkflowInstanceId = Guid.NewGuid(), ModelPackageId = Guid.NewGuid(), WorkflowInitiationName = "WindscreenClaim", DisplayName = "WindscreenClaim" });
+
+            ((IButtonController)CeriumAppBase.TenantConfig.GetMainMenuItems().Select(i => (Button)i.Children.Single()).Single(b => b.Text == "Uploads")).SendClicked();
+
+            var list = Descendants(((FlyoutPage)app.MainPage).Detail).OfType<ListView>().Single();
+            var upload = Assert.Single(list.ItemsSource.Cast<CarbonWorkflowItemViewModel>());
+            Assert.Equal("WindscreenClaim", upload.Name);
+            Assert.False(string.IsNullOrEmpty(upload.StateMessage));
+        }
+
+        [Fact]
+        public async Task MenuFooter_EnvironmentTapped_OpensApplicationInformationWithItsDeveloperMenu()
+        {
+            var app = StartMainPage();
+
+            var footer = Descendants(((FlyoutPage)app.MainPage).Flyout).OfType<MainMenuFooter>().Single();
+            Assert.DoesNotContain(Descendants(footer), e => e is Button b && b.IsVisible); // no log-out command is bound
+            Descendants(footer).OfType<Label>().Single(l => l.Text == "Production").GestureRecognizers.OfType<TapGestureRecognizer>().Single().Command.Execute(null);
+
+            var page = Assert.IsType<ApplicationInformationView>(await Until(() => app.MainPage.Navigation.ModalStack.LastOrDefault()));
+            var developerMenu = Descendants(page).OfType<Label>().Single(l => l.Text == "Developer Menu").Parent;
+            Assert.False(((VisualElement)developerMenu).IsVisible);
+            ((ApplicationInformationViewModel)page.BindingContext).ShowDeveloperMenuCommand.Execute(null);
+            Assert.True(((VisualElement)developerMenu).IsVisible);
+
+            var alerts = RecordAlerts();
+            ((IButtonController)Descendants(page).OfType<Button>().Single(b => b.Text == "Release Notes")).SendClicked();
+            var notes = Assert.Single(await UntilAlerts(alerts));
+            Assert.Equal("Cerium Test", notes.Title);
+            Assert.Contains("Initial Release", notes.Message);
+        }
+
+        [Fact]
+        public async Task Profile_RequestPolicyDocument_CeriumSendsItAndTheMemberIsTold()
+        {
+            SetMember(RegistrationState.Registered, true);
+            _cerium.Serve("/cerium/requestPolicyPdf", "{\"IsSuccessful\":true}");
+            Application.Current.MainPage = new ContentPage();
+            var alerts = RecordAlerts();
+
+            ((IButtonController)Descendants(new Profile()).OfType<Button>().Single(b => b.Text == "Request Policy Document")).SendClicked();
+
+            Assert.Equal("Policy Document", Assert.Single(await UntilAlerts(alerts)).Title);
+            Assert.Equal("Bearer token-member", _cerium.Received.Single(r => r.Path == "/cerium/requestPolicyPdf").Authorization);
+        }
+
+        private List<AlertArguments> RecordAlerts()
+        {
+            var alerts = new List<AlertArguments>();
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => { lock (alerts) alerts.Add(alert); });
+            return alerts;
+        }
+
+        private static async Task<List<AlertArguments>> UntilAlerts(List<AlertArguments> alerts)
+        {
+            for (var i = 0; i < 100 && alerts.Count == 0; i++)
+                await Task.Delay(50);
+            return alerts;
+        }
+
+        private static IEnumerable<Element> Descendants(Element element) =>
+            ((IElementController)element).LogicalChildren.SelectMany(c => new[] { c }.Concat(Descendants(c)));
+
+        private static async Task<T> Until<T>(Func<T> probe) where T : class
+        {
+            for (var i = 0; i < 200; i++)
+            {
+                if (probe() is T found) return found;
+                await Task.Delay(25);
+            }
+            return null;
+        }
+
+        [Fact]
+        public async Task HomeCard_ActiveRequest_ShowsEachNewStateAndProvider()
+        {
+            var home = NewHome();
+            Record<RequestUpdatedEvent>();
+
+            await RequestAssistance("{\"IsSuccessful\":true,\"State\":2,\"AssignedServiceProvider\":{\"KnownAs\":\"Sam\"}}");
+            await Next<RequestUpdatedEvent>();
+
+            var card = ((IElementController)home.assistanceRequestedView).LogicalChildren.SelectMany(c => ((IElementController)c).LogicalChildren.Prepend(c)).OfType<Label>().Select(l => l.Text);
+            Assert.Contains("Sam", card);
+            Assert.Contains(RequestState.ServiceProviderAssigned.ToString(), string.Join("|", card));
         }
 
         [Fact]
@@ -256,12 +461,30 @@ namespace Tests
             Assert.Null(Requests.GetActiveAssistanceRequest());
         }
 
+        [Fact]
+        public async Task WorkflowPage_OverTheFlyoutMainPage_IsPushedOverIt()
+        {
+            var app = new Application { MainPage = new FlyoutPage { Flyout = new ContentPage { Title = "Menu" }, Detail = new ContentPage() } };
+            new Head().Load(app); // Android's navigation: no page stack outside a NavigationPage
+            await NavigationHelper.PushModalAsync(new ContentPage());
+            var workflowPage = new ContentPage();
+
+            await NavigationHelper.PopToRootAndPushModalAsync(workflowPage, animated: false, clearModalStack: true);
+
+            Assert.Same(workflowPage, Assert.Single(app.MainPage.Navigation.ModalStack));
+        }
+
+        private sealed class Head : Xamarin.Forms.Platform.Android.FormsApplicationActivity
+        {
+            public void Load(Application app) => LoadApplication(app);
+        }
+
         private sealed class TestCeriumTenant : CeriumTenantConfig
         {
             public TestCeriumTenant() { ApplicationTitle = "Cerium Test"; AndroidProductPlatformId = TestTenant.ProductId; }
             public override string CallCentreNumber => "000";
             public override bool EnableAnimationOnNavigation => false;
-            public override ReleaseNotesBase ReleaseNotes => null;
+            public override ReleaseNotesBase ReleaseNotes { get; } = new Syretia.Cerium.VALDERO.VALDEROReleaseNotes();
             public override List<ViewableActionItem> GetActionItems() => new List<ViewableActionItem>();
             public override IEnumerable<WorkflowSource> CreateWorkflowSources() => new List<WorkflowSource>();
             public override CarbonStylingPalette GetCarbonStylingPalette() => new CarbonStylingPalette();

@@ -57,6 +57,8 @@ namespace Syretia.Cerium.Views.Main
             else
                 SetupMenuBar();
 
+            // The request changes in place: its card reads it afresh.
+            assistanceRequestedView.BindingContext = null;
             assistanceRequestedView.BindingContext = open ? request : null;
             assistanceRequestedView.IsVisible = open;
             actionMenu.IsVisible = !open;
@@ -87,8 +89,13 @@ namespace Syretia.Cerium.Views.Main
             return InvokeAction(new ActionPrompt("Cancel Request", "Are you sure you want to cancel?", true, () => _viewModel.CancelActiveRequest()));
         }
 
+        /// <summary>
+        /// Shown, Home centres the map on the member's position, where assistance is sent unless
+        /// a place is searched.
+        /// </summary>
         public override void Genisis()
         {
+            _ = homeMap.MoveToGpsLocation();
         }
     }
 }
