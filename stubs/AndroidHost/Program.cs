@@ -37,8 +37,9 @@ namespace AndroidHost
             var screenOut = new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true };
             Console.SetOut(Console.Error);
 
+            var screen = new Screen(screenOut);
             Activity activity = Start(head);
-            return new Screen(screenOut, activity).Run(Console.In);
+            return screen.Run(activity, Console.In);
         }
 
         /// <summary>

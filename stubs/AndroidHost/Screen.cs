@@ -44,24 +44,25 @@ namespace AndroidHost
         static readonly TimeSpan SettleLimit = TimeSpan.FromSeconds(5);
 
         readonly TextWriter _out;
-        readonly Activity _activity;
+        Activity _activity;
         readonly object _gate = new object();
         readonly List<Dialog> _dialogs = new List<Dialog>();
         readonly ConditionalWeakTable<Map, GoogleMap> _maps = new ConditionalWeakTable<Map, GoogleMap>();
         List<Item> _items = new List<Item>();
         string _printed;
 
-        public Screen(TextWriter output, Activity activity)
+        /// <summary>The screen listens for dialogs from the start, as the app may open one while it starts.</summary>
+        public Screen(TextWriter output)
         {
             _out = output;
-            _activity = activity;
-        }
-
-        public int Run(TextReader input)
-        {
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => Open(Dialog.Alert(args)));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => Open(Dialog.ActionSheet(args)));
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => Open(Dialog.Prompt(args)));
+        }
+
+        public int Run(Activity activity, TextReader input)
+        {
+            _activity = activity;
             Forms.QuitRequested += (sender, e) => Environment.Exit(0);
             Android.Content.Context.ActivityRequested += intent =>
                 Say(intent?.Data == null ? $"(the system opens {intent?.Action})" : $"(the system opens {intent.Data} for {intent.Action})");
