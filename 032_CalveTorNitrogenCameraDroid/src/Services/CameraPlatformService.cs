@@ -188,8 +188,12 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
                     return null;
                 }
 
-                var path = result.Path;
-                // The path is copied out first because the MediaFile is disposed straight after.
+                // The system camera leaves the photo in the app's Pictures folder; it is moved to
+                // where the custom camera saves it (SaveOptions in the app's data), which the
+                // workflow uploads read.
+                var fileService = Container.Current.Resolve<IFileService>();
+                var path = fileService.GetPath(cameraData.SaveOptions.FullPath, StorageLocation.ApplicationData);
+                fileService.Move(result.Path, path);
                 result.Dispose();
 
                 var cameraResult = new CameraResult
