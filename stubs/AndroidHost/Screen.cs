@@ -9,15 +9,17 @@
 // pickers, tappable views, tabs, the flyout menu and toolbar items; a list shows its
 // pull-to-refresh ("[list]"), then each row ("[row]", the texts of its cell) followed by the
 // controls in the row's cell; a map shows the region in view and the pins its renderer draws
-// ("[map]", "[pin]"), a web view the page it shows ("[web]"). The screen is printed when it has
+// ("[map]", "[pin]"), a web view the page it shows ("[web]"), a signature pad whether it is signed
+// ("[signature]"). The screen is printed when it has
 // settled (looked the same twice, a quarter second apart) and has changed since it was last
 // printed, also while the host waits for input. What the app hands to the system (an intent, such
 // as Device.OpenUri's tel: or store address) is shown as a line "(the system opens ...)".
 //
 // Commands: "tap N" (press a button, toolbar item, row, tab, tappable view, switch, or a dialog's
 // choice), "type N text" (fill in entry N and complete it), "pick N" (open picker N; in a dialog,
-// take choice N), "refresh N" (pull list N down to refresh it), "back" (the back key: closes a
-// dialog, else goes to the activity) and "quit".
+// take choice N), "refresh N" (pull list N down to refresh it), "draw N x,y x,y ..." (draw a stroke
+// through these points on signature pad N), "back" (the back key: closes a dialog, else goes to the
+// activity) and "quit".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,6 +32,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
+using CalveTor.Nitrogen.Common.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Maps;
@@ -47,7 +50,7 @@ namespace AndroidHost
         readonly Activity _activity;
         readonly object _gate = new object();
         readonly List<Dialog> _dialogs = new List<Dialog>();
-        readonly ConditionalWeakTable<Map, GoogleMap> _maps = new ConditionalWeakTable<Map, GoogleMap>();
+        readonly ConditionalWeakTable<VisualElement, object> _renderers = new ConditionalWeakTable<VisualElement, object>();
         List<Item> _items = new List<Item>();
         string _printed;
 
@@ -106,6 +109,7 @@ namespace AndroidHost
                     case "pick":
                     case "type":
                     case "refresh":
+                    case "draw":
                         Item item = Find(words.Length > 1 ? words[1] : null);
                         if (item == null)
                             Say($"(no item {(words.Length > 1 ? words[1] : "")} on screen)");
@@ -115,11 +119,13 @@ namespace AndroidHost
                             Act(item.Pick ?? item.Tap, "picked");
                         else if (words[0] == "refresh")
                             Act(item.Refresh, "refreshed");
+                        else if (words[0] == "draw")
+                            Act(item.Draw == null ? null : (Action)(() => item.Draw(words.Length > 2 ? words[2] : string.Empty)), "drawn on");
                         else
                             Act(item.Tap, "tapped");
                         return true;
                     default:
-                        Say("(commands: tap N, type N text, pick N, refresh N, back, quit)");
+                        Say("(commands: tap N, type N text, pick N, refresh N, draw N x,y x,y ..., back, quit)");
                         return true;
                 }
             }
@@ -426,6 +432,10 @@ namespace AndroidHost
                 case WebView web:
                     rendering.Add("web", WebContent(web.Source));
                     return;
+                case SignaturePad pad:
+                    var signature = (SignaturePadRenderer)RendererOf(pad);
+                    rendering.Add("signature", signature.ToString(), draw: signature.Draw);
+                    return;
                 case CollectionView collection:
                     WalkCollection(collection, rendering);
                     return;
@@ -516,28 +526,35 @@ namespace AndroidHost
                 rendering.Add("pin", $"{marker.Title} at {marker.Position.Latitude:0.#####}, {marker.Position.Longitude:0.#####}");
         }
 
-        /// <summary>
-        /// The Google map that the map's renderer draws on: the renderer is made, as on Android, from
-        /// the renderer registered for the map's type when the map is first on screen, and follows it from then on.
-        /// </summary>
+        /// <summary>The Google map that the map's renderer draws on.</summary>
         GoogleMap DrawnMap(Map map)
+        {
+            var ready = new MapReady();
+            ((ViewRenderer<Map, MapView>)RendererOf(map)).Control.GetMapAsync(ready);
+            return ready.Map;
+        }
+
+        /// <summary>
+        /// The renderer of a view that the host draws (a map, a signature pad): made, as on Android,
+        /// from the renderer registered for the view's type when the view is first on screen, and
+        /// following it from then on.
+        /// </summary>
+        object RendererOf<TView>(TView view) where TView : VisualElement
         {
             lock (_gate)
             {
-                if (!_maps.TryGetValue(map, out GoogleMap drawn))
+                if (!_renderers.TryGetValue(view, out object renderer))
                 {
-                    Type type = Registrar.Registered.GetHandlerTypeForObject(map);
-                    var renderer = (ViewRenderer<Map, MapView>)(type.GetConstructor(new[] { typeof(Android.Content.Context) }) != null
+                    Type type = Registrar.Registered.GetHandlerTypeForObject(view);
+                    var created = (VisualElementRenderer<TView>)(type.GetConstructor(new[] { typeof(Android.Content.Context) }) != null
                         ? Activator.CreateInstance(type, Android.App.Application.Context)
                         : Activator.CreateInstance(type));
-                    renderer.SetElement(map);
-                    var ready = new MapReady();
-                    renderer.Control.GetMapAsync(ready);
-                    drawn = ready.Map;
-                    _maps.Add(map, drawn);
+                    created.SetElement(view);
+                    renderer = created;
+                    _renderers.Add(view, renderer);
                 }
 
-                return drawn;
+                return renderer;
             }
         }
 
@@ -673,11 +690,11 @@ namespace AndroidHost
 
             public void Line(string text) => Builder.Append("    ").AppendLine(text);
 
-            public void Add(string kind, string text, Action tap = null, Action<string> type = null, Action pick = null, Action refresh = null)
+            public void Add(string kind, string text, Action tap = null, Action<string> type = null, Action pick = null, Action refresh = null, Action<string> draw = null)
             {
                 if (ControlsOnly && kind == "text" && tap == null)
                     return;
-                Items.Add(new Item { Tap = tap, Type = type, Pick = pick, Refresh = refresh });
+                Items.Add(new Item { Tap = tap, Type = type, Pick = pick, Refresh = refresh, Draw = draw });
                 Builder.Append($"{Items.Count,3} [{kind}] ").AppendLine((text ?? "").Replace("\r", "").Replace("\n", " / "));
             }
         }
@@ -688,6 +705,7 @@ namespace AndroidHost
             public Action<string> Type;
             public Action Pick;
             public Action Refresh;
+            public Action<string> Draw;
         }
 
         /// <summary>A dialog over the app: its choices, and the answer when it is dismissed.</summary>
