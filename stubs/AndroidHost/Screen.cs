@@ -421,7 +421,7 @@ namespace AndroidHost
                     return;
                 case Image image:
                     if (TapOf(image) != null)
-                        rendering.Add("image", ImageName(image.Source), TapOf(image));
+                        rendering.Add("image", image.Source == null ? "(empty)" : ImageName(image.Source), TapOf(image));
                     return;
                 case ListView list:
                     WalkList(list, rendering);

@@ -60,9 +60,11 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
 			StartCaptureActionText = "Take Picture";
 			// With no saved path, a new file name is made once and reused for every later capture
 			// of this view model.
+			// The image's id is the one its file is named by, which the upload gives its blob.
 			if (_imageData.Path == null)
 			{
-				_fileName = WorkflowStorageHelper.GetFileName(workflowInstanceId, Guid.NewGuid(), "jpg");
+				_imageData.Id = Guid.NewGuid();
+				_fileName = WorkflowStorageHelper.GetFileName(workflowInstanceId, _imageData.Id, "jpg");
 			}
 			else
 			{
@@ -219,6 +221,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
 				else
 				{
 					ImagePath = cameraResult.ImagePath;
+					_imageData.DateCaptured = DateTimeOffset.Now;
 					GenerateAndSaveThumbnail();
 					// Replace only changes the label the first time; later calls find no "Take
 					// Picture" to replace.

@@ -159,7 +159,8 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
                     {
                         // The empty image is added to the record before the picture is taken, so
                         // it stays there if capture gives nothing.
-                        var image = new CarbonImageData();
+                        // Its name is the element that the data export writes for it.
+                        var image = new CarbonImageData { Name = "Image" };
                         Damage.Images.Add(image);
                         // Uses the raw enum name in the caption, unlike the spaced SectionName
                         // used for existing images.
