@@ -6,6 +6,8 @@ using Syretia.Cerium.Controls;
 using Xamarin.Forms.Maps;
 using MapControl = Syretia.Cerium.Controls.MapControl;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(MapControl), typeof(Syretia.Cerium.Droid.Renderers.MapControlRenderer))]
+
 namespace Syretia.Cerium.Droid.Renderers
 {
     public class MapControlRenderer : global::Xamarin.Forms.Maps.Android.MapRenderer
