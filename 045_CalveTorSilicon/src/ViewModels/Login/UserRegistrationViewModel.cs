@@ -22,8 +22,15 @@ namespace CalveTor.Silicon.ViewModels.Login
         public UserRegistrationViewModel()
         {
             _userManagementService = Container.Current.Resolve<IUserManagementService>();
-            // The next person registering finds the form empty and its button on.
-            Messaging.Subscribe<RegisterUserSuccessEvent>(this, _ => { Pin = ConfirmationPin = null; IsTimerButtonEnabled = true; });
+        }
+
+        /// <summary>
+        /// Each person registering finds the form empty and its button on.
+        /// </summary>
+        public void Refresh()
+        {
+            Pin = ConfirmationPin = null;
+            IsTimerButtonEnabled = true;
         }
 
         public string Pin
