@@ -158,10 +158,14 @@ namespace CalveTor.Nitrogen.Droid.Services
             Directory.CreateDirectory(directory);
         }
 
+        /// <summary>
+        /// A file already at the destination is replaced, as a re-taken photo replaces the one
+        /// before it.
+        /// </summary>
         public void Move(string sourcePath, string destinationPath)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(destinationPath));
-            File.Move(sourcePath, destinationPath);
+            File.Move(sourcePath, destinationPath, overwrite: true);
         }
 
         private string GetPathForWriting(string fileName, StorageLocation location)
