@@ -99,7 +99,8 @@ namespace Tests
 
             var texts = Tenant(tenant).GetMainMenuItems().Select(i => ((Button)i.Children.Single()).Text);
 
-            Assert.Equal(new[] { "Home", "Profile", "T&Cs", "Uploads" }.Concat(tenant == "Syretia" ? new[] { "History" } : new string[0]).Append("Insure New Item").Append("Exit"), texts);
+            var insureNewItem = tenant == "Libra" || tenant == "Branerex" ? new string[0] : new[] { "Insure New Item" }; // the tenants with a workflow for it
+            Assert.Equal(new[] { "Home", "Profile", "T&Cs", "Uploads" }.Concat(tenant == "Syretia" ? new[] { "History" } : new string[0]).Concat(insureNewItem).Append("Exit"), texts);
         }
 
         [Theory]
@@ -211,22 +212,6 @@ namespace Tests
 
             Assert.Equal((false, true, true), (home.CanCancelActiveRequest, home.IsActionItemSelectionVisible, home.IsMapPinVisible));
             Assert.Null(home.RequestAssistanceLocation);
-        }
-
-        [Fact]
-        public void SyretiaMenu_History_OpensTheMembersRequestsWithTheirStyles()
-        {
-            var styling = Container.Current.Resolve<IStylingResourceService>().GetResourceDictionary(); // the Syretia app's
-            Application.Current = new Application { Resources = new Syretia.Cerium.QuameDex.Resources.SyretiaResourceDictionary(styling), MainPage = new ContentPage() };
-            Container.Current.Register<RequestHistoryViewModel>();
-            Container.Current.Resolve<IRequestManagementService>().CreateWorkflowRequest(new WorkflowCompletedEvent { WorkflowName = "WindscreenClaim" }, new WorkflowActionItem(), null);
-            var history = Tenant("Syretia").GetMainMenuItems().Select(i => (Button)i.Children.Single()).Single(b => b.Text == "History");
-
-            ((IButtonController)history).SendClicked();
-
-            var page = Assert.IsType<Syretia.Cerium.Syretia.Views.RequestHistoryView>(Application.Current.MainPage.Navigation.ModalStack.Single());
-            Assert.Equal("WindscreenClaim", Assert.Single(((RequestHistoryViewModel)page.BindingContext).Requests).Title);
-            Assert.All(new[] { "RequestHistoryOuterStack", "RequestHistoryTitleLabel", "RequestHistoryDetailLabel" }, key => Assert.True(styling.ContainsKey(key), key));
         }
 
         [Fact]

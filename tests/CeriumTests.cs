@@ -38,6 +38,11 @@ using Syretia.Cerium.Services.MessageHandlers;
 using Syretia.Cerium.ViewModels;
 using Syretia.Cerium.Views;
 using Syretia.Cerium.Views.Main;
+using Syretia.Cerium.Controls;
+using Syretia.Cerium.Syretia.ViewModels;
+using Syretia.Cerium.Syretia.Views;
+using CalveTor.Nitrogen.Common.Contracts.Messages.Commands;
+using CalveTor.Nitrogen.Common.Views;
 using Plugin.Geolocator;
 using Syretia.Samarium.Controls;
 using Syretia.Samarium.ViewModels;
@@ -135,6 +140,7 @@ namespace Tests
         private Page Gate(out ContentPage landing)
         {
             landing = new LandingView();
+            Application.Current.MainPage = landing; // as CeriumAppBase starts
             _gate = new AppMessageHandler(landing);
             Messaging.Send(new ApplicationLoadedEvent());
             return landing.Navigation.ModalStack.LastOrDefault();
@@ -145,15 +151,49 @@ namespace Tests
         [InlineData(RegistrationState.AwaitingOtpVerfication, null, typeof(RegistrationView))]
         [InlineData(RegistrationState.Registered, null, typeof(PolicyVerficationErrorView))]
         [InlineData(RegistrationState.Registered, false, typeof(PolicyVerficationErrorView))]
-        public void LandingGate_WithoutRegistrationOrActivePolicy_ShowsThePageThatIsMissing(RegistrationState state, bool? activePolicy, Type expected)
+        public void LandingGate_WithoutRegistrationOrActivePolicy_ShowsThePageThatIsMissing_WhoseBackLeavesTheApp(RegistrationState state, bool? activePolicy, Type expected)
         {
             SetMember(state, activePolicy);
             Record<DismissLandingPageCommand>();
+            Record<KillApplicationProcessCommand>();
 
             var shown = Gate(out _);
 
             Assert.IsType(expected, shown);
             Assert.Empty(_messages);
+            Assert.True(shown.SendBackButtonPressed());
+            Assert.IsType<KillApplicationProcessCommand>(Assert.Single(_messages));
+        }
+
+        private void StartVersionCheck(string minimum)
+        {
+            _cerium.ServeVersion(TestTenant.ProductId, "1.3.0", minimum, "https://store.example/app"); // the app is 1.2.0
+            Container.Current.Register<IVersionCheckingService, VersionCheckingService>();
+            Container.Current.RegisterOnce<IApplicationUsabilityService, ApplicationUsabilityService>();
+            Container.Current.Resolve<IApplicationUsabilityService>();
+        }
+
+        [Fact]
+        public async Task VersionCheck_BelowTheMinimum_StopsTheAppAtItsStartWithUpdateApplication()
+        {
+            StartVersionCheck("1.3.0");
+
+            Gate(out var landing);
+
+            var view = await Until(() => landing.Navigation.ModalStack.LastOrDefault() as ApplicationUsabilityView);
+            Assert.NotNull(view);
+            Assert.True(Descendants(view).OfType<Button>().Single(b => b.Text == "Update Application").IsVisible);
+        }
+
+        [Fact]
+        public async Task VersionCheck_RecommendedUpdate_IsMentioned()
+        {
+            StartVersionCheck("1.0.0");
+            var alerts = RecordAlerts();
+
+            Gate(out _);
+
+            Assert.Equal("Application Update Available", Assert.Single(await UntilAlerts(alerts)).Title);
         }
 
         [Fact]
@@ -328,10 +368,61 @@ namespace Tests
             var menu = ((CeriumTenantConfig)Activator.CreateInstance(tenant)).GetMainMenuItems();
 
             ((IButtonController)menu.Select(i => (Button)i.Children.Single()).Single(b => b.Text == "Insure New Item")).SendClicked();
-            Assert.IsType<SyretiaPopup>(app.MainPage.Navigation.ModalStack.Last()).ConfirmAction.Execute(null);
+            var popup = Assert.IsType<SyretiaPopup>(app.MainPage.Navigation.ModalStack.Last());
+            Assert.Equal(new[] { "Yes", "No" }, Descendants(popup).OfType<Button>().Where(b => b.IsVisible).Select(b => b.Text));
+            popup.ConfirmAction.Execute(null);
 
             var started = Assert.IsType<InvokeWorkFlowItemCommand>(Assert.Single(_messages)).WorkflowActionItem;
             Assert.Equal(("InsureNewItem", true), (started.WorkflowName, started.ForceNewInstance));
+        }
+
+        [Fact]
+        public void SyretiaMenu_History_OpensInTheMainPageWhoseToolbarOpensTheMenu()
+        {
+            var app = StartMainPage();
+            var styling = new Syretia.Cerium.Syretia.Services.SyretiaStylingResourceService().GetResourceDictionary();
+            app.Resources = new Syretia.Cerium.QuameDex.Resources.SyretiaResourceDictionary(styling); // as the Syretia app's main page sets them
+            Container.Current.Register<RequestHistoryViewModel>();
+            Requests.CreateWorkflowRequest(new WorkflowCompletedEvent { WorkflowName = "WindscreenClaim" }, new WorkflowActionItem(), null);
+            var flyout = (FlyoutPage)app.MainPage;
+            var history = new Syretia.Cerium.Syretia.SyretiaTenantConfig().GetMainMenuItems().Select(i => (Button)i.Children.Single()).Single(b => b.Text == "History");
+
+            flyout.IsPresented = true;
+            ((IButtonController)history).SendClicked();
+
+            var page = Assert.IsType<RequestHistoryView>(flyout.Detail);
+            Assert.False(flyout.IsPresented);
+            Assert.Equal("WindscreenClaim", Assert.Single(((RequestHistoryViewModel)page.BindingContext).Requests).Title);
+            Assert.All(new[] { "RequestHistoryOuterStack", "RequestHistoryTitleLabel", "RequestHistoryDetailLabel" }, key => Assert.True(styling.ContainsKey(key), key));
+            ((IButtonController)Descendants(page).OfType<ToolBarControl>().SelectMany(Descendants).OfType<Button>().Single()).SendClicked();
+            Assert.True(flyout.IsPresented);
+        }
+
+        [Fact]
+        public async Task ApplicationInformation_CountsTheWorkflowsWhenShownAndAfterARefresh()
+        {
+            var app = StartMainPage();
+            var workflows = Container.Current.Resolve<ICarbonModelService>().AllWorkflows;
+            workflows.Add(new WorkflowGroupViewModel("Claims"));
+
+            await NavigationHelper.PushModalAsync(new ApplicationInformationView());
+
+            var info = (ApplicationInformationViewModel)app.MainPage.Navigation.ModalStack.Last().BindingContext;
+            Assert.NotNull(await Until(() => info.WorkflowInformation?.StartsWith("Number of available workflows : 1") == true ? info : null));
+            workflows.Add(new WorkflowGroupViewModel("Yard"));
+            Messaging.Send(new RefreshWorkflowListSucceededEvent());
+            Assert.NotNull(await Until(() => info.WorkflowInformation.StartsWith("Number of available workflows : 2") ? info : null));
+        }
+
+        [Fact]
+        public void CallCentreButton_ShownOnlyWhereTheTenantHasANumber()
+        {
+            Assert.True(new ContactCallCentre().IsVisible);
+
+            SimpleIoc.Default.Unregister<ApplicationInformation>(); // the app is Libra's instead
+            CompositionRoot.RegisterApplicationInformation(new Syretia.Cerium.Libra.LibraTenantConfig(), new CeriumApplicationState(), CeriumSettings.DefaultSettings());
+
+            Assert.False(new ContactCallCentre().IsVisible);
         }
 
         [Fact]

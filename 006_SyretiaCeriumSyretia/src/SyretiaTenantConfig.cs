@@ -3,6 +3,7 @@
 using Syretia.Cerium.Common;
 using Syretia.Cerium.Contracts;
 using Syretia.Cerium.Contracts.Dtos;
+using Syretia.Cerium.Contracts.Messages.Commands;
 using Syretia.Cerium.Syretia.Services;
 using Syretia.Cerium.Syretia.Views;
 using Syretia.Samarium.Controls;
@@ -217,15 +218,9 @@ namespace Syretia.Cerium.Syretia
         public override MainMenuItemCollection GetMainMenuItems()
         {
             var items = base.GetMainMenuItems();
-            items.Insert(4, new MainMenuItem(SyretiaResources.Imaging.AgreementIcon, "History", new Command(ShowRequestHistory)));
+            items.Insert(4, new MainMenuItem(SyretiaResources.Imaging.AgreementIcon, "History",
+                new Command(() => Messaging.Send(new ChangePageCommand(typeof(RequestHistoryView))))));
             return items;
-        }
-
-        private static async void ShowRequestHistory()
-        {
-            var history = new RequestHistoryView();
-            history.OnNavigatingTo();
-            await NavigationHelper.PushModalAsync(history);
         }
 
         /// <summary>

@@ -2,12 +2,14 @@ using System.Globalization;
 using GalaSoft.MvvmLight.Command;
 using Syretia.Cerium.Contracts;
 using CalveTor.Nitrogen.Carbonite.Portable.Contracts;
+using CalveTor.Nitrogen.Carbonite.Portable.Messages;
 using CalveTor.Nitrogen.Common.Contracts;
 using CalveTor.Nitrogen.Common.Contracts.Dtos;
 using CalveTor.Nitrogen.Common.Contracts.Messages.Commands;
 using CalveTor.Nitrogen.Common.Data;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Helpers;
+using Xamarin.Forms;
 
 namespace Syretia.Cerium.ViewModels
 {
@@ -32,7 +34,15 @@ namespace Syretia.Cerium.ViewModels
             _userManagementService = Container.Current.Resolve<IUserManagementService>();
             _requestManagementService = Container.Current.Resolve<IRequestManagementService>();
             SelectedEnvironment = System.Array.IndexOf(Environments, CalveTorInfrastructure.Environment);
-            WorkflowInformation = _carbonModelService.GetWorkflowsLoadedAboutInfo();
+            Messaging.Subscribe<RefreshWorkflowListSucceededEvent>(this, evt => RefreshWorkflowInformation());
+        }
+
+        /// <summary>
+        /// Counts the workflows loaded now: when the page shows, and after each refresh.
+        /// </summary>
+        public void RefreshWorkflowInformation()
+        {
+            Device.BeginInvokeOnMainThread(() => WorkflowInformation = _carbonModelService.GetWorkflowsLoadedAboutInfo());
         }
 
         public bool ShowDeveloperMenu

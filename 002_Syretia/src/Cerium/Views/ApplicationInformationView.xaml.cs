@@ -16,6 +16,12 @@ namespace Syretia.Cerium.Views
             BindingContext = vm;
         }
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            ((ApplicationInformationViewModel)BindingContext).RefreshWorkflowInformation();
+        }
+
         protected override bool OnBackButtonPressed()
         {
             KillApplicationHelper.BroadcastKillApplication(this);

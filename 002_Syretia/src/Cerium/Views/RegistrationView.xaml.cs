@@ -1,5 +1,6 @@
 using Syretia.Cerium.ViewModels;
 using CalveTor.Nitrogen.Common.Data.Container;
+using CalveTor.Nitrogen.Common.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -15,6 +16,16 @@ namespace Syretia.Cerium.Views
         {
             BindingContext = Container.Current.Resolve<RegistrationViewModel>();
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Back here leaves the app, as it does on Home: the landing page under this page only
+        /// waits for it.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            KillApplicationHelper.BroadcastKillApplication(this);
+            return true;
         }
     }
 }

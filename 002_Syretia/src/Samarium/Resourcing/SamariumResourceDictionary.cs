@@ -106,13 +106,23 @@ namespace Syretia.Samarium.Resourcing
             Add("ProfileImage", Style<Image>(Image.AspectProperty, Aspect.AspectFit));
             Add("Logo", Style<Image>(Image.AspectProperty, Aspect.AspectFit));
             Add("ButtonBase", Style<Button>(VisualElement.BackgroundColorProperty, SamariumOkColor));
-            Add("ButtonYes", Style<Button>(VisualElement.BackgroundColorProperty, SamariumYesColor));
-            Add("ButtonNo", Style<Button>(VisualElement.BackgroundColorProperty, SamariumNoColor));
+            Add("ButtonYes", YesNoButtonStyle(SamariumYesColor, "Yes"));
+            Add("ButtonNo", YesNoButtonStyle(SamariumNoColor, "No"));
         }
 
         private static Style Style<T>(BindableProperty property, object value)
         {
             return new Style(typeof(T)) { Setters = { new Setter { Property = property, Value = value } } };
+        }
+
+        /// <summary>
+        /// The popup's Yes and No buttons take their word from their style.
+        /// </summary>
+        private static Style YesNoButtonStyle(Color color, string text)
+        {
+            var style = Style<Button>(VisualElement.BackgroundColorProperty, color);
+            style.Setters.Add(new Setter { Property = Button.TextProperty, Value = text });
+            return style;
         }
     }
 }

@@ -77,10 +77,14 @@ namespace Syretia.Cerium.Contracts.Dtos
         }
 
         /// <summary>
-        /// The menu entry that starts the tenant's insure-new-item workflow, once the member agrees.
+        /// The menu entry that starts the tenant's insure-new-item workflow, once the member agrees;
+        /// offered only where the tenant has one (overrides InsureNewItem).
         /// </summary>
         protected void AddInsureNewItem(MainMenuItemCollection items)
         {
+            if (new Action(InsureNewItem).Method.DeclaringType == typeof(CeriumTenantConfig))
+                return;
+
             items.Add(SyretiaResources.Imaging.AgreementIcon, "Insure New Item",
                 new ActionPrompt("Insure New Item", "Do you want to insure a new item?", true, InsureNewItem));
         }

@@ -7,9 +7,11 @@ using Syretia.Cerium.Views;
 using CalveTor.Nitrogen.Carbonite.Portable.Messages;
 using CalveTor.Nitrogen.Common.Contracts.Messages;
 using CalveTor.Nitrogen.Common.Contracts.Messages.Commands;
+using CalveTor.Nitrogen.Common.Contracts.Messages.Events;
 using CalveTor.Nitrogen.Common.Data.Container;
 using CalveTor.Nitrogen.Common.Diagnostic;
 using CalveTor.Nitrogen.Common.Helpers;
+using CalveTor.Nitrogen.Common.Views;
 using Xamarin.Forms;
 
 namespace Syretia.Cerium.Services.MessageHandlers
@@ -19,6 +21,7 @@ namespace Syretia.Cerium.Services.MessageHandlers
     /// read while the landing page shows, it decides where the member goes: an unregistered member
     /// registers, a member without an active policy sees the policy error page, and any other
     /// member goes on to the main page, and the member's workflow data is uploaded from then on.
+    /// The version check's answer stops an app that may not be used, as the Silicon app's does.
     /// </summary>
     public class AppMessageHandler
     {
@@ -32,6 +35,8 @@ namespace Syretia.Cerium.Services.MessageHandlers
             Messaging.Subscribe<ApplicationLoadedEvent>(this, HandleApplicationLoadedEvent);
             Messaging.Subscribe<PolicyInformationUpdatedEvent>(this, HandlePolicyInformationUpdatedEvent);
             Messaging.Subscribe<KillApplicationMessage>(this, HandleKillApplicationMessage);
+            Messaging.Subscribe<ApplicationUnusableEvent>(this, HandleApplicationUnusableEvent);
+            Messaging.Subscribe<ApplicationUsableEvent>(this, HandleApplicationUsableEvent);
         }
 
         /// <summary>
@@ -112,6 +117,38 @@ namespace Syretia.Cerium.Services.MessageHandlers
                 {
                     Logger.LogException(ex);
                 }
+            });
+        }
+
+        /// <summary>
+        /// An unusable app shows the usability view (its reason, and the update) over whatever is
+        /// shown; one view is kept on the stack and refreshed by later answers.
+        /// </summary>
+        private void HandleApplicationUnusableEvent(ApplicationUnusableEvent evt)
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                var navigation = Application.Current.MainPage.Navigation;
+                var view = navigation.ModalStack.OfType<ApplicationUsabilityView>().FirstOrDefault();
+                if (view == null)
+                    await navigation.PushModalAsync(view = new ApplicationUsabilityView()).ConfigureAwait(true);
+                view.RefreshUi();
+            });
+        }
+
+        /// <summary>
+        /// A usable app takes the usability view away, and mentions a recommended update.
+        /// </summary>
+        private void HandleApplicationUsableEvent(ApplicationUsableEvent evt)
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                await NavigationHelper.PopIfOnStackAsync<ApplicationUsabilityView>().ConfigureAwait(true);
+                if (!evt.OptionalUpdate)
+                    return;
+
+                var resourceService = Container.Current.Resolve<IResourceService>();
+                UserNotificationHelper.ShowAlert(resourceService.ApplicationUpdateAvailable, resourceService.ApplicationUpdateInfoText);
             });
         }
 
