@@ -12,7 +12,8 @@
 // ("[map]", "[pin]"), a web view the page it shows ("[web]"), a signature pad whether it is signed
 // ("[signature]"). The screen is printed when it has
 // settled (looked the same twice, a quarter second apart) and has changed since it was last
-// printed, also while the host waits for input. What the app hands to the system (an intent, such
+// printed (or is another dialog or page, such as an alert that comes again), also while the host
+// waits for input; the numbers act on the screen last printed. What the app hands to the system (an intent, such
 // as Device.OpenUri's tel: or store address) is shown as a line "(the system opens ...)".
 //
 // Commands: "tap N" (press a button, toolbar item, row, tab, tappable view, switch, or a dialog's
@@ -53,6 +54,7 @@ namespace AndroidHost
         readonly ConditionalWeakTable<VisualElement, object> _renderers = new ConditionalWeakTable<VisualElement, object>();
         List<Item> _items = new List<Item>();
         string _printed;
+        object _printedShown;
 
         /// <summary>The screen listens for dialogs from the start, as the app may open one while it starts.</summary>
         public Screen(TextWriter output)
@@ -233,13 +235,18 @@ namespace AndroidHost
             }
         }
 
+        /// <summary>
+        /// A screen is printed when it reads otherwise, or is another dialog or page that reads
+        /// the same (an alert that comes again); its items are the ones the numbers act on.
+        /// </summary>
         void Print(Rendering rendering)
         {
             lock (_gate)
             {
-                if (rendering.Text == _printed)
+                if (rendering.Text == _printed && rendering.Shown == _printedShown)
                     return;
                 _printed = rendering.Text;
+                _printedShown = rendering.Shown;
                 _items = rendering.Items;
                 _out.Write(rendering.Text);
             }
@@ -270,6 +277,7 @@ namespace AndroidHost
                 {
                     var rendering = new Rendering();
                     Dialog dialog = TopDialog();
+                    rendering.Shown = (object)dialog ?? TopPage();
                     if (dialog != null)
                         RenderDialog(dialog, rendering);
                     else
@@ -371,8 +379,9 @@ namespace AndroidHost
             {
                 case Label label:
                     string text = label.FormattedText?.ToString() ?? label.Text;
-                    if (!string.IsNullOrWhiteSpace(text) || TapOf(label) != null)
-                        rendering.Add("text", text, TapOf(label));
+                    Action tap = TapOf(label);
+                    if (!string.IsNullOrWhiteSpace(text) || tap != null)
+                        rendering.Add(tap == null ? "text" : "tap", text, tap);
                     return;
                 case Button button:
                     rendering.Add("button", (button.Text ?? ImageName(button.ImageSource)) + Disabled(button.IsEnabled),
@@ -683,6 +692,8 @@ namespace AndroidHost
             public readonly StringBuilder Builder = new StringBuilder();
             public readonly List<Item> Items = new List<Item>();
             public string Text;
+            /// <summary>The dialog or page on screen.</summary>
+            public object Shown;
 
             /// <summary>Set while a list cell's view is walked: its plain texts are in the row already.</summary>
             public bool ControlsOnly;
