@@ -426,7 +426,7 @@ namespace Tests
         }
 
         [Fact]
-        public void UploadsPage_ListsTheMembersWorkflowUploadsWithTheirStates()
+        public void UploadsPage_ListsTheMembersWorkflowUploadsWithTheirStates_AndRefreshes()
         {
             var app = StartMainPage();
             Container.Current.Resolve<ICarbonWorkflowManagementService>().WorkflowCapturingCompleted(new CarbonWorkflowItemMeta
@@ -438,6 +438,8 @@ namespace Tests
             var upload = Assert.Single(list.ItemsSource.Cast<CarbonWorkflowItemViewModel>());
             Assert.Equal("WindscreenClaim", upload.Name);
             Assert.False(string.IsNullOrEmpty(upload.StateMessage));
+            ((IListViewController)list).SendRefreshing(); // pulled down
+            Assert.False(list.IsRefreshing);
         }
 
         [Fact]

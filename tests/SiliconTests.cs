@@ -227,6 +227,44 @@ namespace Tests
         }
 
         [Fact]
+        public async Task SignedInThenOut_OnlyTheNewLoginPageAnswers()
+        {
+            StartApplication();
+            Container.Current.RegisterOnce<MenuViewModel>();
+            var master = Show(() => new MasterView());
+            Messaging.Send(new PromptUserLoginCommand());
+            var first = await Until(() => master.Navigation.ModalStack.OfType<LoginManagerView>().SingleOrDefault(), "the login page");
+
+            Messaging.Send(new UserLoggedInSuccessEvent());
+            Messaging.Send(new LogoutUserCommand());
+            var second = await Until(() => master.Navigation.ModalStack.OfType<LoginManagerView>().SingleOrDefault(p => p != first), "a new login page");
+            Messaging.Send(new LoginManagerChangeViewToResetPasswordCommand()); // "Forgot Pin"
+
+            Assert.NotNull(Shown<UserResetPasswordView>(second));
+            Assert.Null(Shown<UserResetPasswordView>(first));
+        }
+
+        [Fact]
+        public async Task ForgotPinAgain_TheResetStartsFromAnEmptyForm()
+        {
+            StartApplication();
+            await Register(NewPerson, "2580");
+            var page = Show(() => new LoginManagerView());
+            Messaging.Send(new LoginManagerChangeViewToResetPasswordCommand()); // "Forgot Pin"
+            var form = (UserResetPasswordViewModel)(await Until(() => Shown<UserResetPasswordView>(page), "the reset form")).BindingContext;
+            form.SelectedItem = _users.GetUserByCellphoneNumber(NewPerson);
+            Messaging.Send(new RequestPinResetOtpSuccessEvent()); // the OTP is texted
+            (form.Otp, form.Pin, form.ConfirmationPin) = ("12345", "1357", "1357");
+            Messaging.Send(new ResetUserPinSuccessEvent()); // the PIN is reset, back to sign-in
+            await Until(() => Shown<UserLoginView>(page), "the sign-in form");
+
+            Messaging.Send(new LoginManagerChangeViewToResetPasswordCommand());
+
+            await Until(() => Shown<UserResetPasswordView>(page), "the reset form again");
+            Assert.Equal((false, null, null, null, null), (form.OtpRequested, form.SelectedItem, form.Otp, form.Pin, form.ConfirmationPin));
+        }
+
+        [Fact]
         public async Task ClearAllUsers_Confirmed_RemovesEveryUserAndShowsRegistration()
         {
             StartApplication();

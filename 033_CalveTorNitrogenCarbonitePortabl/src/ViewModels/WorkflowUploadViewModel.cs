@@ -152,6 +152,9 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
                     WorkflowItems.Reset(workflowItemViewModels);
                 }
             }
+
+            // The list's pull to refresh (its IsRefreshing is bound to IsBusy) ends here.
+            IsBusy = false;
         }
 
         public void Dispose()

@@ -199,7 +199,9 @@ namespace CalveTor.Silicon.Views
 
       Device.BeginInvokeOnMainThread(async () =>
         {
-          await Application.Current.MainPage.Navigation.PopModalAsync(App.TenantConfig.EnableAnimationOnNavigation).ConfigureAwait(true);
+          var loginPage = await Application.Current.MainPage.Navigation.PopModalAsync(App.TenantConfig.EnableAnimationOnNavigation).ConfigureAwait(true);
+          // The popped login page stops listening, so a later login page answers alone.
+          (loginPage as IPageActions)?.OnNavigatingFrom();
         });
     }
 

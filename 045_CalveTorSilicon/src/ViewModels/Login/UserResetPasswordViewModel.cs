@@ -32,12 +32,24 @@ namespace CalveTor.Silicon.ViewModels.Login
         public UserResetPasswordViewModel()
         {
             _userManagementService = Container.Current.Resolve<IUserManagementService>();
-            UserList = _userManagementService.GetAllRegisteredUsers();
 
             Device.OnPlatform(
                 () => { ChoicesPadding = 0; },
                 () => { ChoicesPadding = 0; },
                 () => { ChoicesPadding = 10; });
+        }
+
+        /// <summary>
+        /// Each reset starts from an empty form, listing the users registered by then.
+        /// </summary>
+        public void Refresh()
+        {
+            UserList = _userManagementService.GetAllRegisteredUsers();
+            SelectedItem = null;
+            _currentUserId = Guid.Empty;
+            Otp = Pin = ConfirmationPin = ErrorMessage = null;
+            OtpRequested = false;
+            IsOTPTimerButtonEnabled = IsTimerButtonEnabled = true;
         }
 
         public IEnumerable<User> UserList

@@ -43,6 +43,7 @@ namespace CalveTor.Silicon.Views.Login
 		public void OnNavigatingTo()
 		{
 			SubscribeToMessages();
+			_viewModel.Refresh();
 		}
 
 		public void OnNavigatingFrom()
