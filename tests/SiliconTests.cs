@@ -99,6 +99,7 @@ namespace Tests
         public void Dispose()
         {
             Console.SetOut(_console);
+            Application.Current = null; // the next test's app has no pages of this one on its screen
             ClearMessagingCenter();
             SimpleIoc.Default.Reset();
             CalveTorInfrastructure.PotassiumUrlConfigurable = null;
