@@ -9,8 +9,9 @@ namespace Tests
     /// <summary>
     /// The apps started through the Android host as their start command starts them (dotnet run
     /// --project stubs/AndroidHost -- app), each with its own device storage. Without the stand-in
-    /// servers a Silicon app's first page is the version check that cannot reach them; a Cerium
-    /// app has no member yet, so its landing gate shows the registration page over the landing page.
+    /// servers a Silicon app's first page is the version check that cannot reach them (a Cerium
+    /// app's too, over its first page); a Cerium app has no member yet, so its landing gate shows
+    /// the registration page over the landing page.
     /// </summary>
     public sealed class HostTests
     {
