@@ -299,6 +299,21 @@ namespace Tests
             await Until(() => button.IsEnabled && !spinner.IsVisible, "the refresh ends");
         }
 
+        [Fact]
+        public async Task SignedInAgainOnAnAppStartedSignedOut_TheYardCanBeChanged()
+        {
+            var user = await SignInWithYards(("North Yard", NorthPackage, "Intake"));
+            Messaging.Send(new LogoutUserCommand());
+            var page = Show(() => new ContentPage { Content = new StatusBarView() }); // the app started again, nobody signed in
+            var change = CarboniteTests.Descendants(page).OfType<Button>().Single(b => b.Text == "Change");
+            Assert.False(change.IsEnabled);
+
+            new UserLoginViewModel { SelectedItem = user, Pin = "4321" }.SignInCommand.Execute(null); // the yards are a day fresh: no refresh
+            await Until(() => _events.Count(e => e == "logged in") == 2, "the user is logged in again");
+
+            await Until(() => change.IsEnabled, "Change is enabled");
+        }
+
         /// <summary>The verification page, wired as UserVerificationView wires it: the number typed, an OTP requested.</summary>
         private async Task<UserVerificationViewModel> RequestOtp(string cellphone)
         {

@@ -365,6 +365,7 @@ namespace CalveTor.Silicon.ViewModels
         public void HandleUserLoggedInSuccessEvent(UserLoggedInSuccessEvent evt)
         {
             UpdateUserInformation();
+            RaiseStockYardButtonPropertiesChangedOnUiThread();
         }
 
         public void HandleSelectedStockyardChangedEvent(SelectedStockyardChangedEvent message)
