@@ -426,6 +426,20 @@ namespace Tests
         }
 
         [Fact]
+        public void PolicyNotFound_CallForAssistanceOfferedOnlyWhereTheTenantHasANumber()
+        {
+            Assert.True(CallForAssistance(new PolicyVerficationErrorView()).IsVisible);
+
+            SimpleIoc.Default.Unregister<ApplicationInformation>(); // the app is Libra's instead
+            CompositionRoot.RegisterApplicationInformation(new Syretia.Cerium.Libra.LibraTenantConfig(), new CeriumApplicationState(), CeriumSettings.DefaultSettings());
+            SetMember(RegistrationState.Registered, false);
+
+            Assert.False(CallForAssistance(Gate(out _)).IsVisible);
+        }
+
+        private static View CallForAssistance(Page page) => Descendants(page).OfType<StackLayout>().Single(s => s.GestureRecognizers.Count > 0);
+
+        [Fact]
         public void UploadsPage_ListsTheMembersWorkflowUploadsWithTheirStates_AndRefreshes()
         {
             var app = StartMainPage();

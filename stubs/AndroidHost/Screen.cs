@@ -560,6 +560,9 @@ namespace AndroidHost
                         ? Activator.CreateInstance(type, Android.App.Application.Context)
                         : Activator.CreateInstance(type));
                     created.SetElement(view);
+                    if (view is Map map && map.VisibleRegion != null) // laid out, Android's map tells its new renderer the region it shows
+                        typeof(VisualElementRenderer<TView>).GetMethod("OnElementPropertyChanged", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                            .Invoke(created, new object[] { view, new System.ComponentModel.PropertyChangedEventArgs(nameof(Map.VisibleRegion)) });
                     renderer = created;
                     _renderers.Add(view, renderer);
                 }

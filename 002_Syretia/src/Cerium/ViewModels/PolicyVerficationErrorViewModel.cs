@@ -16,6 +16,11 @@ namespace Syretia.Cerium.ViewModels
         public string CallCentreNumber => CeriumAppBase.TenantConfig.CallCentreNumber;
 
         /// <summary>
+        /// The call is offered only where the tenant has a call centre.
+        /// </summary>
+        public bool HasCallCentreNumber => CallCentreNumber != null;
+
+        /// <summary>
         /// No text for it is known; the page shows the call button alone.
         /// </summary>
         public string AssistanceContactMessage => null;
