@@ -415,25 +415,16 @@ namespace Tests
         }
 
         [Fact]
-        public void CallCentreButton_ShownOnlyWhereTheTenantHasANumber()
+        public void CallCentre_ButtonAndPolicyNotFoundsCall_OfferedOnlyWhereTheTenantHasANumber()
         {
             Assert.True(new ContactCallCentre().IsVisible);
-
-            SimpleIoc.Default.Unregister<ApplicationInformation>(); // the app is Libra's instead
-            CompositionRoot.RegisterApplicationInformation(new Syretia.Cerium.Libra.LibraTenantConfig(), new CeriumApplicationState(), CeriumSettings.DefaultSettings());
-
-            Assert.False(new ContactCallCentre().IsVisible);
-        }
-
-        [Fact]
-        public void PolicyNotFound_CallForAssistanceOfferedOnlyWhereTheTenantHasANumber()
-        {
             Assert.True(CallForAssistance(new PolicyVerficationErrorView()).IsVisible);
 
             SimpleIoc.Default.Unregister<ApplicationInformation>(); // the app is Libra's instead
             CompositionRoot.RegisterApplicationInformation(new Syretia.Cerium.Libra.LibraTenantConfig(), new CeriumApplicationState(), CeriumSettings.DefaultSettings());
             SetMember(RegistrationState.Registered, false);
 
+            Assert.False(new ContactCallCentre().IsVisible);
             Assert.False(CallForAssistance(Gate(out _)).IsVisible);
         }
 
