@@ -71,7 +71,7 @@ namespace AlleNia.Azure.Blob
                 // blocks, with a 64 KB floor. For example, a 10,000,000,000-byte stream gives
                 // 10,000,000,000 / 50,000 = 200,000 bytes per block, and a 1 MB stream gives
                 // 65,536.
-                var blockSize = Math.Max(65536, stream.Length / 50000);
+                var blockSize = Math.Max(65536, (stream.Length + 49999) / 50000);
                 buffer = new byte[blockSize];
             }
             else
@@ -159,6 +159,15 @@ namespace AlleNia.Azure.Blob
 
                         retry--;
                     }
+                    catch (Exception ex) when (ex is HttpRequestException || ex is AzureException)
+                    {
+                        if (retry == 0)
+                        {
+                            throw;
+                        }
+
+                        retry--;
+                    }
 
                     // This line runs only after a caught failure, because success breaks out of
                     // the loop. It waits between 50 and 249 ms before the next attempt.
@@ -184,6 +193,15 @@ namespace AlleNia.Azure.Blob
                         throw new TaskCanceledException();
                     }
 
+                    if (retry == 0)
+                    {
+                        throw;
+                    }
+
+                    retry--;
+                }
+                catch (Exception ex) when (ex is HttpRequestException || ex is AzureException)
+                {
                     if (retry == 0)
                     {
                         throw;
@@ -762,7 +780,7 @@ namespace AlleNia.Azure.Blob
                 // The index is reset before the next page is loaded, so Current points to that
                 // page's first item.
                 this.index = 0;
-                this.list = await drive.GetFileListAsync(this.list.nextLink);
+                this.list = await drive.GetFileListAsync(this.bucket, this.list.nextLink);
                 return this.list.items.Length > 0;
             }
 
@@ -777,11 +795,16 @@ namespace AlleNia.Azure.Blob
             }
         }
 
-        async Task<FileList> GetFileListAsync(string bucket)
+        Task<FileList> GetFileListAsync(string bucket)
+        {
+            return GetFileListAsync(bucket, null);
+        }
+
+        async Task<FileList> GetFileListAsync(string bucket, string marker)
         {
             var date = GetAmzDate();
 
-            var request = new HttpRequestMessage(HttpMethod.Get, string.Format("https://{0}.blob.core.windows.net/{1}{2}", this.account, bucket, "?restype=container&comp=list"));
+            var request = new HttpRequestMessage(HttpMethod.Get, string.Format("https://{0}.blob.core.windows.net/{1}{2}", this.account, bucket, "?restype=container&comp=list" + (marker == null ? "" : "&marker=" + Uri.EscapeDataString(marker))));
             request.Headers.Add("x-ms-date", date);
 
             var toSign = String.Format("GET\n\n\n\nx-ms-date:{0}\n/{1}/{2}{3}",
@@ -806,6 +829,9 @@ namespace AlleNia.Azure.Blob
                 .Descendants(XName.Get("Blob"))
                 .Select(e => e.Element(XName.Get("Name")).Value)
                 .ToArray();
+
+            var nextMarker = doc.Descendants(XName.Get("NextMarker")).Select(e => e.Value).FirstOrDefault();
+            list.nextLink = string.IsNullOrEmpty(nextMarker) ? null : nextMarker;
 
             return list;
         }
