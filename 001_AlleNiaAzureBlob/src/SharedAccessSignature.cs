@@ -218,8 +218,13 @@ namespace AlleNia.Azure.Blob
 
             XDocument xml = XDocument.Parse(content);
 
-            // nextLink is never set here, so it stays null and listing stops after the first page.
+            // nextLink is set from a non-empty NextMarker, so listing continues with the next page.
             var result = new FileList();
+            XElement marker = xml.Descendants(XName.Get("NextMarker")).FirstOrDefault();
+            if (marker != null && !String.IsNullOrEmpty(marker.Value))
+            {
+                result.nextLink = this.url + "&restype=container&comp=list&marker=" + Uri.EscapeDataString(marker.Value);
+            }
             // Only Blob elements that contain a Name child are expected; a Blob without one throws
             // on .Value.
             result.items = xml.Descendants(XName.Get("Blob")).Select(e => e.Element(XName.Get("Name")).Value).ToArray();
