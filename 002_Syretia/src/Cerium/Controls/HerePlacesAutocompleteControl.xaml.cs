@@ -100,7 +100,7 @@ namespace Syretia.Cerium.Controls
             // Handlers run in registration order and get the new value. Bindable properties raise
             // this only when the value changes, so picking a place with the same latitude calls
             // nothing.
-            foreach (var f in LatitudeChangeFunctions)
+            foreach (var f in ((HerePlacesAutocompleteControl)bindable).LatitudeChangeFunctions)
             {
                 f((decimal)newValue);
             }
@@ -108,7 +108,7 @@ namespace Syretia.Cerium.Controls
 
         private static void LongitudePropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            foreach (var f in LongitudeChangeFunctions)
+            foreach (var f in ((HerePlacesAutocompleteControl)bindable).LongitudeChangeFunctions)
             {
                 f((decimal)newValue);
             }
@@ -117,16 +117,16 @@ namespace Syretia.Cerium.Controls
 
         private static void HereMapsLocationInPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var val = newValue.ToString();
+            var val = newValue?.ToString();
         }
 
         /// <summary>
-        /// These lists are static, so one set serves every instance, and each constructor assigns a
-        /// fresh empty list to it.
+        /// Each instance holds its own lists, and its constructor assigns a fresh empty list to
+        /// each.
         /// </summary>
-        private static List<Action<decimal>> LatitudeChangeFunctions;
+        private List<Action<decimal>> LatitudeChangeFunctions;
 
-        private static List<Action<decimal>> LongitudeChangeFunctions;
+        private List<Action<decimal>> LongitudeChangeFunctions;
 
         public void RegisterActionsForLatitudeChange(Action<decimal> action)
         {

@@ -144,7 +144,7 @@ namespace Syretia.Samarium.Controls
 		}
 		protected virtual void MapsLocationInPropertyChanged(object oldValue, object newValue)
 		{
-			var newLocation = newValue.ToString();
+			var newLocation = newValue?.ToString();
 		}
 
 		public bool ShowSearchedResults
