@@ -16,6 +16,8 @@ namespace Syretia.Samarium.Controls.Popup
         public ErrorPopup(string errorMain, string errorDetail)
         {
             InitializeComponent();
+            ErrorMainText = errorMain;
+            ErrorDetailsText = errorDetail;
         }
 
         public string ErrorMainText
