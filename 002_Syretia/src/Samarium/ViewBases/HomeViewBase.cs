@@ -118,8 +118,8 @@ namespace Syretia.Samarium.ViewBases
                 view,
                 Constraint.RelativeToParent(p => 0),
                 Constraint.RelativeToParent(p => 0),
-                Constraint.RelativeToParent(p => view.HeightRequest),
-                Constraint.RelativeToParent(p => view.WidthRequest)
+                Constraint.RelativeToParent(p => view.WidthRequest),
+                Constraint.RelativeToParent(p => view.HeightRequest)
                 );
             homeContent.LowerChild(view);
         }
