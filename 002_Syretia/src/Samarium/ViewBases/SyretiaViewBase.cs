@@ -27,6 +27,7 @@ namespace Syretia.Samarium.ViewBases
         private void removeMainContent()
         {
             _content.Children.Clear();
+            visibleBar = null;
         }
         public virtual void RemoveMainContent()
         {
