@@ -150,6 +150,12 @@ namespace Syretia.Cerium.VALDERO.Droid
         }
 
 
+        protected override void OnDestroy()
+        {
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
+            base.OnDestroy();
+        }
+
         protected override void OnStart()
         {
             base.OnStart();

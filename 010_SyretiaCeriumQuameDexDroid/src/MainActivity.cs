@@ -170,6 +170,12 @@ namespace Syretia.Cerium.QuameDex.Droid
             global::Android.OS.Process.KillProcess(global::Android.OS.Process.MyPid());
         }
 
+        protected override void OnDestroy()
+        {
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
+            base.OnDestroy();
+        }
+
         protected override void OnStart()
         {
             base.OnStart();

@@ -139,6 +139,12 @@ namespace Syretia.Cerium.Syretia.Droid
       Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
     }
 
+    protected override void OnDestroy()
+    {
+      AppDomain.CurrentDomain.UnhandledException -= this.CurrentDomain_UnhandledException;
+      base.OnDestroy();
+    }
+
     protected override void OnStart()
     {
       base.OnStart();

@@ -34,6 +34,10 @@ namespace Android.App
             Application?.DispatchActivityStarted(this);
         }
 
+        protected virtual void OnDestroy()
+        {
+        }
+
         /// <summary>The answer of an activity started for a result.</summary>
         protected virtual void OnActivityResult(int requestCode, [Runtime.GeneratedEnum] Result resultCode, Content.Intent data)
         {
