@@ -9,7 +9,11 @@ using CalveTor.Nitrogen.Common.Diagnostic;
 
 namespace Syretia.Cerium.QuameDex.Droid
 {
+#if DEBUG
 	[Application(Debuggable = true)]
+#else
+	[Application(Debuggable = false)]
+#endif
 	public class MainApplication : global::Android.App.Application, Android.App.Application.IActivityLifecycleCallbacks
 	{
 		/// <summary>
