@@ -82,7 +82,7 @@ namespace CalveTor.Aluminum.Messaging.Mobile.Client
                 // \"{guid}\"}".
                 httpClient.DefaultRequestHeaders.Add("BrokerProperties", "{ \"MessageId\": \"{" + messageId.ToString() + "}\"}");
                 var content = new StringContent(Serialize(message), Encoding.UTF8, "text/plain");
-                var response = await httpClient.PostAsync(requestUri, content);
+                var response = await httpClient.PostAsync(requestUri, content, cancellationToken);
                 if (response.IsSuccessStatusCode)
                 {
                     return true;
