@@ -788,7 +788,7 @@ namespace CalveTor.Carbon
                     }
                     else
                     {
-                        stringValue = parameterValue.ToString();
+                        stringValue = parameterValue?.ToString();
                     }
 
                     var isSpecificValue = String.Compare(stringValue, carbonObject.SpecificValue, StringComparison.OrdinalIgnoreCase)
@@ -843,6 +843,10 @@ namespace CalveTor.Carbon
                 else if (leftValue is string && rightValue is string)
                 {
                     compareValue = Compare((string) leftValue, (string) rightValue);
+                }
+                else if ((leftValue is int || leftValue is double) && (rightValue is int || rightValue is double))
+                {
+                    compareValue = Compare(Convert.ToDouble(leftValue), Convert.ToDouble(rightValue));
                 }
                 else
                 {
