@@ -64,9 +64,9 @@ namespace CalveTor.Carbon.Data
                     ? 1
                     : 0;
 
-            // Adds three fixed steps but only two can ever complete, so with 2 images all done the
-            // result is 100/5*4 = 80.
-            var totalOperations = totalImages + 3;
+            // Adds two fixed steps, the XML upload and the state message, so with 2 images all done
+            // the result is 100/4*4 = 100.
+            var totalOperations = totalImages + 2;
 
             var overallProgress =
                 (int)
