@@ -106,6 +106,11 @@ namespace CalveTor.Carbon
         {
             _stepDefinition =
                 (DataCaptureStep)model.FindSelfOrChildByDomainInstanceId(DataCaptureStepId);
+
+            foreach (var dataInstance in _dataInstances)
+            {
+                dataInstance.CurrentStep = this;
+            }
         }
 
         /// <summary>
