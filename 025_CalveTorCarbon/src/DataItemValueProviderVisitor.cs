@@ -78,7 +78,12 @@ namespace CalveTor.Carbon
 
         public override object Visit(ChoiceDataItem carbonObject)
         {
-            // A null or differently typed value throws here, even before the string conversion.
+            if (_dataInstance.Value == null)
+            {
+                return null;
+            }
+
+            // A differently typed value throws here, even before the string conversion.
             var value = (System.Collections.Generic.KeyValuePair<String, String>)_dataInstance.Value;
 
             // Example: key "A" and value "Apple" give "A|Apple".
@@ -247,10 +252,10 @@ namespace CalveTor.Carbon
         {
             var vehicleDamageData = (VehicleDamageData)_dataInstance.Value;
 
-            // A null value throws NullReferenceException when converting to a string, unlike the
-            // vehicle identification case below, which returns null.
+            // A null value gives null when converting to a string, like the
+            // vehicle identification case below.
             return _convertToString
-                       ? vehicleDamageData.ToString()
+                       ? vehicleDamageData?.ToString()
                        : (object)vehicleDamageData;
         }
 
