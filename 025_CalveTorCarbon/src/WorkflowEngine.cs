@@ -833,12 +833,16 @@ namespace CalveTor.Carbon
                     // string.CompareTo is culture-sensitive.
                     comparisonResult = Compare((string)leftValue, (string)rightValue);
                 }
+                else if ((leftValue is Int32 || leftValue is double) && (rightValue is Int32 || rightValue is double))
+                {
+                    // An int against a double is compared as two doubles.
+                    comparisonResult = Compare(Convert.ToDouble(leftValue), Convert.ToDouble(rightValue));
+                }
                 else
                 {
-                    // Typed comparison happens only when both sides have the same type among int,
-                    // double, bool and string. Mixed types fall back to comparing strings: int 10
-                    // against double 9.5 compares "10" with "9.5", and since "1" sorts before "9",
-                    // 10 counts as less than 9.5.
+                    // Typed comparison happens when both sides have the same type among int,
+                    // double, bool and string, or when one is an int and the other a double.
+                    // Other mixed types fall back to comparing strings.
                     comparisonResult = Compare(leftValue.ToString(), rightValue.ToString());
                 }
 
