@@ -189,9 +189,10 @@ namespace CalveTor.Carbon
 
             // The popped step has already left the stack, so CurrentStep now reads the step below
             // it. When that step is a web service call and more than one step remains, it is
-            // abandoned too, and the popped step is not added to the abandoned list.
+            // abandoned too, after the popped step is added to the abandoned list.
             if (CurrentStep is WebServiceCallStepInstance && _stepInstances.Count > 1)
             {
+                _abandonedStepInstances.Add(stepInstance);
                 // Recursion repeats the check, so a run of web service call steps is unwound until
                 // the stack holds one step or the new top is not a web service call.
                 AbandonStep();
