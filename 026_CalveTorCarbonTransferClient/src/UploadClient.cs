@@ -560,7 +560,7 @@ namespace CalveTor.Carbon.Transfer.Client
         }
 
         /// <summary>
-        /// Only the wait handle is released. The background task is not stopped here.
+        /// A started background task is asked to stop before the wait handle is released.
         /// </summary>
         private void Dispose(bool disposing)
         {
@@ -571,6 +571,11 @@ namespace CalveTor.Carbon.Transfer.Client
 
             if (disposing)
             {
+                if (_backgroundWorker != null)
+                {
+                    Stop();
+                }
+
                 if (_newDataFlag != null)
                 {
                     _newDataFlag.Dispose();

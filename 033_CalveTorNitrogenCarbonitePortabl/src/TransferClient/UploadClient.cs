@@ -474,8 +474,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
         }
 
         /// <summary>
-        /// Only the wait handle is released; the background task is not stopped here, so call Stop
-        /// before Dispose.
+        /// A started background task is asked to stop before the wait handle is released.
         /// </summary>
         private void Dispose(bool disposing)
         {
@@ -486,6 +485,11 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
 
             if (disposing)
             {
+                if (_backgroundWorker != null)
+                {
+                    Stop();
+                }
+
                 _newDataFlag?.Dispose();
             }
 
