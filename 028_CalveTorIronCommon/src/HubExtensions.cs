@@ -52,7 +52,8 @@ namespace CalveTor.Iron.Common
 
             // The command travels as the single hub argument and the reply is deserialized as
             // TResponseType.
-            return await hubProxy.Invoke<TResponseType>(command.InvokeName, new object[] { command });
+            return await hubProxy.Invoke<TResponseType>(command.InvokeName, new object[] { command })
+                                 .ConfigureAwait(false);
         }
     }
 }
