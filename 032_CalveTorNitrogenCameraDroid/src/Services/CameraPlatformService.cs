@@ -160,11 +160,10 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
                         }
                     });
 
-                    // Blocks the calling thread, polling every 100 ms until a message handler sets
-                    // CameraResult. If the caller is on the main thread, the page push queued
-                    // above cannot run.
+                    // Waits without blocking, polling every 100 ms until a message handler sets
+                    // CameraResult, so the page push queued above can run on the main thread.
                     while (CameraResult == null)
-                        Thread.Sleep(100);
+                        await Task.Delay(100);
 
                     return CameraResult;
                 }
