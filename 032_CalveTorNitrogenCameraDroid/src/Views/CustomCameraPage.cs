@@ -115,12 +115,19 @@ namespace CalveTor.Nitrogen.Camera.Droid.Views
         /// </summary>
         public void OnSurfaceTextureAvailable(SurfaceTexture surface, int width, int height)
         {
-            camera = Android.Hardware.Camera.Open((int)cameraType);
-            textureView.LayoutParameters = new FrameLayout.LayoutParams(width, height);
-            surfaceTexture = surface;
-            camera.SetPreviewTexture(surface);
+            try
+            {
+                camera = Android.Hardware.Camera.Open((int)cameraType);
+                textureView.LayoutParameters = new FrameLayout.LayoutParams(width, height);
+                surfaceTexture = surface;
+                camera.SetPreviewTexture(surface);
 
-            PrepareAndStartCamera();
+                PrepareAndStartCamera();
+            }
+            catch (Exception exception)
+            {
+                NotifyOfError(exception);
+            }
         }
 
         /// <summary>
@@ -129,8 +136,9 @@ namespace CalveTor.Nitrogen.Camera.Droid.Views
         /// </summary>
         public bool OnSurfaceTextureDestroyed(SurfaceTexture surface)
         {
-            camera.StopPreview();
-            camera.Release();
+            // camera stays null when Open failed in OnSurfaceTextureAvailable.
+            camera?.StopPreview();
+            camera?.Release();
 
             takePhotoButton = view.FindViewById<Button>(Resource.Id.takePhotoButton);
             takePhotoButton.Click -= TakePhotoButtonTapped;
@@ -140,6 +148,9 @@ namespace CalveTor.Nitrogen.Camera.Droid.Views
 
         public void OnSurfaceTextureSizeChanged(SurfaceTexture surface, int width, int height)
         {
+            if (camera == null)
+                return;
+
             PrepareAndStartCamera();
         }
 
@@ -157,10 +168,13 @@ namespace CalveTor.Nitrogen.Camera.Droid.Views
 
             var display = activity.WindowManager.DefaultDisplay;
 
-            // Only Rotation0 and Rotation270 are adjusted; other rotations keep whatever
+            // Only Rotation0, Rotation90 and Rotation270 are adjusted; other rotations keep whatever
             // orientation the camera already had.
             if (display.Rotation == SurfaceOrientation.Rotation0)
                 camera.SetDisplayOrientation(90);
+
+            if (display.Rotation == SurfaceOrientation.Rotation90)
+                camera.SetDisplayOrientation(0);
 
             if (display.Rotation == SurfaceOrientation.Rotation270)
                 camera.SetDisplayOrientation(180);
@@ -176,8 +190,8 @@ namespace CalveTor.Nitrogen.Camera.Droid.Views
         {
             camera.StopPreview();
 
-            // The compress and save work runs off the UI thread. Exceptions are swallowed by the
-            // empty continuation, so a failure here sends no message.
+            // The compress and save work runs off the UI thread. Exceptions are sent as a camera
+            // error message by the continuation.
             Task.Run(async () =>
             {
                 var bitmap = textureView.Bitmap;
@@ -196,7 +210,11 @@ namespace CalveTor.Nitrogen.Camera.Droid.Views
                     MessageTypes.PictureTaken);
 
             })
-            .ContinueWith(_ => { });
+            .ContinueWith(t =>
+            {
+                if (t.Exception != null)
+                    NotifyOfError(t.Exception.GetBaseException());
+            });
         }
 
         /// <summary>
