@@ -38,7 +38,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Behaviors
 				return;
 			}
 
-			view.ScrollTo(e.Element, ScrollToPosition.Start, true);
+			view.ScrollTo(e.Element.BindingContext, ScrollToPosition.Start, true);
 		}
 	}
 }
