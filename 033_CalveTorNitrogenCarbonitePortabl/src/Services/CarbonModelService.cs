@@ -32,6 +32,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
     {
         private ITrackingLocation _currentLocation;
         private bool _isBusyRefreshing;
+        private readonly object _refreshLock = new object();
         private readonly CarbonModelDownloader _downloader;
         private readonly WorkflowDataUploader _dataUploader;
         private readonly ConcurrentExclusiveSchedulerPair _downloadScheduler = new ConcurrentExclusiveSchedulerPair();
@@ -150,14 +151,17 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
         private void RefreshWorkflowListAsync()
         {
             // This prevents the list from clearing and refreshing until all of the models are done being downloaded and parsed.
-            if (this.IsBusyRefreshing)
+            lock (_refreshLock)
             {
-                return;
+                if (_isBusyRefreshing)
+                {
+                    return;
+                }
+                _isBusyRefreshing = true;
             }
 
-            // Refreshes are queued on the exclusive scheduler, so two refresh bodies never run at
-            // once; the busy check above only skips requests that arrive while one is already
-            // running.
+            // The busy flag is checked and set together before queuing, so two refresh bodies
+            // never run at once; requests that arrive while one is pending or running are skipped.
             Task.Factory.StartNew(async () =>
             {
                 await Task.Run(async () =>
