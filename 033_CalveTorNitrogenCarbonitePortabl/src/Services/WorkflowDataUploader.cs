@@ -69,14 +69,14 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
 
         private void HandleStartWorkflowDataUploaderCommand(StartWorkflowDataUploaderCommand command)
         {
-            // Only the outer StartNew is exclusive; the Task.Run work and its continuation run on
-            // the default scheduler.
-            Task.Factory.StartNew(async () => await Task.Run(() => StartUploader()).ContinueWithSafely(_carboniteListener.StartWorkflowDataUploaderListener, null, "HandleStartWorkflowDataUploaderCommand").ConfigureAwait(false), CancellationToken.None, TaskCreationOptions.None, _scheduler.ExclusiveScheduler);
+            // The uploader work runs on the exclusive scheduler; only the listener continuation
+            // runs outside it.
+            Task.Factory.StartNew(() => StartUploader(), CancellationToken.None, TaskCreationOptions.None, _scheduler.ExclusiveScheduler).ContinueWithSafely(_carboniteListener.StartWorkflowDataUploaderListener, null, "HandleStartWorkflowDataUploaderCommand");
         }
 
         private void HandleStopWorkflowDataUploaderCommand(StopWorkflowDataUploaderCommand command)
         {
-            Task.Factory.StartNew(async () => await Task.Run(() => StopUploader()).ContinueWithSafely(_carboniteListener.StopWorkflowDataUploaderListener, null, "HandleStopWorkflowDataUploaderCommand").ConfigureAwait(false), CancellationToken.None, TaskCreationOptions.None, _scheduler.ExclusiveScheduler);
+            Task.Factory.StartNew(() => StopUploader(), CancellationToken.None, TaskCreationOptions.None, _scheduler.ExclusiveScheduler).ContinueWithSafely(_carboniteListener.StopWorkflowDataUploaderListener, null, "HandleStopWorkflowDataUploaderCommand");
         }
 
         /// <summary>
