@@ -26,7 +26,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
 
                 // A default pair with a null key changes nothing stored but still notifies the
                 // view.
-                if (_selectedItem.Key != null)
+                if (_selectedItem?.Key != null)
                 {
                     // Selecting the already stored key does not re-store it or advance the step,
                     // so re-binding the same choice is harmless.

@@ -49,7 +49,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
             {
                 _selectedValue = value;
 
-                var kvp = value.KeyValuePair;
+                var kvp = value?.KeyValuePair ?? default(KeyValuePair<string, string>);
 
                 if (kvp.Equals(default(KeyValuePair<string, string>)))
                 {
@@ -62,7 +62,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
 
                 // Leaving the "other" option also wipes any custom text already written to
                 // CustomEntryDataInstance.
-                if (_selectedValue.Key == OtherKey)
+                if (_selectedValue?.Key == OtherKey)
                 {
                     CustomEntryVisible = true;
                 }
