@@ -67,15 +67,22 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
         {
             Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
             {
-                // Unlike the other scanners, this lambda has no try/catch, so an exception from
-                // the scan escapes the BeginInvokeOnMainThread callback.
-                var barcodeService = (IBarcodePlatformService)Common.Data.Container.Container.Current.Resolve<IBarcodeService>();
-                var result = await barcodeService.ScanAsync(BarcodeType.QrCode)
-                    .ConfigureAwait(true);
-                if (!ScannerHelper.ScanResultAsExpected(result, BarcodeType.QrCode, "Stock ID"))
-                    return;
+                // As in the other scanners, an exception from the scan is caught here so it does
+                // not escape the BeginInvokeOnMainThread callback.
+                try
+                {
+                    var barcodeService = (IBarcodePlatformService)Common.Data.Container.Container.Current.Resolve<IBarcodeService>();
+                    var result = await barcodeService.ScanAsync(BarcodeType.QrCode)
+                        .ConfigureAwait(true);
+                    if (!ScannerHelper.ScanResultAsExpected(result, BarcodeType.QrCode, "Stock ID"))
+                        return;
 
-                ScannedResult = result.Text;
+                    ScannedResult = result.Text;
+                }
+                catch (Exception ex)
+                {
+                    Common.Diagnostic.Logger.LogException(ex, CarboniteLoggerHelper.GetBaseCarboniteAnnotation());
+                }
             });
         }
 

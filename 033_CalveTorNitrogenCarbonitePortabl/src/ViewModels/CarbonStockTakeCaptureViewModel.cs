@@ -432,10 +432,14 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
 		{
 			Device.BeginInvokeOnMainThread(async () =>
 			{
-				var barcode = await Container.Current.Resolve<IBarcodeService>().ScanAsync(BarcodeType.Code39).ConfigureAwait(true);
-				if (ScannerHelper.ScanResultAsExpected (barcode, BarcodeType.Code39, "Stock ID"))
-				{
-					ScannedResult = barcode.Text;
+				try{
+					var barcode = await Container.Current.Resolve<IBarcodeService>().ScanAsync(BarcodeType.Code39).ConfigureAwait(true);
+					if (ScannerHelper.ScanResultAsExpected (barcode, BarcodeType.Code39, "Stock ID"))
+					{
+						ScannedResult = barcode.Text;
+					}
+				}catch(Exception ex){
+					Logger.LogException (ex, CarboniteLoggerHelper.GetBaseCarboniteAnnotation());
 				}
 			});
 		}
@@ -460,10 +464,14 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
 		{
 			Device.BeginInvokeOnMainThread(async () =>
 			{
-				var barcode = await Container.Current.Resolve<IBarcodeService>().ScanAsync(BarcodeType.Code39).ConfigureAwait(true);
-				if (ScannerHelper.ScanResultAsExpected (barcode, BarcodeType.Code39, "Custom ID"))
-				{
-					ScannedCustomIdResult = barcode.Text;
+				try{
+					var barcode = await Container.Current.Resolve<IBarcodeService>().ScanAsync(BarcodeType.Code39).ConfigureAwait(true);
+					if (ScannerHelper.ScanResultAsExpected (barcode, BarcodeType.Code39, "Custom ID"))
+					{
+						ScannedCustomIdResult = barcode.Text;
+					}
+				}catch(Exception ex){
+					Logger.LogException (ex, CarboniteLoggerHelper.GetBaseCarboniteAnnotation());
 				}
 			});
 		}
