@@ -89,6 +89,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
             // Unsubscribing here stops the message handlers from acting on this view model after
             // cleanup.
             _workflowPresenter.ClearPage();
+            StopAutoValidation();
             UnsubscribeFromMessages();
             base.Cleanup();
         }
@@ -116,6 +117,12 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
             catch (Exception e)
             {
                 Logger.LogException(e,CarboniteLoggerHelper.GetBaseCarboniteAnnotation());
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    SetIsBusyFlags(false);
+                    Messaging.Send(
+                        new DisplayAlertMessage(new DisplayAlertData("An unexpected error occurred.", e.Message, "OK")));
+                });
             }
         }
 
@@ -185,7 +192,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
 
         private bool IsWorkflowInitialized()
         {
-            return _workflowEngine != null;
+            return _workflowEngine != null && _workflowInstance != null;
         }
 
         public string NextButtonText => IsNextStepEnd() ? _configuration.NextFinishedToolbarText : _configuration.NextToolbarText;
@@ -554,6 +561,12 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
             catch (Exception e)
             {
                 Logger.LogException(e, CarboniteLoggerHelper.GetBaseCarboniteAnnotation());
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    SetIsBusyFlags(false);
+                    Messaging.Send(
+                        new DisplayAlertMessage(new DisplayAlertData("An unexpected error occurred.", e.Message, "OK")));
+                });
             }
         }
 
