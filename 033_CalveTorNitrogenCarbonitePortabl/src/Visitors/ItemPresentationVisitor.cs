@@ -85,14 +85,15 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 		        icon.ApplyTypeAndCarbonNameAsStyleId(presentation.Uri, _styleModifier);
 		    }
 
-            // Only "file" and "http" set a source; any other scheme, e.g. "https", leaves the
-            // image blank while the row is still added.
+            // "file" loads a local asset; "http" and any other scheme, e.g. "https", load the
+            // image from its Uri.
             switch (fileSourceType)
             {
                 case "file":
                     icon.Source = AssetResourceHelper.GetImageSource(uriString);
                     break;
                 case "http":
+                default:
                     // The full Uri, scheme included, is used for remote images, whereas local
                     // files use the path only.
                     icon.Source = ImageSource.FromUri(new Uri(presentation.Uri));
