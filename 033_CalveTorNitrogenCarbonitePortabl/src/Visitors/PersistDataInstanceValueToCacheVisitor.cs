@@ -84,6 +84,12 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
             PersistToCache(value);
         }
 
+        public override void Visit(VehicleDamageReturnValue carbonObject)
+        {
+            var value = (VehicleDamageData)_dataInstance.Value;
+            PersistToCache(value);
+        }
+
         private void PersistToCache<T>(T dictionary)
         {
             var json = JsonConvert.SerializeObject(dictionary);
