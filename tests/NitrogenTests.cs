@@ -108,9 +108,10 @@ namespace Tests
             Messaging.Subscribe<ApplicationSettingChangedEvent>(this, e => { lock (names) names.Add(e.PropertyName); });
 
             Messaging.Send(new RefreshApplicationSettingsCommand()); // as the apps' OnStart sends it
-            await Until(() => names.Count == 2);
+            await Until(() => names.Count == 3);
 
-            Assert.Equal(new[] { "OxygenUrl", "LoggerSendTimeoutInSeconds" }, names);
+            // The blob leaves out the interval, so its default replaces the 1 the app started with.
+            Assert.Equal(new[] { "ConnectivityBetweenAttemptsToReachWebInSeconds", "OxygenUrl", "LoggerSendTimeoutInSeconds" }, names);
             Assert.Equal(("https://oxygen2.example", 99), (settings.OxygenUrl, settings.LoggerSendTimeoutInSeconds));
         }
 

@@ -244,6 +244,12 @@ namespace CalveTor.Nitrogen.Common.Contracts.Dtos
                 settingsChanged.Add(PeriodicUsabilityTestInHoursPropertyName);
             }
 
+            if (ConnectivityBetweenAttemptsToReachWebInSeconds != newSettings.ConnectivityBetweenAttemptsToReachWebInSeconds)
+            {
+                ConnectivityBetweenAttemptsToReachWebInSeconds = newSettings.ConnectivityBetweenAttemptsToReachWebInSeconds;
+                settingsChanged.Add(ConnectivityBetweenAttemptsToReachWebInSecondsPropertyName);
+            }
+
             // String comparison is by value, so a change between null and empty also counts as a
             // change.
             if (HeliumHostUrl != newSettings.HeliumHostUrl)
