@@ -84,10 +84,10 @@ namespace CalveTor.Nitrogen.Common.Controls
         {
             var line = new BoxView { HorizontalOptions = LayoutOptions.FillAndExpand };
             line.SetBinding(BoxView.ColorProperty, new Binding(LineColorPropertyName, source: this));
-            line.SetBinding(VisualElement.HeightRequestProperty, new Binding(LineHeightRequestPropertyName, source: this));
             // Both this direct value and the LineHeightRequest default are 1, so the underline
             // starts one unit tall.
             line.HeightRequest = 1;
+            line.SetBinding(VisualElement.HeightRequestProperty, new Binding(LineHeightRequestPropertyName, source: this));
             return line;
         }
 
@@ -145,7 +145,7 @@ namespace CalveTor.Nitrogen.Common.Controls
                             FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Entry)),
                             BackgroundColor = Color.Transparent
                         };
-                        label.SetBinding(Label.TextProperty, DisplayMemberPath);
+                        label.SetBinding(Label.TextProperty, string.IsNullOrEmpty(DisplayMemberPath) ? "." : DisplayMemberPath);
 
                         var line = new BoxView
                         {
@@ -363,9 +363,9 @@ namespace CalveTor.Nitrogen.Common.Controls
 
         private async Task ShowList()
         {
-            // The popup is built once and then reused. ItemsSource, the item template and the
-            // initial filter flag are copied only here, so later changes to ItemsSource or
-            // ListItemTemplate do not reach an existing popup.
+            // The popup is built once and then reused. The item template and the initial filter
+            // flag are copied only here, so later changes to ListItemTemplate do not reach an
+            // existing popup. ItemsSource is handed over again on every reuse.
             if (_choicePopupListPage == null)
             {
                 _choicePopupListPage = new ListViewChoicesPopupPage(IsFilterable)
@@ -386,6 +386,7 @@ namespace CalveTor.Nitrogen.Common.Controls
             {
                 // On reuse, the popup is handed the current selection so it opens showing what is
                 // already chosen.
+                _choicePopupListPage.ItemSource = ItemsSource;
                 _choicePopupListPage.SelectedItem = SelectedItem;
             }
 
