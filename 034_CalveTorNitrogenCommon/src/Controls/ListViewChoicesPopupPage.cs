@@ -174,7 +174,7 @@ namespace CalveTor.Nitrogen.Common.Controls
 			// A null, empty or whitespace-only filter shows the full source unchanged.
 			if (string.IsNullOrWhiteSpace(filter))
 				_listView.ItemsSource = _itemSource;
-			else
+			else if (_itemSource != null)
 			{
 				// Both sides are lowered, so matching ignores case: "ab" matches "CAB". It is a
 				// substring test, not a prefix test.
