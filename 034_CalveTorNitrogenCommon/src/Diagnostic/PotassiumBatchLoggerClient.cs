@@ -136,9 +136,9 @@ namespace CalveTor.Nitrogen.Common.Diagnostic
             // waiting out the new-data delay.
             _newDataFlag.Set();
 
-            // Waits at most one second. A worker inside a backoff delay can still be running when
-            // _isRunning is cleared.
-            _backgroundWorker.Wait(1000);
+            // Waits until the worker has exited, including any backoff delay, before _isRunning
+            // is cleared.
+            _backgroundWorker.Wait();
 
             _isRunning = false;
         }
@@ -173,7 +173,8 @@ namespace CalveTor.Nitrogen.Common.Diagnostic
                     var postResult = await SubmitBatch(logBatch).ConfigureAwait(false);
                     haveErrors = !postResult;
 
-                    _backoffSeconds = settings.LoggerMinimumBackOffInSeconds;
+                    if (!haveErrors)
+                        _backoffSeconds = settings.LoggerMinimumBackOffInSeconds;
                 }
                 catch (Exception)
                 {
