@@ -44,6 +44,11 @@ namespace CalveTor.Nitrogen.Common
         /// </summary>
         private readonly IFileService _fileService;
 
+        /// <summary>
+        /// Whether the last read of the store file failed.
+        /// </summary>
+        private bool _loadFailed;
+
         #endregion
 
         /// <summary>
@@ -85,7 +90,7 @@ namespace CalveTor.Nitrogen.Common
 
             // The delete is not wrapped in a try, so a failure to delete reaches the caller even
             // though the items have already been merged.
-            if (deleteFileAfterImport)
+            if (deleteFileAfterImport && !incomingStore._loadFailed)
             {
                 ((IFilePlatformService)_fileService).Delete(storefileName, StorageLocation.ApplicationData);
             }
@@ -204,6 +209,7 @@ namespace CalveTor.Nitrogen.Common
         private ICollection<T> LoadStore()
         {
             List<T> value = null;
+            _loadFailed = false;
 
             try
             {
@@ -230,6 +236,7 @@ namespace CalveTor.Nitrogen.Common
             {
                 // A corrupt or unreadable file is logged and treated as empty, so the next save
                 // replaces it with only what is in memory.
+                _loadFailed = true;
                 Logger.LogException(StoreFilename, ex);
             }
 
