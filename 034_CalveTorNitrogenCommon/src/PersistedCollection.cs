@@ -267,7 +267,7 @@ namespace CalveTor.Nitrogen.Common
                         _db.Update(existingDbItem);
                     }
                     else
-                        AddItem(item);
+                        _db.Insert(new PersistedItem(item, _jsonSerializerSettings));
                 }
                 return true;
             }
@@ -430,9 +430,9 @@ namespace CalveTor.Nitrogen.Common
                     if (state != null)
                         query = query.Where(p => p.State == state);
 
-                    // Returns the query without materialising it, so it runs when enumerated,
-                    // after the lock is released, and any failure then is not caught here.
-                    return query.OrderByDescending(p => p.DatePersisted).Take(count);
+                    // The query is materialised inside the lock, so it runs before another thread
+                    // can use the connection and any failure is caught here.
+                    return query.OrderByDescending(p => p.DatePersisted).Take(count).ToList();
                 }
             }
             catch (Exception ex)
@@ -453,8 +453,9 @@ namespace CalveTor.Nitrogen.Common
                     if (state != null)
                         query = query.Where(p => p.State == state);
 
-                    // Same deferred execution as above, with no limit on the number of rows.
-                    return query.OrderByDescending(p => p.DatePersisted);
+                    // The query is materialised inside the lock, as above, with no limit on the
+                    // number of rows.
+                    return query.OrderByDescending(p => p.DatePersisted).ToList();
                 }
             }
             catch (Exception ex)
