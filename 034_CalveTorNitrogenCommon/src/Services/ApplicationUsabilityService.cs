@@ -151,7 +151,7 @@ namespace CalveTor.Nitrogen.Common.Services
 					_backgroundAutoResetEvent.WaitOne(waitInterval);
 
 					// Now do the actual check/test
-					await RefreshApplicationUsablityStateTask().ContinueWithSafely(null, null, "BackgroundWorker").ConfigureAwait(false);
+					await RefreshApplicationUsablityState().ConfigureAwait(false);
 				}
 				catch (Exception e)
 				{
