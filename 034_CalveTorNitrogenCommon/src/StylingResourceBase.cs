@@ -512,7 +512,7 @@ namespace CalveTor.Nitrogen.Common
                 BaseResourceKey = "CarbonRedButton",
                 Setters =
                 {
-                    new Setter { Property = Button.FontSizeProperty, Value = NamedSize.Micro },
+                    new Setter { Property = Button.FontSizeProperty, Value = Device.GetNamedSize(NamedSize.Micro, typeof(Button)) },
                     new Setter { Property = VisualElement.HeightRequestProperty, Value = 40 },
                     new Setter { Property = VisualElement.WidthRequestProperty, Value = 40 },
                 }
