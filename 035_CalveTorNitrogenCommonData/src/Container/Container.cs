@@ -58,12 +58,12 @@ namespace CalveTor.Nitrogen.Common.Data.Container
         }
 
         /// <summary>
-        /// A fresh GUID key makes SimpleIoc build a new instance on every call, and each one stays
+        /// A fresh GUID key makes SimpleIoc build a new instance on every call, and none of them is
         /// cached under its key.
         /// </summary>
         public T ResolveNew<T>() where T : class
         {
-            return SimpleIoc.Default.GetInstance<T>(Guid.NewGuid().ToString("D"));
+            return SimpleIoc.Default.GetInstanceWithoutCaching<T>(Guid.NewGuid().ToString("D"));
         }
 
         /// <summary>
