@@ -22,6 +22,11 @@ namespace CalveTor.Nitrogen.Oxide.Droid.Renderers
         {
             base.OnElementChanged(e);
 
+            if (e.NewElement == null)
+            {
+                return;
+            }
+
             try
             {
                 // A context that is not an activity leaves this null, so the sign-in screen never
