@@ -129,6 +129,7 @@ namespace CalveTor.Nitrogen.Oxide.Droid.Services
 
         public void SetActiveUserAccount(Xamarin.Auth.Account storeAccount)
         {
+            SetAllAccountsToInActive();
             SetLoggedInAccount(storeAccount);
         }
 
