@@ -402,7 +402,13 @@ namespace CalveTor.Nitrogen.SignalRClient
 
         private void NotifyConnectedClient(string methodName, object data)
         {
-            foreach (var signalRCallback in _callbacks.Where(x => x.Value.MethodName == methodName))
+            List<KeyValuePair<Guid, SignalRCallbackDto>> matchingCallbacks;
+            lock (_callbacks)
+            {
+                matchingCallbacks = _callbacks.Where(x => x.Value.MethodName == methodName).ToList();
+            }
+
+            foreach (var signalRCallback in matchingCallbacks)
             {
                 try
                 {
@@ -568,12 +574,15 @@ namespace CalveTor.Nitrogen.SignalRClient
         {
             Validate.Argument(callbackDto).IsNotNull();
             // A duplicate Id is ignored, and the first registration wins.
-            if (_callbacks.ContainsKey(callbackDto.Id))
+            lock (_callbacks)
             {
-                return;
-            }
+                if (_callbacks.ContainsKey(callbackDto.Id))
+                {
+                    return;
+                }
 
-            _callbacks.Add(callbackDto.Id, callbackDto);
+                _callbacks.Add(callbackDto.Id, callbackDto);
+            }
         }
 
         /// <summary>
@@ -673,6 +682,13 @@ namespace CalveTor.Nitrogen.SignalRClient
         public void ReCreateSignalRConnection(string hubConnectionUrl)
         {
             SignalRConfiguration.HubConnectionUrl = hubConnectionUrl;
+            var oldConnection = _hubConnection;
+            if (oldConnection != null)
+            {
+                oldConnection.StateChanged -= ConnectionStateChangeHandler;
+                oldConnection.Closed -= ConnectionClosedHandler;
+                oldConnection.Dispose();
+            }
             EstablishSignalRConnection();
             Task.Run(async () =>
             {
@@ -694,12 +710,15 @@ namespace CalveTor.Nitrogen.SignalRClient
                 return;
             }
 
-            if (!_callbacks.ContainsKey(callbackId))
+            lock (_callbacks)
             {
-                return;
-            }
+                if (!_callbacks.ContainsKey(callbackId))
+                {
+                    return;
+                }
 
-            _callbacks.Remove(callbackId);
+                _callbacks.Remove(callbackId);
+            }
         }
         #endregion
 

@@ -203,17 +203,17 @@ namespace CalveTor.Nitrogen.SignalRClient
 
         private void CheckIfBeingAwaited(Event message)
         {
-            // Both the CorrelationId and the exact runtime event type must match one of the
-            // expected types.
-            var awaitedCommand = _expectedCommandResults.FirstOrDefault(c => c.CorrelationId == message.CorrelationId && c.ExpectedEvents.Any(e => e == message.GetType()));
-
-            if (awaitedCommand == null)
-            {
-                return;
-            }
-
             lock (_expectedCommandResults)
             {
+                // Both the CorrelationId and the exact runtime event type must match one of the
+                // expected types.
+                var awaitedCommand = _expectedCommandResults.FirstOrDefault(c => c.CorrelationId == message.CorrelationId && c.ExpectedEvents.Any(e => e == message.GetType()));
+
+                if (awaitedCommand == null)
+                {
+                    return;
+                }
+
                 _expectedCommandResults.Remove(awaitedCommand);
             }
         }
