@@ -22,6 +22,7 @@ namespace CalveTor.Carbon.Transfer.Client
     public sealed class UploadClient : TransferClient, IDisposable
     {
         private bool _stopRequested;
+        private int _workerGeneration;
         private readonly AutoResetEvent _newDataFlag;
         private readonly IWorkflowPacketService _workflowPacketService;
         private readonly IWorkflowDataProvider _workflowDataProvider;
@@ -106,7 +107,8 @@ namespace CalveTor.Carbon.Transfer.Client
             _stopRequested = false;
             _backoffSeconds = MinimumBackOffSeconds;
 
-            _backgroundWorker = Task.Run(async () => await UploadWorker());
+            var generation = ++_workerGeneration;
+            _backgroundWorker = Task.Run(async () => await UploadWorker(generation));
         }
 
         /// <summary>
@@ -162,9 +164,9 @@ namespace CalveTor.Carbon.Transfer.Client
         /// Each pass purges old packets first and then picks the next packet. When nothing is
         /// pending, the pass blocks until Upload or Stop sets the flag.
         /// </summary>
-        private async Task UploadWorker()
+        private async Task UploadWorker(int generation)
         {
-            while (!_stopRequested)
+            while (!_stopRequested && generation == _workerGeneration)
             {
                 var errorOccurred = false;
                 WorkflowPacket packet = null;

@@ -29,6 +29,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
     {
         #region Fields
         private bool _stopRequested;
+        private int _workerGeneration;
         private readonly AutoResetEvent _newDataFlag;
         private readonly IWorkflowDataProvider _workflowDataProvider;
         private int _backoffSeconds;
@@ -137,7 +138,8 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
             _stopRequested = false;
             _backoffSeconds = MinimumBackOffSeconds;
             // ContinueWithSafely wraps the worker task before it is awaited on the thread pool.
-            _backgroundWorker = Task.Run(async () => { await UploadWorker().ContinueWithSafely().ConfigureAwait(false); });
+            var generation = ++_workerGeneration;
+            _backgroundWorker = Task.Run(async () => { await UploadWorker(generation).ContinueWithSafely().ConfigureAwait(false); });
         }
 
         /// <summary>
@@ -145,7 +147,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
         /// which Upload and Stop set; each failed pass waits the current backoff before trying the
         /// next item.
         /// </summary>
-        private async Task UploadWorker()
+        private async Task UploadWorker(int generation)
         {
             do
             {
@@ -200,7 +202,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
                 await Task.Delay(1000 * _backoffSeconds).ConfigureAwait(false);
                 _backoffSeconds = _backoffSeconds * 2;
                 _backoffSeconds = Math.Min(_backoffSeconds, MaximumBackOffSeconds);
-            } while (!_stopRequested);
+            } while (!_stopRequested && generation == _workerGeneration);
         }
 
         /// <summary>

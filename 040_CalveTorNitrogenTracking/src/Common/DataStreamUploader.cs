@@ -67,6 +67,7 @@ namespace CalveTor.Nitrogen.Tracking.Common
         private readonly IConnectivityService _connectivityService;
         private int _restartWorkerAttemptCount;
         private bool _disposed;
+        private int _workerGeneration;
 
 
 
@@ -143,7 +144,8 @@ namespace CalveTor.Nitrogen.Tracking.Common
 
             _backoffSeconds = MinimumBackOffSeconds;
 
-            _worker = Task.Run(UploadWorker).OnFaultedOrCancelled(OnFaultedOrCancelledWorkerTask);
+            var generation = ++_workerGeneration;
+            _worker = Task.Run(() => UploadWorker(generation)).OnFaultedOrCancelled(OnFaultedOrCancelledWorkerTask);
         }
 
         /// <summary>
@@ -182,9 +184,9 @@ namespace CalveTor.Nitrogen.Tracking.Common
             }
         }
 
-        private async Task UploadWorker()
+        private async Task UploadWorker(int generation)
         {
-            while (!_stopRequested)
+            while (!_stopRequested && generation == _workerGeneration)
             {
                 try
                 {
