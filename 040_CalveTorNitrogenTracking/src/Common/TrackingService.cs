@@ -33,6 +33,8 @@ namespace CalveTor.Nitrogen.Tracking.Common
         private readonly ConcurrentExclusiveSchedulerPair _samplerScheduler;
         private readonly object _saveLocationLock;
         private bool _backgroundWorkerTimerStopRequested;
+        private readonly object _backgroundWorkerLock = new object();
+        private bool _backgroundWorkerRunning;
         private Task _backgroundWorker;
         private readonly AutoResetEvent _backgroundAutoResetEvent;
         private readonly List<LoggerAnnotation> _baseLoggerAnnotations;
@@ -90,26 +92,23 @@ namespace CalveTor.Nitrogen.Tracking.Common
         private void HandleStartTrackingCommand(StartTrackingCommand command)
         {
             // Start and stop commands are queued on one exclusive scheduler so they run one at a
-            // time. The scheduler only serialises launching the inner Task.Run, which may overlap
-            // with the next command.
+            // time, each finishing before the next command starts.
             Task.Factory.StartNew(
-                async () => await Task.Run(() => StartTracking(command))
-                    .ContinueWithSafely(_trackingTaskListener?.StartTrackingListener, null)
-                    .ConfigureAwait(false),
+                () => StartTracking(command),
                 CancellationToken.None,
                 TaskCreationOptions.None,
-                _scheduler.ExclusiveScheduler);
+                _scheduler.ExclusiveScheduler)
+                .ContinueWithSafely(_trackingTaskListener?.StartTrackingListener, null);
         }
 
         private void HandleStopTrackingCommand(StopTrackingCommand command)
         {
             Task.Factory.StartNew(
-                async () => await Task.Run(() => StopTracking(command))
-                    .ContinueWithSafely(_trackingTaskListener?.StopTrackingListener, null)
-                    .ConfigureAwait(false),
+                () => StopTracking(command),
                 CancellationToken.None,
                 TaskCreationOptions.None,
-                _scheduler.ExclusiveScheduler);
+                _scheduler.ExclusiveScheduler)
+                .ContinueWithSafely(_trackingTaskListener?.StopTrackingListener, null);
         }
 
         /// <summary>
@@ -179,21 +178,33 @@ namespace CalveTor.Nitrogen.Tracking.Common
                 return;
             }
 
-            _backgroundWorkerTimerStopRequested = false;
-            if (_backgroundWorker == null)
+            lock (_backgroundWorkerLock)
             {
-                // Only the first start creates the worker. A stop clears this field, so the next
-                // start creates a fresh loop. A loop that has not yet seen the stop flag keeps
-                // running alongside the new one.
-                _backgroundWorker = Task.Run(() => BackgroundWorker())
-                    .ContinueWithSafely(null, _baseLoggerAnnotations);
+                _backgroundWorkerTimerStopRequested = false;
+                if (!_backgroundWorkerRunning)
+                {
+                    // A new loop is created only when no loop is running. A loop that has not yet
+                    // seen the stop flag keeps running and is reused.
+                    _backgroundWorkerRunning = true;
+                    _backgroundWorker = Task.Run(() => BackgroundWorker())
+                        .ContinueWithSafely(null, _baseLoggerAnnotations);
+                }
+            }
+        }
+
+        private bool BackgroundWorkerShouldContinue()
+        {
+            lock (_backgroundWorkerLock)
+            {
+                _backgroundWorkerRunning = !_backgroundWorkerTimerStopRequested;
+                return _backgroundWorkerRunning;
             }
         }
 
         private void BackgroundWorker()
         {
             // Exceptions are logged and the loop continues. Only the stop flag ends sampling.
-            while (!_backgroundWorkerTimerStopRequested)
+            while (BackgroundWorkerShouldContinue())
             {
                 try
                 {
@@ -334,8 +345,8 @@ namespace CalveTor.Nitrogen.Tracking.Common
             IsTracking = false;
             _backgroundWorkerTimerStopRequested = true;
             _backgroundAutoResetEvent.Set();
-            // Clearing the worker lets the next start create a new loop, even if the old one has
-            // not yet finished.
+            // Clearing the worker lets the next start create a new loop once the old one has
+            // finished, or reuse the old one if it has not.
             _backgroundWorker = null;
             SendAdHocSample();
             SetCurrentTelemetryUploadingState(TelemetryUploadingState.NotTracking, true);
