@@ -126,8 +126,13 @@ namespace CalveTor.Oxygen.Client.Portable
                         postContent = new FormUrlEncodedContent(pairs);
                         responseMessage = await MakePostRequest(client, authenticationData.AccessTokenUri, postContent).ConfigureAwait(false);
                         stringResult = await responseMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
-                        // Authenticated is set from the token response body without checking its
-                        // status code.
+                        // Authenticated is set from the token response body only when its status
+                        // code is a success.
+                        if (!responseMessage.IsSuccessStatusCode)
+                        {
+                            throw new Exception("Unable to get access token");
+                        }
+
                         authenticationResponse.Authenticated = true;
                         authenticationResponse.AuthenticationData = stringResult;
                     }
