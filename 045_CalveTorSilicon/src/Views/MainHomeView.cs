@@ -82,25 +82,27 @@ namespace CalveTor.Silicon.Views
         protected override Dictionary<string, object> GetInputParameters(StartWorkflowCommand command)
         {
             // Determine the input paramters
-            var inputParameters = command.InputParameters ?? new Dictionary<string, object>();
+            var inputParameters = command.InputParameters != null
+                ? new Dictionary<string, object>(command.InputParameters)
+                : new Dictionary<string, object>();
             var user = Container.Current.Resolve<IUserManagementService>().GetLoggedInUser();
             // With no logged-in user, the parameters come back without any user, yard or address
             // entries.
             if (user != null)
             {
-                inputParameters.Add("UserPersonId", user.PersonId);
-                inputParameters.Add("UserFirstname", user.Firstname);
-                inputParameters.Add("UserSurname", user.Surname);
+                inputParameters["UserPersonId"] = user.PersonId;
+                inputParameters["UserFirstname"] = user.Firstname;
+                inputParameters["UserSurname"] = user.Surname;
                 // This is null when no stockyard is selected; the key is still added, with a null
                 // value.
                 var selectedStockyardNodeId = user.GetSelectedStockyard()?.NodeId;
-                inputParameters.Add("SelectedStockyardNodeId", selectedStockyardNodeId);
+                inputParameters["SelectedStockyardNodeId"] = selectedStockyardNodeId;
                 // This is null when the settings are absent or are not SiliconSettings.
-                inputParameters.Add("PotassiumUrl", (ApplicationInformation.Current?.ApplicationSettings as SiliconSettings)?.PotassiumUrl);
+                inputParameters["PotassiumUrl"] = (ApplicationInformation.Current?.ApplicationSettings as SiliconSettings)?.PotassiumUrl;
 
                 // These repeat the person and stockyard values under a second pair of key names.
-                inputParameters.Add("PersonId", user.PersonId);
-                inputParameters.Add("CompanyNodeId", selectedStockyardNodeId);
+                inputParameters["PersonId"] = user.PersonId;
+                inputParameters["CompanyNodeId"] = selectedStockyardNodeId;
             }
             return inputParameters;
         }
