@@ -42,6 +42,10 @@ namespace CalveTor.Silicon.Views
     /// instance.
     /// </summary>
     private bool _firstUsableEvent = true;
+    /// <summary>
+    /// Set on the main thread while a login modal push is in progress.
+    /// </summary>
+    private bool _loginPromptPending;
 
     public MasterView()
     {
@@ -327,6 +331,9 @@ namespace CalveTor.Silicon.Views
 
       Device.BeginInvokeOnMainThread(async () =>
         {
+          if (_loginPromptPending || HasLoginPageOnStack())
+            return;
+          _loginPromptPending = true;
           try
           {
             var loginView = new LoginManagerView();
@@ -338,6 +345,10 @@ namespace CalveTor.Silicon.Views
           catch (Exception ex)
           {
             Logger.LogException(ex);
+          }
+          finally
+          {
+            _loginPromptPending = false;
           }
         });
     }
