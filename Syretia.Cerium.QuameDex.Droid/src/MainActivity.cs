@@ -102,7 +102,7 @@ namespace Syretia.Cerium.QuameDex.Droid
             DisplayLocationSettingsRequest();
 
 
-            var d = ApplicationInformation.Current.ProductPlatformId;
+            var productPlatformId = ApplicationInformation.Current.ProductPlatformId;
             var url = CalveTorInfrastructure.OxigenUriConfigurable;
 
             // Flags equal the mask, so only the keep-screen-on bit changes, for as long as this
@@ -130,17 +130,17 @@ namespace Syretia.Cerium.QuameDex.Droid
 
 
             // True only on the call that generates the code, which is the first exception.
-            var hasAlreadyShownErrorMessageToTheUser = false;
+            var displayUnexpectedErrorToUser = false;
             if (String.IsNullOrWhiteSpace(_errorCodeForUnhandled))
             {
                 _errorCodeForUnhandled = RandomStringGenerator.GetErrorCode("T", 5, true);
 
-                hasAlreadyShownErrorMessageToTheUser = true;
+                displayUnexpectedErrorToUser = true;
             }
 
             Logger.LogUnhandledException(_errorCodeForUnhandled, ex);
 
-            if (hasAlreadyShownErrorMessageToTheUser)
+            if (displayUnexpectedErrorToUser)
             {
                 string message =
 "Something unexpected has happened which may cause the app to become unstable. " +

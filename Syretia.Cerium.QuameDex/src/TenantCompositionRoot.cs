@@ -23,10 +23,10 @@ namespace Syretia.Cerium.QuameDex
 			} catch (Exception ex) {
 				// The innermost exception is taken so the details below describe the root failure
 				// rather than a wrapper.
-				var ex0 = ex.GetBaseException ();
-				string msg = ex0.Message;
-				string stackTrace = ex0.StackTrace;
-				string source = ex0.Source;
+				var baseException = ex.GetBaseException ();
+				string msg = baseException.Message;
+				string stackTrace = baseException.StackTrace;
+				string source = baseException.Source;
 			}
 		}
 	}

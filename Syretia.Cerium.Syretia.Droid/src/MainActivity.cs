@@ -83,7 +83,7 @@ namespace Syretia.Cerium.Syretia.Droid
       this.DisplayLocationSettingsRequest();
 
       var productPlatformId = ApplicationInformation.Current.ProductPlatformId;
-      var x = CalveTorInfrastructure.OxigenUriConfigurable;
+      var url = CalveTorInfrastructure.OxigenUriConfigurable;
       // The display stays on for as long as this activity's window is visible.
       Window.SetFlags(WindowManagerFlags.KeepScreenOn, WindowManagerFlags.KeepScreenOn);
       base.OnCreate(bundle);
@@ -177,7 +177,7 @@ namespace Syretia.Cerium.Syretia.Droid
       googleApiClient.Connect();
 
       var locationRequest = Android.Gms.Location.LocationRequest.Create();
-      locationRequest.SetPriority(100);
+      locationRequest.SetPriority(Android.Gms.Location.LocationRequest.PriorityHighAccuracy);
       // Updates are requested every 10 s, and are accepted as often as every 5 s.
       locationRequest.SetInterval(10000);
       locationRequest.SetFastestInterval(5000);

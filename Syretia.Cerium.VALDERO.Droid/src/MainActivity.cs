@@ -203,7 +203,7 @@ namespace Syretia.Cerium.VALDERO.Droid
             PendingResult result = LocationServices.SettingsApi.CheckLocationSettings(googleApiClient, locationSettingsBuilder.Build());
             result.SetResultCallback<LocationSettingsResult>((callback) =>
             {
-                var apiResult = ((LocationSettingsResult)callback);
+                var apiResult = callback;
                 // ResolutionRequired shows the in-app dialog, and its answer comes back to
                 // OnActivityResult under REQUEST_CHECK_SETTINGS. Any other non-success code opens
                 // the system location settings screen instead.
@@ -326,7 +326,7 @@ namespace Syretia.Cerium.VALDERO.Droid
             {
                 // Reading Id fails early if the device-info plugin is unavailable. Any failure in
                 // this block is logged as a warning and does not propagate.
-                var placeholder = Plugin.DeviceInfo.CrossDeviceInfo.Current.Id;
+                var deviceId = Plugin.DeviceInfo.CrossDeviceInfo.Current.Id;
                 Logger.LogInfo(new StringBuilder()
                     .AppendLine("App Startup:")
                     .AppendLine()

@@ -76,7 +76,7 @@ namespace Syretia.Cerium.VALDERO
                         TokenUri = new Uri(CalveTorInfrastructure.TokenUrl),
                         ClientSecret = "YOUR_CLIENT_SECRET",
                         AutoRefreshToken = true,
-                        AutoRefreshTokenIntervalInSeconds = (int)TimeSpan.FromHours(1).TotalSeconds
+                        AutoRefreshTokenIntervalInSeconds = (int)TimeSpan.FromHours(Common.Settings.OxideAutoRefreshTokenIntervalInHours).TotalSeconds
                     };
     }
 }

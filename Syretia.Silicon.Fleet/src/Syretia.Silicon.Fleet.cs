@@ -28,8 +28,8 @@ namespace Syretia.Silicon.Fleet
         public override IEnumerable<WorkflowSource> CreateWorkflowSources()
         {
             var res = new List<WorkflowSource>();
-            var cu = Container.Current.Resolve<IUserManagementService>();
-            var stockyards = cu.GetLoggedInUser()?.Stockyards;
+            var userManagementService = Container.Current.Resolve<IUserManagementService>();
+            var stockyards = userManagementService.GetLoggedInUser()?.Stockyards;
             if (stockyards == null) 
                 return res;
             var carbonPackageIds = GetDistinctPackageIds(stockyards);

@@ -95,8 +95,7 @@ namespace Syretia.Cerium.Syretia.Views
 
 				var location = await locationService.GetPositionAsync().ConfigureAwait(false);
 				// A null location falls back to the configured default position.
-				var wip = location == null ? new Position(CeriumConstants.DefaultMapPositionLatitude, CeriumConstants.DefaultMapPositionLongitude) : new Position(location.Latitude, location.Longitude);
-				return wip;
+				return location == null ? new Position(CeriumConstants.DefaultMapPositionLatitude, CeriumConstants.DefaultMapPositionLongitude) : new Position(location.Latitude, location.Longitude);
 			}
 			catch (Exception ex)
 			{

@@ -149,7 +149,7 @@ namespace Syretia.Cerium
             // Only the first unobserved exception gets a new error code and an alert. Every later
             // one is logged under that same code with no alert, so the user sees one dialog per
             // app run.
-            var initialException = _errorCodeForUnhandled;
+            var previousErrorCode = _errorCodeForUnhandled;
             
             if (string.IsNullOrWhiteSpace(_errorCodeForUnhandled))
             {
@@ -162,7 +162,7 @@ namespace Syretia.Cerium
             var anyEx = e.Exception;
             Logger.LogUnhandledException(_errorCodeForUnhandled, anyEx);
             
-            if (string.IsNullOrWhiteSpace(initialException))
+            if (string.IsNullOrWhiteSpace(previousErrorCode))
             {
                 var errorMessage = $"Something unexpected has happened which may cause the app to become unstable. \nYou may continue using the app but it is recommended that you restart it as soon as possible. \n\nPlease quote the following error code to support:  {_errorCodeForUnhandled}";
                 UserNotificationHelper.ShowAlert("Unexpected Error",  errorMessage);

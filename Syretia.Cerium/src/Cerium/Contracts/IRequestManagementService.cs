@@ -9,10 +9,9 @@ namespace Syretia.Cerium.Contracts
     public interface IRequestManagementService
     {
         /// <summary>
-        /// scheduledDate is nullable, so a request may be created without a schedule; serviceName
-        /// carries an action item, not a string.
+        /// scheduledDate is nullable, so a request may be created without a schedule.
         /// </summary>
-        Task<CreateRequestResponse> CreateRequestAssistance(RequestAssistanceActionItem serviceName,
+        Task<CreateRequestResponse> CreateRequestAssistance(RequestAssistanceActionItem actionItem,
             Guid serviceDefinitionId, string vehicleKey, AddressLocation location, DateTime? scheduledDate);
 
         AssistanceRequest GetActiveAssistanceRequest();

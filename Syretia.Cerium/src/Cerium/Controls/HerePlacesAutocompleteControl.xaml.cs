@@ -32,7 +32,7 @@ namespace Syretia.Cerium.Controls
             nameof(HereMapsResultTypes), typeof(string), typeof(HerePlacesAutocompleteControl), "", BindingMode.TwoWay);
 
         public static readonly BindableProperty HereMapsPageSizeProperty = BindableProperty.Create(
-            nameof(HereMapsPageSize), typeof(int), typeof(HerePlacesAutocompleteControl), 10, BindingMode.TwoWay);
+            nameof(HereMapsPageSize), typeof(int), typeof(HerePlacesAutocompleteControl), Common.CeriumConstants.MapsDefaultPageSize, BindingMode.TwoWay);
 
         public static readonly BindableProperty HereMapsPlacesAutoSuggestUrlProperty = BindableProperty.Create(
             nameof(HereMapsPlacesAutoSuggestUrl), typeof(string), typeof(HerePlacesAutocompleteControl), "", BindingMode.TwoWay);

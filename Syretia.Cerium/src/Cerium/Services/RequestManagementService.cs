@@ -70,7 +70,7 @@ namespace Syretia.Cerium.Services
         /// Sends the request to Cerium; once Cerium takes it, it is kept as awaiting assignment and
         /// its state is read from then on.
         /// </summary>
-        public async Task<CreateRequestResponse> CreateRequestAssistance(RequestAssistanceActionItem serviceName,
+        public async Task<CreateRequestResponse> CreateRequestAssistance(RequestAssistanceActionItem actionItem,
             Guid serviceDefinitionId, string vehicleKey, AddressLocation location, DateTime? scheduledDate)
         {
             try
@@ -104,11 +104,11 @@ namespace Syretia.Cerium.Services
                 var assistanceRequest = new AssistanceRequest
                 {
                     CreationDateTime = DateTime.UtcNow,
-                    ServiceType = serviceName.ServiceType,
+                    ServiceType = actionItem.ServiceType,
                     Vehicle = vehicle,
                     BrokerageId = response.BrokerageId,
                     ServiceDefinitionId = serviceDefinitionId,
-                    Title = serviceName.SelectedService?.DisplayName ?? serviceName.Description,
+                    Title = actionItem.SelectedService?.DisplayName ?? actionItem.Description,
                     Reference = response.Reference,
                     CaseServiceReference = response.CaseServiceReference,
                     AssistanceLocation = location,

@@ -143,7 +143,7 @@ namespace Syretia.Samarium.Controls
         protected virtual void OnDriverCompanyChanged(object oldValue, object newValue)
         {
             _driverCompany.Text = (string)newValue;
-            UpdateUserNameRowspan((string)newValue);
+            UpdateUserNameColumnSpan((string)newValue);
         }
 
         #endregion
@@ -170,7 +170,7 @@ namespace Syretia.Samarium.Controls
         protected virtual void OnDriverVehicleChanged(object oldValue, object newValue)
         {
             _driverVehicle.Text = (string)newValue;
-            UpdateUserNameRowspan((string)newValue);
+            UpdateUserNameColumnSpan((string)newValue);
         }
 
         #endregion
@@ -198,7 +198,7 @@ namespace Syretia.Samarium.Controls
         protected virtual void OnDriverLicencePlateChanged(object oldValue, object newValue)
         {
             _driverLicencePlate.Text = (string)newValue;
-            UpdateUserNameRowspan((string)newValue);
+            UpdateUserNameColumnSpan((string)newValue);
         }
 
         #endregion
@@ -208,7 +208,7 @@ namespace Syretia.Samarium.Controls
         /// property changed last decides the span. The other two are not checked. Example: a
         /// company name followed by an empty plate gives span 3.
         /// </summary>
-        private void UpdateUserNameRowspan(string affectingValue)
+        private void UpdateUserNameColumnSpan(string affectingValue)
         {
             if (string.IsNullOrEmpty(affectingValue))
             {

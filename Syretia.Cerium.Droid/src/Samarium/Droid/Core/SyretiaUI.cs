@@ -21,16 +21,16 @@ namespace Syretia.Samarium.Droid.Core
             // Popup.Init runs first, and Initialize must run before instance is read.
             InitializePlugins(context, bundle);
             Initialize();
-            var userInterfaceDependencies = context.Resources.DisplayMetrics;
+            var displayMetrics = context.Resources.DisplayMetrics;
             var resources = context.Resources;
             int statusBarIndex = resources.GetIdentifier("status_bar_height", "dimen", "android");
             int navBarIndex = resources.GetIdentifier("navigation_bar_height", "dimen", "android");
             var usableUI = instance;
-            usableUI.screenDensity = userInterfaceDependencies.Density;
+            usableUI.screenDensity = displayMetrics.Density;
             // Sizes are stored in density-independent units, so 1080 pixels at a density of 3.0 is
             // stored as 360.
-            usableUI.screenHeight = userInterfaceDependencies.HeightPixels / usableUI.screenDensity;
-            usableUI.screenWidth = userInterfaceDependencies.WidthPixels / usableUI.screenDensity;
+            usableUI.screenHeight = displayMetrics.HeightPixels / usableUI.screenDensity;
+            usableUI.screenWidth = displayMetrics.WidthPixels / usableUI.screenDensity;
             // GetIdentifier returns 0 when the resource is absent, and then the bar height stays
             // 0.
             usableUI.statusbarHeight = statusBarIndex > 0 ? resources.GetDimensionPixelSize(statusBarIndex) / usableUI.screenDensity : 0;
