@@ -178,23 +178,23 @@ namespace CalveTor.Carbon
 
             foreach (var stepInstance in stepInstances)
             {
-                var firstDataCaptureStepInstance = stepInstance as DataCaptureStepInstance;
-                if (firstDataCaptureStepInstance != null)
+                var dataCaptureStepInstance = stepInstance as DataCaptureStepInstance;
+                if (dataCaptureStepInstance != null)
                 {
-                    firstDataCaptureStepInstance.LoadStepDefinitionFromModel(Model);
-                    firstDataCaptureStepInstance.LoadDataItemDefinitions(Model);
+                    dataCaptureStepInstance.LoadStepDefinitionFromModel(Model);
+                    dataCaptureStepInstance.LoadDataItemDefinitions(Model);
                     // Values come back from JSON without their model types. They are converted
                     // only after the data item definitions are loaded, since the conversion
                     // depends on those definitions.
-                    firstDataCaptureStepInstance.ConvertDataItemValues(Model);
+                    dataCaptureStepInstance.ConvertDataItemValues(Model);
                 }
 
-                var firstWebServiceCallStepInstance = stepInstance as WebServiceCallStepInstance;
-                if (firstWebServiceCallStepInstance != null)
+                var webServiceCallStepInstance = stepInstance as WebServiceCallStepInstance;
+                if (webServiceCallStepInstance != null)
                 {
-                    firstWebServiceCallStepInstance.LoadStepDefinitionFromModel(Model);
-                    firstWebServiceCallStepInstance.LoadDataItemDefinitions(Model);
-                    firstWebServiceCallStepInstance.ConvertDataItemValues(Model);
+                    webServiceCallStepInstance.LoadStepDefinitionFromModel(Model);
+                    webServiceCallStepInstance.LoadDataItemDefinitions(Model);
+                    webServiceCallStepInstance.ConvertDataItemValues(Model);
                 }
             }
         }
@@ -203,9 +203,9 @@ namespace CalveTor.Carbon
         {
             using (var stream = new MemoryStream())
             {
-                var streamReader = new StreamWriter(stream);
-                streamReader.Write(ModelXml);
-                streamReader.Flush();
+                var streamWriter = new StreamWriter(stream);
+                streamWriter.Write(ModelXml);
+                streamWriter.Flush();
                 stream.Position = 0;
 
                 var deserializer = new CarbonDeserializer();
@@ -1058,9 +1058,9 @@ namespace CalveTor.Carbon
                     yield return validationReportLine;
                 }
 
-                foreach (var freeStringValidation in carbonObject.StockIdValidations)
+                foreach (var stockIdValidation in carbonObject.StockIdValidations)
                 {
-                    foreach (var report in freeStringValidation.Accept(this))
+                    foreach (var report in stockIdValidation.Accept(this))
                     {
                         yield return report;
                     }

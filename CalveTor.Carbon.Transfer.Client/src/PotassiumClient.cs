@@ -89,9 +89,9 @@ namespace CalveTor.Carbon.Transfer.Client
 
         private static DictionaryMessage Deserialize(Stream content)
         {
-            var returnMessage = new DataContractJsonSerializer(typeof(DictionaryMessage));
+            var serializer = new DataContractJsonSerializer(typeof(DictionaryMessage));
             // Yields null if the payload deserializes to something other than DictionaryMessage.
-            return returnMessage.ReadObject(content) as DictionaryMessage;
+            return serializer.ReadObject(content) as DictionaryMessage;
         }
 
         private static string Serialize(DictionaryMessage message)

@@ -143,10 +143,10 @@ namespace CalveTor.Carbon.Transfer.Client
             workflowPacket.ImageUploadItems.Clear();
             // An image element without an "Id" attribute makes Guid.Parse throw, so the whole
             // export is rejected.
-            foreach (var imageId in workflowElement.DescendantNodes().OfType<XElement>().Where(n => (string)n.Attribute("Type") == "Image"))
+            foreach (var imageElement in workflowElement.DescendantNodes().OfType<XElement>().Where(n => (string)n.Attribute("Type") == "Image"))
             {
-                var id = Guid.Parse((string) imageId.Attribute("Id"));
-                var path = imageId.Value;
+                var id = Guid.Parse((string) imageElement.Attribute("Id"));
+                var path = imageElement.Value;
                 var imageUploadItem = new ImageUploadItem
                 {
                     Id = id,

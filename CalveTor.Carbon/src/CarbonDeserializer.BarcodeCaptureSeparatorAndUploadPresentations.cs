@@ -211,8 +211,8 @@ namespace CalveTor.Carbon {
                 foreach (var valueProviderElement in from e1 in element.Elements() where e1.Name.LocalName == "displayTextValueProvider"
          from e2 in e1.Elements() where e2.Name.LocalName == "workflowUploadPresentationHasDisplayTextValueProvider"
          from e3 in e2.Elements() select e3) {
-                    var loadModel = LoadValueProvider(valueProviderElement, loadActions);
-                    displayTextValueProviderList.Add(loadModel);
+                    var valueProvider = LoadValueProvider(valueProviderElement, loadActions);
+                    displayTextValueProviderList.Add(valueProvider);
                  }
               
             // At most one display-text provider is allowed; two or more make SingleOrDefault

@@ -236,11 +236,11 @@ namespace CalveTor.Carbon
 				// anywhere in the document, before or after this provider. Cast throws
 				// InvalidCastException if an id or name resolves to an element that is not a
 				// DataItem.
-				var resultDataItemValueProviderDataItemIdReferences = resultDataItemValueProviderReferencesDataItemList.Select(id => model.FindSelfOrChildByDomainInstanceId((Guid)id)).ToList().Cast<global::CalveTor.Carbon.DataItem>();
+				var resultDataItemValueProviderDataItemIdReferences = resultDataItemValueProviderReferencesDataItemList.Select(id => model.FindSelfOrChildByDomainInstanceId(id)).ToList().Cast<global::CalveTor.Carbon.DataItem>();
 				// A name may be a slash-separated path; only the last segment is looked up. For
 				// example "Order/Lines/Total" is resolved as "Total", so two data items sharing
 				// that final name cannot be told apart here.
-				var resultDataItemValueProviderDataItemLaterNameReferences = resultDataItemValueProviderReferencesDataItemStringList.Select(laterName => laterName.Split('/').Last()).Select(laterName => model.FindSelfOrChildByName((String)laterName)).ToList().Cast<global::CalveTor.Carbon.DataItem>();
+				var resultDataItemValueProviderDataItemLaterNameReferences = resultDataItemValueProviderReferencesDataItemStringList.Select(laterName => laterName.Split('/').Last()).Select(laterName => model.FindSelfOrChildByName(laterName)).ToList().Cast<global::CalveTor.Carbon.DataItem>();
 				var resultDataItemValueProviderDataItemList = resultDataItemValueProviderDataItemIdReferences.ToList().Concat(resultDataItemValueProviderDataItemLaterNameReferences.ToList()).ToList();
 				// Id references and name references are pooled into one list, so an element that
 				// gives both an Id and a name yields two entries and SingleOrDefault throws. No
@@ -296,9 +296,9 @@ namespace CalveTor.Carbon
 			loadActions.Add((model) => {
 				// Same deferred resolution as for DataItemValueProvider: runs once the model is
 				// complete, and Cast throws if the found element is not a DataItem.
-				var resultRegularExpressionDataItemValueProviderDataItemIdReferences = resultRegularExpressionDataItemValueProviderReferencesDataItemList.Select(id => model.FindSelfOrChildByDomainInstanceId((Guid)id)).ToList().Cast<global::CalveTor.Carbon.DataItem>();
+				var resultRegularExpressionDataItemValueProviderDataItemIdReferences = resultRegularExpressionDataItemValueProviderReferencesDataItemList.Select(id => model.FindSelfOrChildByDomainInstanceId(id)).ToList().Cast<global::CalveTor.Carbon.DataItem>();
 				// Only the text after the last '/' is used as the lookup name.
-				var resultRegularExpressionDataItemValueProviderDataItemLaterNameReferences = resultRegularExpressionDataItemValueProviderReferencesDataItemStringList.Select(laterName => laterName.Split('/').Last()).Select(laterName => model.FindSelfOrChildByName((String)laterName)).ToList().Cast<global::CalveTor.Carbon.DataItem>();
+				var resultRegularExpressionDataItemValueProviderDataItemLaterNameReferences = resultRegularExpressionDataItemValueProviderReferencesDataItemStringList.Select(laterName => laterName.Split('/').Last()).Select(laterName => model.FindSelfOrChildByName(laterName)).ToList().Cast<global::CalveTor.Carbon.DataItem>();
 				var resultRegularExpressionDataItemValueProviderDataItemList = resultRegularExpressionDataItemValueProviderDataItemIdReferences.ToList().Concat(resultRegularExpressionDataItemValueProviderDataItemLaterNameReferences.ToList()).ToList();
 				// Id and name references share one list, so more than one entry in total throws,
 				// and none leaves DataItem null.

@@ -55,15 +55,15 @@ namespace CalveTor.Carbon {
             else {
                 instance.Name = global::System.Linq.Enumerable.Single(name170);
             }
-            global::System.Collections.Generic.List<ConditionGroup> leftFootendCarbonListconditionGroups171_afterListrightFootstartCarbonList171 = new global::System.Collections.Generic.List<ConditionGroup>();
+            global::System.Collections.Generic.List<ConditionGroup> conditionGroups171 = new global::System.Collections.Generic.List<ConditionGroup>();
             // Groups sit two levels down, under conditionGroups/decisionStepHasConditionGroups.
             // Every child of the wrapper is loaded as a group, and document order is kept. With no
             // wrapper, the result is an empty list, not null.
             foreach (var listElement in global::System.Linq.Enumerable.SelectMany(global::System.Linq.Enumerable.Where(global::System.Linq.Enumerable.SelectMany(global::System.Linq.Enumerable.Where(element.Elements(), e=>(e.Name.LocalName == "conditionGroups")), e=>e.Elements()), e=>(e.Name.LocalName == "decisionStepHasConditionGroups")), e=>e.Elements())) {
                 ConditionGroup listItem = LoadConditionGroup(listElement, loadActions);
-                leftFootendCarbonListconditionGroups171_afterListrightFootstartCarbonList171.Add(listItem);
+                conditionGroups171.Add(listItem);
             }
-            instance.ConditionGroups = leftFootendCarbonListconditionGroups171_afterListrightFootstartCarbonList171;
+            instance.ConditionGroups = conditionGroups171;
             // Id references are parsed here, while the element is still at hand. A malformed Guid
             // throws during this load pass, not later when the deferred action runs.
             global::System.Collections.Generic.List<global::System.Guid> decisionStepReferencesTrueStepList172 = global::System.Linq.Enumerable.ToList(global::System.Linq.Enumerable.Select(global::System.Linq.Enumerable.Where(global::System.Linq.Enumerable.SelectMany(global::System.Linq.Enumerable.SelectMany(global::System.Linq.Enumerable.Where(global::System.Linq.Enumerable.SelectMany(global::System.Linq.Enumerable.Where(element.Elements(), e=>(e.Name.LocalName == "trueStep")), e=>e.Elements()), e=>(e.Name.LocalName == "decisionStepReferencesTrueStep")), e=>e.Elements()), e=>e.Attributes()), a=>(a.Name.LocalName == "Id")), a=>global::System.Guid.Parse(a.Value)));
@@ -124,16 +124,16 @@ namespace CalveTor.Carbon {
             else {
                 instance.Operation = global::System.Linq.Enumerable.Single(operation177);
             }
-            global::System.Collections.Generic.List<Condition> leftFootendCarbonListconditions178_afterListrightFootstartCarbonList178 = new global::System.Collections.Generic.List<Condition>();
+            global::System.Collections.Generic.List<Condition> conditions178 = new global::System.Collections.Generic.List<Condition>();
             // Each child under conditions/conditionGroupHasConditions is passed to LoadCondition,
             // which picks the concrete type by the element's local name.
             foreach (var listElement in global::System.Linq.Enumerable.SelectMany(global::System.Linq.Enumerable.Where(global::System.Linq.Enumerable.SelectMany(global::System.Linq.Enumerable.Where(element.Elements(), e=>(e.Name.LocalName == "conditions")), e=>e.Elements()), e=>(e.Name.LocalName == "conditionGroupHasConditions")), e=>e.Elements())) {
                 Condition listItem = LoadCondition(listElement, loadActions);
                 // LoadCondition returns null for an unrecognised element name, and that null is
                 // added to the list as it is.
-                leftFootendCarbonListconditions178_afterListrightFootstartCarbonList178.Add(listItem);
+                conditions178.Add(listItem);
             }
-            instance.Conditions = leftFootendCarbonListconditions178_afterListrightFootstartCarbonList178;
+            instance.Conditions = conditions178;
             return instance;
         }
         

@@ -74,7 +74,7 @@ namespace CalveTor.Carbon
 				// null. If there are two, for example both an Id and a name, or two wrapper
 				// children, it throws when the load actions run rather than while parsing. Cast
 				// throws if the object found is not a DataItem.
-				instance.DataItem = (global::CalveTor.Carbon.DataItem)referenceResults.SingleOrDefault();
+				instance.DataItem = referenceResults.SingleOrDefault();
 			});
 			return instance;
 		}
@@ -134,7 +134,7 @@ namespace CalveTor.Carbon
 				var referenceResults = modelReferences0.Concat(modelReferences1).ToList();
 				// If there is no boolean data item reference, the result is null. If there are two
 				// or more, it throws.
-				instance.BooleanDataItem = (global::CalveTor.Carbon.BooleanDataItem)referenceResults.SingleOrDefault();
+				instance.BooleanDataItem = referenceResults.SingleOrDefault();
 			});
 			return instance;
 		}

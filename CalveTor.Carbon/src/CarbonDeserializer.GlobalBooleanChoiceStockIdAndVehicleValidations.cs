@@ -54,7 +54,7 @@ namespace CalveTor.Carbon
             loadActions.Add(model =>
             {
                 var value1 = globalXorRequiredValidationReferencesDataItemList
-                    .Select(id => (CarbonObject)model.FindSelfOrChildByDomainInstanceId(id)).Cast<DataItem>().ToList();
+                    .Select(id => model.FindSelfOrChildByDomainInstanceId(id)).Cast<DataItem>().ToList();
                 var value2 = globalXorRequiredValidationReferencesDataItemStringList
                     .Select(laterName => laterName.Split('/').Last())
                     .Select(laterName => model.FindSelfOrChildByName(laterName)).Cast<DataItem>().ToList();

@@ -70,7 +70,7 @@ namespace CalveTor.Carbon
 			{
 				stockTakeDataItemPresentation.AllowLicensePlateOverride = stockTakeDataItemPresentationAllowLicensePlateOverrideSequenceData.Single();
 			}
-			var stockTakeDataItemPresentationCustomFreeStringPromptSequenceData = element.Attributes().Where(a => a.Name.LocalName == "customFreeStringPrompt").Select(a => (string)a.Value);
+			var stockTakeDataItemPresentationCustomFreeStringPromptSequenceData = element.Attributes().Where(a => a.Name.LocalName == "customFreeStringPrompt").Select(a => a.Value);
 			// Text options stay null when absent, which is distinct from an attribute holding an
 			// empty value.
 			if(!stockTakeDataItemPresentationCustomFreeStringPromptSequenceData.Any()) { stockTakeDataItemPresentation.CustomFreeStringPrompt = null; }
@@ -78,13 +78,13 @@ namespace CalveTor.Carbon
 			{
 				stockTakeDataItemPresentation.CustomFreeStringPrompt = stockTakeDataItemPresentationCustomFreeStringPromptSequenceData.Single();
 			}
-			var stockTakeDataItemPresentationCaptionSequenceData = element.Attributes().Where(a => a.Name.LocalName == "caption").Select(a => (string)a.Value);
+			var stockTakeDataItemPresentationCaptionSequenceData = element.Attributes().Where(a => a.Name.LocalName == "caption").Select(a => a.Value);
 			if(!stockTakeDataItemPresentationCaptionSequenceData.Any()) { stockTakeDataItemPresentation.Caption = null; }
 			else
 			{
 				stockTakeDataItemPresentation.Caption = stockTakeDataItemPresentationCaptionSequenceData.Single();
 			}
-			var stockTakeDataItemPresentationDescriptionSequenceData = element.Attributes().Where(a => a.Name.LocalName == "description").Select(a => (string)a.Value);
+			var stockTakeDataItemPresentationDescriptionSequenceData = element.Attributes().Where(a => a.Name.LocalName == "description").Select(a => a.Value);
 			if(!stockTakeDataItemPresentationDescriptionSequenceData.Any()) { stockTakeDataItemPresentation.Description = null; }
 			else
 			{

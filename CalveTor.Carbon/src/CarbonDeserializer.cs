@@ -295,9 +295,9 @@ namespace CalveTor.Carbon
             loadActions.Add(
                 model => 
                 {
-                    List<GlobalStringValidation> culpritById = deserializeFreeStringDataItemReferenceGlobalStringValidationFreeStringDataItemReferenceGlobalStringValidationHasReferencesGlobalStringValidationGlobalStringValidationIdList.Select(id => model.FindSelfOrChildByDomainInstanceId(id)).Cast<GlobalStringValidation>().ToList();
-                    List<GlobalStringValidation> culpritByName = deserializeFreeStringDataItemReferenceGlobalStringValidationFreeStringDataItemReferenceGlobalStringValidationHasReferencesGlobalStringValidationGlobalStringValidationNameList.Select(laterName => laterName.Split('/').Last()).Select(laterName => model.FindSelfOrChildByName(laterName)).Cast<GlobalStringValidation>().ToList();
-                    List<GlobalStringValidation> deserializeFreeStringDataItemReferenceGlobalStringValidationFreeStringDataItemReferenceGlobalStringValidationHasReferencesGlobalStringValidation = culpritById.Concat(culpritByName).ToList();
+                    List<GlobalStringValidation> resolvedById = deserializeFreeStringDataItemReferenceGlobalStringValidationFreeStringDataItemReferenceGlobalStringValidationHasReferencesGlobalStringValidationGlobalStringValidationIdList.Select(id => model.FindSelfOrChildByDomainInstanceId(id)).Cast<GlobalStringValidation>().ToList();
+                    List<GlobalStringValidation> resolvedByName = deserializeFreeStringDataItemReferenceGlobalStringValidationFreeStringDataItemReferenceGlobalStringValidationHasReferencesGlobalStringValidationGlobalStringValidationNameList.Select(laterName => laterName.Split('/').Last()).Select(laterName => model.FindSelfOrChildByName(laterName)).Cast<GlobalStringValidation>().ToList();
+                    List<GlobalStringValidation> deserializeFreeStringDataItemReferenceGlobalStringValidationFreeStringDataItemReferenceGlobalStringValidationHasReferencesGlobalStringValidation = resolvedById.Concat(resolvedByName).ToList();
                     freeStringDataItemReferenceGlobalStringValidation.GlobalStringValidation = deserializeFreeStringDataItemReferenceGlobalStringValidationFreeStringDataItemReferenceGlobalStringValidationHasReferencesGlobalStringValidation.SingleOrDefault();
                 }
             );

@@ -72,7 +72,7 @@ namespace CalveTor.Carbon
             else
             {
                 var value = (int)_dataInstance.Value;
-                return _convertToString ? _normalize ? ((int)_dataInstance.Value).ToString().ToNormalized() : value.ToString() : (object)value;
+                return _convertToString ? _normalize ? value.ToString().ToNormalized() : value.ToString() : (object)value;
             }
         }
 

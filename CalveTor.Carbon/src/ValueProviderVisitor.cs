@@ -224,13 +224,13 @@ namespace CalveTor.Carbon
 
 		private static List<string> GetDataViewItemNames(SodiumWorkflowRequestValueProvider carbonObject)
 		{
-			var initiationDataItems = new List<string>();
-			foreach (var dataItemName in carbonObject.DataViewItemNames)
+			var dataViewItemNames = new List<string>();
+			foreach (var dataViewItemName in carbonObject.DataViewItemNames)
 			{
-				initiationDataItems.Add(dataItemName.ItemName);
+				dataViewItemNames.Add(dataViewItemName.ItemName);
 			}
 
-			return initiationDataItems;
+			return dataViewItemNames;
 		}
 
 		[Obsolete("Builds the request of Sodium, which is no longer served.")]
@@ -239,7 +239,7 @@ namespace CalveTor.Carbon
 			var initiationDataItems = new List<InitiationDataItem>();
 			foreach (var namedValueProvider in carbonObject.DataItemValueProviders)
 			{
-				var o = namedValueProvider.Accept(this);
+				var value = namedValueProvider.Accept(this);
 
 				var initiationDataItem = new InitiationDataItem
 				{
@@ -248,13 +248,13 @@ namespace CalveTor.Carbon
 
 				// Only Guid and non-empty string results are typed. Any other result, including an
 				// empty string, gives an item with only its Name set.
-				if (o is Guid guid)
+				if (value is Guid guid)
 				{
 					initiationDataItem.ItemType = DataItemType.GuidDataItem;
 					initiationDataItem.Value = guid;
 				}
 
-				if (o is string s && !string.IsNullOrEmpty(s))
+				if (value is string s && !string.IsNullOrEmpty(s))
 				{
 					initiationDataItem.ItemType = DataItemType.TextDataItem;
 					initiationDataItem.Value = s;
@@ -391,66 +391,66 @@ namespace CalveTor.Carbon
 					}
 				case VehicleIdentificationValue.Vin:
 					// Fetch the value.
-					var result1 = string.IsNullOrEmpty(vehicleIdentificationData.EnteredVin) ? vehicleIdentificationData.LicenseDisk?.Vin : vehicleIdentificationData.EnteredVin;
+					var vin = string.IsNullOrEmpty(vehicleIdentificationData.EnteredVin) ? vehicleIdentificationData.LicenseDisk?.Vin : vehicleIdentificationData.EnteredVin;
 
 					// Normalize value in case we need to.
 					if (carbonObject.Normalize)
 					{
-						result1 = result1.ToNormalized();
+						vin = vin.ToNormalized();
 					}
-					return result1;
+					return vin;
 				case VehicleIdentificationValue.LicensePlateNumberScanned:
-					var result2 = vehicleIdentificationData.LicenseDisk?.LicensePlateNumber;
+					var scannedLicensePlateNumber = vehicleIdentificationData.LicenseDisk?.LicensePlateNumber;
 					if (carbonObject.Normalize)
 					{
-						result2 = result2.ToNormalized();
+						scannedLicensePlateNumber = scannedLicensePlateNumber.ToNormalized();
 					}
-					return result2;
+					return scannedLicensePlateNumber;
 				case VehicleIdentificationValue.LicensePlateNumberEntered:
-					var result3 = vehicleIdentificationData.EnteredLicensePlateNumber;
+					var enteredLicensePlateNumber = vehicleIdentificationData.EnteredLicensePlateNumber;
 
 					// Normalize value in case we need to.
 					if (carbonObject.Normalize)
 					{
-						result3 = result3.ToNormalized();
+						enteredLicensePlateNumber = enteredLicensePlateNumber.ToNormalized();
 					}
-					return result3;
+					return enteredLicensePlateNumber;
 				case VehicleIdentificationValue.VinScanned:
-					var result4 = vehicleIdentificationData.LicenseDisk?.Vin;
+					var scannedVin = vehicleIdentificationData.LicenseDisk?.Vin;
 					if (carbonObject.Normalize)
 					{
-						result4 = result4.ToNormalized();
+						scannedVin = scannedVin.ToNormalized();
 					}
-					return result4;
+					return scannedVin;
 				case VehicleIdentificationValue.VinEntered:
-					var result5 = vehicleIdentificationData.EnteredVin;
+					var enteredVin = vehicleIdentificationData.EnteredVin;
 					if (carbonObject.Normalize)
 					{
-						result5 = result5.ToNormalized();
+						enteredVin = enteredVin.ToNormalized();
 					}
-					return result5;
+					return enteredVin;
 				case VehicleIdentificationValue.RawScanned:
-					var result6 = vehicleIdentificationData.LicenseDisk?.RawData;
+					var rawData = vehicleIdentificationData.LicenseDisk?.RawData;
 					if (carbonObject.Normalize)
 					{
-						result6 = result6.ToNormalized();
+						rawData = rawData.ToNormalized();
 					}
-					return result6;
+					return rawData;
 				case VehicleIdentificationValue.LicenseDiskAvailable:
 					// Without a value the result is null whatever ConvertToString says. With
 					// ConvertToString the bool becomes "True" or "False" before normalizing.
 					if (vehicleIdentificationData.IsLicenseDiskAvailable.HasValue)
 					{
 						// determine if we need to convert it to a string
-						var result7 = vehicleIdentificationData.IsLicenseDiskAvailable.Value;
+						var isLicenseDiskAvailable = vehicleIdentificationData.IsLicenseDiskAvailable.Value;
 
 						if (carbonObject.ConvertToString)
 						{
-							return carbonObject.Normalize ? result7.ToString().ToNormalized() : result7.ToString();
+							return carbonObject.Normalize ? isLicenseDiskAvailable.ToString().ToNormalized() : isLicenseDiskAvailable.ToString();
 						}
 						else
 						{
-							return result7;
+							return isLicenseDiskAvailable;
 						}
 					}
 					else
@@ -461,15 +461,15 @@ namespace CalveTor.Carbon
 					if (vehicleIdentificationData.IsLicenseDiskDetailCorrect.HasValue)
 					{
 						// determine if we need to convert it to a string
-						var result8 = vehicleIdentificationData.IsLicenseDiskDetailCorrect.Value;
+						var isLicenseDiskDetailCorrect = vehicleIdentificationData.IsLicenseDiskDetailCorrect.Value;
 
 						if (carbonObject.ConvertToString)
 						{
-							return carbonObject.Normalize ? result8.ToString().ToNormalized() : result8.ToString();
+							return carbonObject.Normalize ? isLicenseDiskDetailCorrect.ToString().ToNormalized() : isLicenseDiskDetailCorrect.ToString();
 						}
 						else
 						{
-							return result8;
+							return isLicenseDiskDetailCorrect;
 						}
 					}
 					else
@@ -480,15 +480,15 @@ namespace CalveTor.Carbon
 					if (vehicleIdentificationData.IsBurnout.HasValue)
 					{
 						// determine if we need to convert it to a string
-						var result9 = vehicleIdentificationData.IsBurnout.Value;
+						var isBurnout = vehicleIdentificationData.IsBurnout.Value;
 
 						if (carbonObject.ConvertToString)
 						{
-							return carbonObject.Normalize ? result9.ToString().ToNormalized() : result9.ToString();
+							return carbonObject.Normalize ? isBurnout.ToString().ToNormalized() : isBurnout.ToString();
 						}
 						else
 						{
-							return result9;
+							return isBurnout;
 						}
 					}
 					else
@@ -496,12 +496,12 @@ namespace CalveTor.Carbon
 						return null;
 					}
 				case VehicleIdentificationValue.Reference:
-					var result10 = vehicleIdentificationData.Reference;
+					var reference = vehicleIdentificationData.Reference;
 					if (carbonObject.Normalize)
 					{
-						result10 = result10.ToNormalized();
+						reference = reference.ToNormalized();
 					}
-					return result10;
+					return reference;
 				default:
 					// Any selector not handled above throws.
 					throw new ArgumentOutOfRangeException();

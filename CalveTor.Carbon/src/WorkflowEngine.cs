@@ -569,17 +569,17 @@ namespace CalveTor.Carbon
                 Func<bool> evaluationFunction = null;
                 foreach (var condition in carbonObject.Conditions.Reverse())
                 {
-                    var groupClosure = condition;
+                    var conditionClosure = condition;
                     if (evaluationFunction == null)
                     {
-                        evaluationFunction = () => groupClosure.Accept(this);
+                        evaluationFunction = () => conditionClosure.Accept(this);
                     }
                     else
                     {
                         var lastResultFunctionClosure = evaluationFunction;
                         evaluationFunction = () =>
                         {
-                            var currentValue = groupClosure.Accept(this);
+                            var currentValue = conditionClosure.Accept(this);
                             return operation(currentValue, lastResultFunctionClosure);
                         };
                     }
@@ -1032,9 +1032,9 @@ namespace CalveTor.Carbon
                     yield return line;
                 }
 
-                foreach (var freeStringValidation in carbonObject.StockIdValidations)
+                foreach (var stockIdValidation in carbonObject.StockIdValidations)
                 {
-                    foreach (var line in freeStringValidation.Accept(this))
+                    foreach (var line in stockIdValidation.Accept(this))
                     {
                         yield return line;
                     }
@@ -1458,9 +1458,9 @@ namespace CalveTor.Carbon
             {
                 Beryllium.ArgumentValidation.Validate.Argument(carbonObject, "carbonObject").IsNotNull();
 
-                var operation = new ConditionGroupEvaluatorVisitor(_workflowInstance);
+                var conditionGroupEvaluatorVisitor = new ConditionGroupEvaluatorVisitor(_workflowInstance);
 
-                var branchToFollow = carbonObject.Accept(operation) ? carbonObject.TrueStep : carbonObject.FalseStep;
+                var branchToFollow = carbonObject.Accept(conditionGroupEvaluatorVisitor) ? carbonObject.TrueStep : carbonObject.FalseStep;
                 return branchToFollow.Accept(this);
             }
 
