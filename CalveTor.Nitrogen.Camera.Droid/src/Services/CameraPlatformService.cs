@@ -84,9 +84,7 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
 
         private void InitializeMainPageAndNavigation()
         {
-            var mainPage = Xamarin.Forms.Application.Current.MainPage;
-
-            _hostPage = mainPage;
+            _hostPage = Xamarin.Forms.Application.Current.MainPage;
         }
 
         /// <summary>

@@ -27,20 +27,20 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Dtos
             IStylingResourceService svc = Container.Current.Resolve<IStylingResourceService>();
             // The page title background is 0.1 darker than the secondary colour. For example,
             // luminosity 0.5 becomes 0.4.
-            var headerColor = svc.SecondaryColor.AddLuminosity(-0.1);
-            // Despite its name, this lighter shade (0.5 becomes 0.55) becomes the header
-            // background. The separator itself uses the unmodified secondary colour.
-            var separatorColor = svc.SecondaryColor.AddLuminosity(.05);
+            var pageTitleColor = svc.SecondaryColor.AddLuminosity(-0.1);
+            // This lighter shade (0.5 becomes 0.55) becomes the header background. The separator
+            // itself uses the unmodified secondary colour.
+            var headerBackgroundColor = svc.SecondaryColor.AddLuminosity(.05);
 
             // Three shades of one secondary colour separate the page title (darker), the headers
             // (lighter) and the separators (as configured). Button colours come straight from the
             // service.
             this.Palette = new CarbonStylingPalette
             {
-                PageTitleBackgroundColor = headerColor,
+                PageTitleBackgroundColor = pageTitleColor,
                 PageTitleForegroundColor = Color.White,
 
-                HeaderBackgroundColor = separatorColor,
+                HeaderBackgroundColor = headerBackgroundColor,
                 HeaderForegroundColor = Color.White,
 
                 ButtonBackgroundColor = svc.ButtonBackgroundColor,

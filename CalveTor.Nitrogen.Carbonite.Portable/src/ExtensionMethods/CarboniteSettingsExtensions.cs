@@ -36,12 +36,12 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ExtensionMethods
         {
             if (setting.CarboniteWorkflowUploaderBandwidthUtilization.Equals(0))
             {
-                setting.CarboniteWorkflowUploaderBandwidthUtilization = 0.4;
+                setting.CarboniteWorkflowUploaderBandwidthUtilization = CarboniteSettingsDefaultValues.CarboniteWorkflowUploaderBandwidthUtilization;
             }
 
             if (setting.CarboniteDaysToKeepUploadedWorkflows.Equals(0))
             {
-                setting.CarboniteDaysToKeepUploadedWorkflows = 1;
+                setting.CarboniteDaysToKeepUploadedWorkflows = CarboniteSettingsDefaultValues.DaysToKeepUploadedWorkflows;
             }
         }
 

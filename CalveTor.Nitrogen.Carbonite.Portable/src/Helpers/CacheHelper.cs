@@ -24,17 +24,17 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Helpers
         {
             // A null inputParametersKey gives an empty segment, so the name becomes id_ with
             // nothing after the underscore.
-            string guid = string.Format("{0}_{1}", domainInstanceId, inputParametersKey);
+            string name = string.Format("{0}_{1}", domainInstanceId, inputParametersKey);
             if (perUser)
             {
                 // userId is added only when perUser is true, so per-user and shared caches for the
                 // same id get different names.
-                guid += "_" + userId;
+                name += "_" + userId;
             }
 
             // For an id g, key k and user u this gives cache_g_k_u.json, or cache_g_k.json when
             // perUser is false.
-            string result = "cache_" + guid + ".json";
+            string result = "cache_" + name + ".json";
             return result;
         }
 

@@ -899,7 +899,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
 
         /// <summary>
         /// The UploadItem-ids of are supposed to be unique, so if somrthing wrote a workflow item with duplicate item ids
-        /// we need to assign new ids for the ones that are extras. This was introduced to fix the issues we had with the images not uploading hi-5919
+        /// we need to assign new ids for the ones that are extras.
         /// </summary>
         private CarbonWorkflowItem CleanUpMultipleUploadItemsWithSameId(CarbonWorkflowItem item)
         {

@@ -24,7 +24,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Services
         public WorkflowDataProvider()
         {
             _fileService = Container.Current.Resolve<IFileService>();
-            BandwidthUtilization = 0.4;
+            BandwidthUtilization = CarboniteSettingsDefaultValues.CarboniteWorkflowUploaderBandwidthUtilization;
         }
 
         /// <summary>

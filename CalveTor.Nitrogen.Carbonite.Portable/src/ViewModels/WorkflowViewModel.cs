@@ -366,14 +366,14 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
             if (!_autovalidationTimerRunning)
                 return false;
 
-            var validationReport = ValidateStep(true);
-            if (validationReport)
+            var isStepValid = ValidateStep(true);
+            if (isStepValid)
             {
                 StopAutoValidation();
             }
             // Returning true while the data is still invalid schedules another check 5 seconds
             // later. A valid result stops the timer.
-            return !validationReport; // keep running
+            return !isStepValid; // keep running
         }
 
         private RelayCommand _previousStepCommand;

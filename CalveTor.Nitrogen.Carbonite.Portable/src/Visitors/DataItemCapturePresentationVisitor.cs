@@ -1450,23 +1450,23 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 
             if (presentation.AllowCustomFreeString)
             {
-                var stockIdEntry = new CarbonEntry();
-                stockIdEntry.SetBinding(Entry.TextProperty, new Binding("SelectedCustomId", BindingMode.TwoWay));
+                var customIdEntry = new CarbonEntry();
+                customIdEntry.SetBinding(Entry.TextProperty, new Binding("SelectedCustomId", BindingMode.TwoWay));
                 // The custom id can be typed only while the view model enables it.
-                stockIdEntry.SetBinding(VisualElement.IsEnabledProperty, new Binding("CustomEntryEnabled"));
-                stockIdEntry.Behaviors.Add(new EntryCapitalizationBehavior(FreeStringCapitalizationType.AllUppercase));
-                stockIdEntry.BindingContext = vm;
-                stockIdEntry.ApplyTypeAndCarbonNameAsStyleId(presentation.StockTakeDataItem.Name, _styleModifier);
-                stockIdEntry.Keyboard = Keyboard.Default;
-                stockIdEntry.FontAttributes = FontAttributes.Bold;
-                stockIdEntry.Placeholder = "{custom id}";
-                stockIdEntry.HorizontalOptions = LayoutOptions.FillAndExpand;
-                grid.Children.Add(stockIdEntry, 0, 2, 2, 3);
+                customIdEntry.SetBinding(VisualElement.IsEnabledProperty, new Binding("CustomEntryEnabled"));
+                customIdEntry.Behaviors.Add(new EntryCapitalizationBehavior(FreeStringCapitalizationType.AllUppercase));
+                customIdEntry.BindingContext = vm;
+                customIdEntry.ApplyTypeAndCarbonNameAsStyleId(presentation.StockTakeDataItem.Name, _styleModifier);
+                customIdEntry.Keyboard = Keyboard.Default;
+                customIdEntry.FontAttributes = FontAttributes.Bold;
+                customIdEntry.Placeholder = "{custom id}";
+                customIdEntry.HorizontalOptions = LayoutOptions.FillAndExpand;
+                grid.Children.Add(customIdEntry, 0, 2, 2, 3);
 
-                var scanStockIdButton = new CarbonButton { BindingContext = vm, Text = "Scan " + presentation.CustomFreeStringPrompt };
-                scanStockIdButton.ApplyTypeAndCarbonNameAsStyleId(carbonStyleName, _styleModifier);
-                scanStockIdButton.SetBinding(Button.CommandProperty, new Binding("ScanCustomIdCommand"));
-                grid.Children.Add(scanStockIdButton, 2, 3, 2, 3);
+                var scanCustomIdButton = new CarbonButton { BindingContext = vm, Text = "Scan " + presentation.CustomFreeStringPrompt };
+                scanCustomIdButton.ApplyTypeAndCarbonNameAsStyleId(carbonStyleName, _styleModifier);
+                scanCustomIdButton.SetBinding(Button.CommandProperty, new Binding("ScanCustomIdCommand"));
+                grid.Children.Add(scanCustomIdButton, 2, 3, 2, 3);
             }
 
             if (presentation.AllowLicenseDisk)

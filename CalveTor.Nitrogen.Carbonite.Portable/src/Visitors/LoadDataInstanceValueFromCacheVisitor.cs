@@ -99,11 +99,11 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
             try
             {
                 var json = _fileService.ReadAllText(_fileName, StorageLocation.ApplicationData);
-                var dictionary = JsonConvert.DeserializeObject<T>(json);
+                var value = JsonConvert.DeserializeObject<T>(json);
 
                 // The value is assigned before the null check, so a null result clears any
                 // existing value on the data instance.
-                _dataInstance.Value = dictionary;
+                _dataInstance.Value = value;
 
                 if (_dataInstance.Value == null)
                 {

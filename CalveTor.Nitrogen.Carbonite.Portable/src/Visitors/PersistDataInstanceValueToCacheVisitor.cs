@@ -90,9 +90,9 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
             PersistToCache(value);
         }
 
-        private void PersistToCache<T>(T dictionary)
+        private void PersistToCache<T>(T value)
         {
-            var json = JsonConvert.SerializeObject(dictionary);
+            var json = JsonConvert.SerializeObject(value);
 
             // Overwrites any existing file, which also resets the modified date that the load
             // visitor measures freshness from.

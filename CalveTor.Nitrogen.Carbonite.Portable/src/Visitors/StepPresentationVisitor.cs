@@ -38,9 +38,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors
 
 		protected static PresentationTargets GetPresentationTargetForDevice()
 		{
-			var targetForDevice = GetValueForPlatform();
-			
-			return targetForDevice;
+			return GetValueForPlatform();
 		}
 
 		private static PresentationTargets GetValueForPlatform()
