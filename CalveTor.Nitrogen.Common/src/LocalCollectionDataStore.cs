@@ -92,7 +92,7 @@ namespace CalveTor.Nitrogen.Common
             // though the items have already been merged.
             if (deleteFileAfterImport && !incomingStore._loadFailed)
             {
-                ((IFilePlatformService)_fileService).Delete(storefileName, StorageLocation.ApplicationData);
+                _fileService.Delete(storefileName, StorageLocation.ApplicationData);
             }
         }
 
@@ -215,20 +215,19 @@ namespace CalveTor.Nitrogen.Common
             {
                 // A missing file is not an error and yields an empty list, which is the normal
                 // first-run case.
-                if (((IFilePlatformService)_fileService).FileExists(StoreFilename, StorageLocation.ApplicationData))
+                if (_fileService.FileExists(StoreFilename, StorageLocation.ApplicationData))
                 {
                     // XML goes through the file service's own deserializer, while every other type
                     // is read as text and handed to the JSON helper together with the
                     // serialization type.
                     if (_serializationType == SerializationType.Xml)
                     {
-                        value = ((IFilePlatformService)_fileService).DeserializeFromFile<List<T>>(StoreFilename, StorageLocation.ApplicationData);
+                        value = _fileService.DeserializeFromFile<List<T>>(StoreFilename, StorageLocation.ApplicationData);
                     }
                     else
                     {
-                        var jsonString = ((IFilePlatformService)_fileService).ReadAllText(StoreFilename, StorageLocation.ApplicationData);
-                        var tempData = SerializationHelper.DeserializeFromJsonWithType<List<T>>(jsonString, _serializationType);
-                        value = tempData;
+                        var jsonString = _fileService.ReadAllText(StoreFilename, StorageLocation.ApplicationData);
+                        value = SerializationHelper.DeserializeFromJsonWithType<List<T>>(jsonString, _serializationType);
                     }
                 }
             }
@@ -258,12 +257,12 @@ namespace CalveTor.Nitrogen.Common
                 // an error and starts from empty.
                 if (_serializationType == SerializationType.Xml)
                 {
-                    ((IFilePlatformService)_fileService).SerializeToXmlFile(StoreFilename, castedList, StorageLocation.ApplicationData);
+                    _fileService.SerializeToXmlFile(StoreFilename, castedList, StorageLocation.ApplicationData);
                 }
                 else
                 {
                     var jsonString = SerializationHelper.SerializeToJsonWithType(castedList, _serializationType);
-                    ((IFilePlatformService)_fileService).WriteAllText(StoreFilename, jsonString, StorageLocation.ApplicationData);
+                    _fileService.WriteAllText(StoreFilename, jsonString, StorageLocation.ApplicationData);
                 }
             }
             catch (Exception ex)

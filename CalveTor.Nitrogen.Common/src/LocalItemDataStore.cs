@@ -99,7 +99,7 @@ namespace CalveTor.Nitrogen.Common
         {
             try
             {
-                ((IFilePlatformService)_fileService).Delete(_fileName, StorageLocation.ApplicationData);
+                _fileService.Delete(_fileName, StorageLocation.ApplicationData);
             }
             catch (Exception ex)
             {
@@ -119,7 +119,7 @@ namespace CalveTor.Nitrogen.Common
             try
             {
                 // Load takes no lock and returns a freshly read value without changing Item.
-                value = ((IFilePlatformService)_fileService).DeserializeFromFile<T>(_fileName, StorageLocation.ApplicationData);
+                value = _fileService.DeserializeFromFile<T>(_fileName, StorageLocation.ApplicationData);
             }
             catch (Exception ex)
             {
@@ -135,7 +135,7 @@ namespace CalveTor.Nitrogen.Common
         {
             try
             {
-                ((IFilePlatformService)_fileService).SerializeToXmlFile(_fileName, _item, StorageLocation.ApplicationData);
+                _fileService.SerializeToXmlFile(_fileName, _item, StorageLocation.ApplicationData);
             }
             catch (Exception ex)
             {

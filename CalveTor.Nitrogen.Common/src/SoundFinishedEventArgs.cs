@@ -7,9 +7,9 @@ namespace CalveTor.Nitrogen.Common
 	/// </summary>
 	public class SoundFinishedEventArgs : EventArgs
 	{
-		public SoundFinishedEventArgs(SoundFile f)
+		public SoundFinishedEventArgs(SoundFile file)
 		{
-			File = f;
+			File = file;
 		}
 		public SoundFile File { get; set; }
 	}

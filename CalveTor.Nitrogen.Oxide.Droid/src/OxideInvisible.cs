@@ -28,22 +28,22 @@ namespace CalveTor.Nitrogen.Oxide
             };
 
             // ConfigureAwait(false) means everything after this await may run off the UI thread.
-            var r = await Oxygen.Client.Portable.OxygenAuthenticator.PerformLogin(data)
+            var authenticationResponse = await Oxygen.Client.Portable.OxygenAuthenticator.PerformLogin(data)
                 .ConfigureAwait(false);
 
-            if (!r.Authenticated)
+            if (!authenticationResponse.Authenticated)
             {
                 // A failed exchange passes the service's own message and exception through to the
                 // caller unchanged.
-                return new LoginResponse {LoggedInSuccessfully = false, FailedUiMessage = r.ErrorMessage , Exception = r.Exception};
+                return new LoginResponse {LoggedInSuccessfully = false, FailedUiMessage = authenticationResponse.ErrorMessage , Exception = authenticationResponse.Exception};
             }
 
 
             // The token response may be JSON or form-encoded; any "{" in the body is taken to mean
             // JSON.
-            IDictionary<string, string> results = r.AuthenticationData.Contains("{")
-                ? Xamarin.Utilities.WebEx.JsonDecode(r.AuthenticationData)
-                : Xamarin.Utilities.WebEx.FormDecode(r.AuthenticationData);
+            IDictionary<string, string> results = authenticationResponse.AuthenticationData.Contains("{")
+                ? Xamarin.Utilities.WebEx.JsonDecode(authenticationResponse.AuthenticationData)
+                : Xamarin.Utilities.WebEx.FormDecode(authenticationResponse.AuthenticationData);
 
           
 

@@ -363,11 +363,11 @@ namespace CalveTor.Nitrogen.Common.Controls
 
 		private BoxView GetHeaderAccentBoxView()
 		{
-			var label = new BoxView();
-			label.SetBinding(BoxView.ColorProperty, new Binding(HeaderAccentColorPropertyName, BindingMode.Default, null, null, null, this));
-			label.HeightRequest = 5;
+			var accent = new BoxView();
+			accent.SetBinding(BoxView.ColorProperty, new Binding(HeaderAccentColorPropertyName, BindingMode.Default, null, null, null, this));
+			accent.HeightRequest = 5;
 
-			return label;
+			return accent;
 		}
 
 		private async void CloseTapped()

@@ -433,7 +433,7 @@ namespace CalveTor.Nitrogen.Common.Diagnostic
 
         private static string GetAccessToken()
         {
-            var authService = (IAuthenticationPlatformService)Container.Current.Resolve<IAuthenticationService>();
+            var authService = Container.Current.Resolve<IAuthenticationService>();
             // A null resolved service gives a null token. PostToPotassium treats that as "no
             // token".
             var accessToken = authService?.AccessToken;

@@ -250,8 +250,8 @@ namespace CalveTor.Nitrogen.Tracking.Common
         {
             var sasToken = await GetSasToken().ConfigureAwait(false);
             EnsureValidToken(sasToken);
-            var c = new EventHubSasClient(sasToken, this._serviceNamespace, this._hubName);
-            var result = await c.SendMessageAsync(message.Payload).ConfigureAwait(false);
+            var eventHubClient = new EventHubSasClient(sasToken, this._serviceNamespace, this._hubName);
+            var result = await eventHubClient.SendMessageAsync(message.Payload).ConfigureAwait(false);
 
             if (!result.IsSuccessStatusCode) {
                 throw new Exception($"Couldn't send message to event hub <{_hubName}>: {result.StatusCode} - {result.ReasonPhrase}. Namespace ({_serviceNamespace})");

@@ -142,9 +142,8 @@ namespace CalveTor.Nitrogen.Oxide.Droid.Services
             if (_accountStoreService.LoggedInAccount != null)
             {
                 var accountExpiryTime = _accountStoreService.LoggedInAccount.ExpiryTime;
-                var reference = expiryDate;
                 // Equal times do not count as expired.
-                if (accountExpiryTime < reference)
+                if (accountExpiryTime < expiryDate)
                 {
                     _accountStoreService.SetAllAccountsToInActive();
                 }

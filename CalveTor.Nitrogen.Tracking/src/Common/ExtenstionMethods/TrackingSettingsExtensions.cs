@@ -60,23 +60,23 @@ namespace CalveTor.Nitrogen.Tracking.Common.ExtenstionMethods
         {
             if (setting.TrackingResolutionInMeters == 0)
             {
-                setting.TrackingResolutionInMeters = 1;
+                setting.TrackingResolutionInMeters = TrackingSettingsDefaultValues.TrackingResolutionInMeters;
             }
 
             if (setting.TrackingSamplingIntervalInMs == 0)
             {
                 // 10000 ms is one sample every ten seconds.
-                setting.TrackingSamplingIntervalInMs = 10000;
+                setting.TrackingSamplingIntervalInMs = TrackingSettingsDefaultValues.TrackingSamplingIntervalInMs;
             }
 
             if (setting.TrackingSamplesPerSubmission == 0)
             {
-                setting.TrackingSamplesPerSubmission = 1;
+                setting.TrackingSamplesPerSubmission = TrackingSettingsDefaultValues.TrackingSamplesPerSubmission;
             }
 
             if (setting.TrackingDurationBeforeConsideredNotUploadingInSeconds == 0)
             {
-                setting.TrackingDurationBeforeConsideredNotUploadingInSeconds = 30;
+                setting.TrackingDurationBeforeConsideredNotUploadingInSeconds = TrackingSettingsDefaultValues.TrackingDurationBeforeConsideredNotUploadingInSeconds;
             }
 
             // Only null is defaulted here, so an explicit false is kept.
