@@ -543,7 +543,7 @@ namespace AlleNia.Azure.Blob
             // because the same text is both signed and placed in the link.
             var startDate = start.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
             var endDate = end.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture);
-            var sp = "b";
+            var sr = "b";
             var si = string.Empty;
             var sv = "2014-02-14";
             string ar = string.Empty;
@@ -587,7 +587,7 @@ namespace AlleNia.Azure.Blob
                 bucketName,
                 objectName,
                 sv,
-                sp,
+                sr,
                 WebUtility.UrlEncode(sig),
                 WebUtility.UrlEncode(startDate),
                 WebUtility.UrlEncode(endDate),
@@ -895,9 +895,9 @@ namespace AlleNia.Azure.Blob
 
         internal static string GetAmzDate()
         {
-            var x = DateTime.UtcNow;
+            var now = DateTime.UtcNow;
             // The value is rebuilt with UTC kind so that it is always formatted as UTC time.
-            var dt = new DateTime(x.Year, x.Month, x.Day, x.Hour, x.Minute, x.Second, x.Millisecond, DateTimeKind.Utc);
+            var dt = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second, now.Millisecond, DateTimeKind.Utc);
             // The format is the HTTP date form with a literal GMT suffix. Invariant culture keeps
             // the day and month names in English, and the same string is both sent in x-ms-date
             // and signed.

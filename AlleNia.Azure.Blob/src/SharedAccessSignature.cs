@@ -213,7 +213,7 @@ namespace AlleNia.Azure.Blob
             var request = new HttpRequestMessage(HttpMethod.Get, link);
             var response = await this.client.SendAsync(request);
 
-            string content = await response.Content.ReadAsStringAsync() as string;
+            string content = await response.Content.ReadAsStringAsync();
             ProcessError(content);
 
             XDocument xml = XDocument.Parse(content);

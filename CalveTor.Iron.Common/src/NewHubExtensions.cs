@@ -44,12 +44,12 @@ namespace CalveTor.Iron.Common
         {
             var commandTypeInfo = typeof (CalveTor.Iron.Messages.Command).GetTypeInfo();
             var evenTypeInfo = typeof (CalveTor.Iron.Messages.Event).GetTypeInfo();
-            var type2 = type.GetTypeInfo();
+            var typeInfo = type.GetTypeInfo();
 
             // Only Command or Event subclasses get a name; for a type named DeviceStateStreamEvent
             // this yields "HandleDeviceStateStreamEvent". Namespace is ignored, so two types with
             // the same short name collide.
-            if( commandTypeInfo.IsAssignableFrom( type2 ) || evenTypeInfo.IsAssignableFrom( type2 ) )
+            if( commandTypeInfo.IsAssignableFrom( typeInfo ) || evenTypeInfo.IsAssignableFrom( typeInfo ) )
                 return $"Handle{type.Name}";
 
             // Thrown at call time, not compile time, because the generic constraint only requires

@@ -100,15 +100,15 @@ namespace CalveTor.Silicon.Syretia.Droid
 
             // Maps each requested permission name to whether it was granted, for subscribers of
             // RequestPermissionsResult.
-            var d = new Dictionary<string, bool>();
+            var results = new Dictionary<string, bool>();
             foreach (var item in permissions)
             {
                 // Assumes each permission name appears once and that grantResults lines up with
                 // permissions by index; a repeated name makes Add throw.
-                d.Add(item, grantResults[permissions.IndexOf(item)] == Permission.Granted);
+                results.Add(item, grantResults[permissions.IndexOf(item)] == Permission.Granted);
             }
 
-            Messaging.Send(new RequestPermissionsResult(d));
+            Messaging.Send(new RequestPermissionsResult(results));
         }
 
         private void HandleKillApplicationProcessCommand(KillApplicationProcessCommand obj)

@@ -100,7 +100,7 @@ namespace CalveTor.Silicon.ViewModels
                         {
                             if (!string.IsNullOrWhiteSpace(workflow.GroupName))
                             {
-                                AddGroupIfNotInList(groupedWorkflows, workflow.GroupName, (int?)workflow.GroupOrder);
+                                AddGroupIfNotInList(groupedWorkflows, workflow.GroupName, workflow.GroupOrder);
                             }
                             groupedWorkflows.Add(workflow);
                         }

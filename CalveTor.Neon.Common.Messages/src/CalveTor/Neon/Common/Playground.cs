@@ -33,8 +33,8 @@ namespace CalveTor.Neon.Common
 
             // Reused across several messages so the same ids flow through the registration and
             // linking calls.
-            var gidA = Guid.NewGuid();
-            var gidB = Guid.NewGuid();
+            var personId = Guid.NewGuid();
+            var logicalDeviceId = Guid.NewGuid();
             const string randomReason = "it broke";
 
             // The return value is discarded; only the call happens.
@@ -52,17 +52,17 @@ namespace CalveTor.Neon.Common
             // Registration sequence: submit identifier, identified or not identified, submit OTP,
             // rejected or validated, then create the sign-in account.
             new RegistrationSubmitIdentifierCommand(mobileNumber1, deviceId1, default);
-            new RegistrationIdentifiedEvent(gidA, Guid.NewGuid());
+            new RegistrationIdentifiedEvent(personId, Guid.NewGuid());
             new RegistrationNotIdentifiedEvent(randomReason, Guid.NewGuid());
-            new RegistrationSubmitOtpCommand(gidA, mobileNumber1, "otp", gidB, deviceId1, Guid.NewGuid());
+            new RegistrationSubmitOtpCommand(personId, mobileNumber1, "otp", logicalDeviceId, deviceId1, Guid.NewGuid());
             new RegistrationOtpRejectedEvent(randomReason, Guid.NewGuid());
             new RegistrationSubmitIdentifierCommand(mobileNumber1, deviceId1, default);
-            new RegistrationSubmitOtpCommand(gidA, mobileNumber1, "otp", gidB, deviceId1, Guid.NewGuid());
+            new RegistrationSubmitOtpCommand(personId, mobileNumber1, "otp", logicalDeviceId, deviceId1, Guid.NewGuid());
             // Both outcomes are built, once with a null username and once with a username, so both
             // constructor paths get compiled.
             new RegistrationOtpValidatedEvent(false, null, "firstname", "surname", Guid.NewGuid());
             new RegistrationOtpValidatedEvent(true, "username", "firstname", "surname", Guid.NewGuid());
-            new RegistrationCreateSignInAccountCommand(gidA, "password", mobileNumber1, "otp", deviceId1, Guid.NewGuid());
+            new RegistrationCreateSignInAccountCommand(personId, "password", mobileNumber1, "otp", deviceId1, Guid.NewGuid());
             new RegistrationSignInAccountCreatedEvent("username", Guid.NewGuid());
             new RegistrationSignInAccountCreationFailedEvent(randomReason, Guid.NewGuid());
 
@@ -77,9 +77,9 @@ namespace CalveTor.Neon.Common
 
             // Vehicle linking, with both boolean values of the succeeded event and the failure
             // event.
-            new LinkVehicleCommand(gidA, new ScannedVehicleLicenseDiskDto(), deviceId1, Guid.NewGuid());
-            new LinkVehicleSucceededEvent(gidA, Guid.NewGuid(), Guid.NewGuid(), true, Guid.NewGuid());
-            new LinkVehicleSucceededEvent(gidA, Guid.NewGuid(), Guid.NewGuid(), false, Guid.NewGuid());
+            new LinkVehicleCommand(personId, new ScannedVehicleLicenseDiskDto(), deviceId1, Guid.NewGuid());
+            new LinkVehicleSucceededEvent(personId, Guid.NewGuid(), Guid.NewGuid(), true, Guid.NewGuid());
+            new LinkVehicleSucceededEvent(personId, Guid.NewGuid(), Guid.NewGuid(), false, Guid.NewGuid());
             new LinkVehicleFailedEvent(string.Empty, Guid.NewGuid());
 
             // Job lifecycle: offer, revoke, decline, accept, cancel acceptance, server unassign,
@@ -99,7 +99,7 @@ namespace CalveTor.Neon.Common
 
             // Device activation, identity exchange, service request state query and connection
             // notice.
-            new ActivatePersonOnDeviceCommand(gidB, gidA, deviceInfo, null, deviceId1);
+            new ActivatePersonOnDeviceCommand(logicalDeviceId, personId, deviceInfo, null, deviceId1);
             new ActivatePersonOnDeviceFailedEvent(randomReason, Guid.Empty);
             new ActivatePersonOnDeviceSucceededEvent(null, null, null, null, null, null, Guid.Empty);
             new IdentityRequestedEvent(Guid.Empty);
