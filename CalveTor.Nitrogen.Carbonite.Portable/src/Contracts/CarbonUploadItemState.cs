@@ -62,11 +62,11 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Contracts
     public static class UploadItemStateExtensionMethods
     {
         /// <summary>
-        /// Determines whether this instance is pending upload attempt the specified state.
+        /// Determines whether an item in the specified state needs no upload attempt.
         /// </summary>
-        /// <returns>The pending upload attempt.</returns>
+        /// <returns>True when the item needs no upload attempt.</returns>
         /// <param name="state">State.</param>
-		public static bool IsPendingUploadAttempt(this CarbonUploadItemState state)
+		public static bool NeedsNoUploadAttempt(this CarbonUploadItemState state)
         {
             // Treats VerifiedUploaded, PendingUploadVerification and Corrupted as true; every
             // other state, None included, returns false.
@@ -77,7 +77,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Contracts
                     return true; 
             }
 
-            // Corrupted counts as pending an upload attempt even though it is not in the switch.
+            // Corrupted needs no upload attempt either, even though it is not in the switch.
             return state == CarbonUploadItemState.Corrupted;
         }
     }

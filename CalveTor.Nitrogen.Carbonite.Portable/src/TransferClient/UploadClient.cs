@@ -255,7 +255,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.TransferClient
             string sasToken = await GetWorkflowUploadSasToken(carbonWorkflowItem.ContainerName).ConfigureAwait(false);
             // Items in a pending-attempt state are filtered out. Data items are uploaded before
             // all other items.
-            var dataUploadItems = carbonWorkflowItem.UploadItems.Where(i => !i.UploadState.IsPendingUploadAttempt()).ToList();
+            var dataUploadItems = carbonWorkflowItem.UploadItems.Where(i => !i.UploadState.NeedsNoUploadAttempt()).ToList();
             var allDataUploadItems = dataUploadItems.Where(i => i.CarbonUploadItemType == CarbonUploadItemType.Data);
             var allOtherUploadItems = dataUploadItems.Where(i => i.CarbonUploadItemType != CarbonUploadItemType.Data);
 
