@@ -141,26 +141,17 @@ namespace AlleNia.Azure.Blob
                         }
                         break;
                     }
-                    catch (System.Net.WebException wex)
+                    catch (Exception ex) when (ex is WebException || ex is HttpRequestException || ex is AzureException)
                     {
                         // A cancelled request is turned into a TaskCanceledException instead of
                         // being retried.
-                        if (wex.Status == WebExceptionStatus.RequestCanceled)
+                        if ((ex as WebException)?.Status == WebExceptionStatus.RequestCanceled)
                         {
                             throw new TaskCanceledException();
                         }
 
                         // Each block allows maxRetry retries after the first failure, so up to
                         // maxRetry + 1 attempts in all.
-                        if (retry == 0)
-                        {
-                            throw;
-                        }
-
-                        retry--;
-                    }
-                    catch (Exception ex) when (ex is HttpRequestException || ex is AzureException)
-                    {
                         if (retry == 0)
                         {
                             throw;
@@ -186,22 +177,13 @@ namespace AlleNia.Azure.Blob
                     await CompleteMultipartUploadAsync(bucket, name, partCount, cancellationToken);
                     break;
                 }
-                catch (System.Net.WebException wex)
+                catch (Exception ex) when (ex is WebException || ex is HttpRequestException || ex is AzureException)
                 {
-                    if (wex.Status == WebExceptionStatus.RequestCanceled)
+                    if ((ex as WebException)?.Status == WebExceptionStatus.RequestCanceled)
                     {
                         throw new TaskCanceledException();
                     }
 
-                    if (retry == 0)
-                    {
-                        throw;
-                    }
-
-                    retry--;
-                }
-                catch (Exception ex) when (ex is HttpRequestException || ex is AzureException)
-                {
                     if (retry == 0)
                     {
                         throw;
