@@ -117,13 +117,21 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
             catch (Exception e)
             {
                 Logger.LogException(e,CarboniteLoggerHelper.GetBaseCarboniteAnnotation());
-                Device.BeginInvokeOnMainThread(() =>
-                {
-                    SetIsBusyFlags(false);
-                    Messaging.Send(
-                        new DisplayAlertMessage(new DisplayAlertData("An unexpected error occurred.", e.Message, "OK")));
-                });
+                ClearBusyAndAlert(e);
             }
+        }
+
+        /// <summary>
+        /// After a failed start: the busy overlay is cleared and the user is told, on the main thread.
+        /// </summary>
+        private void ClearBusyAndAlert(Exception e)
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                SetIsBusyFlags(false);
+                Messaging.Send(
+                    new DisplayAlertMessage(new DisplayAlertData("An unexpected error occurred.", e.Message, "OK")));
+            });
         }
 
         private void SubscribeToMessages()
@@ -561,12 +569,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
             catch (Exception e)
             {
                 Logger.LogException(e, CarboniteLoggerHelper.GetBaseCarboniteAnnotation());
-                Device.BeginInvokeOnMainThread(() =>
-                {
-                    SetIsBusyFlags(false);
-                    Messaging.Send(
-                        new DisplayAlertMessage(new DisplayAlertData("An unexpected error occurred.", e.Message, "OK")));
-                });
+                ClearBusyAndAlert(e);
             }
         }
 
