@@ -125,6 +125,7 @@ namespace Tests
         [InlineData("Syretia")]
         [InlineData("Libra")]
         [InlineData("Branerex")]
+        [InlineData("QuameDex")]
         public void ActionItems_NoPolicy_OffersNothingNotEvenTheClaim(string tenant)
         {
             Users.UpdateUser(new User { UserId = Guid.NewGuid() });

@@ -226,15 +226,19 @@ namespace Syretia.Cerium.QuameDex
 
             var user = userService.GetUser();
 
-            // Replaces the user's enabled services and every vehicle's enabled service ids with
-            // the fixed list below before anything else reads the policy, so the action items
-            // built further down always reflect that list rather than what the user service
-            // returned. The call dereferences user.Policy directly, so a user without a policy
-            // throws here before the null check on the next lines is reached.
-            this.GetStagingDebugServices(user);
-            // Writes the overwritten policy back through the user service so later reads of the
-            // user see the same service list that the action items were built from.
-            userService.UpdateUser(user);
+#if DEBUG
+            // In a debug build only, a user with a policy has its enabled services and every
+            // vehicle's enabled service ids replaced with the fixed list below before anything
+            // else reads the policy, so the action items built further down reflect that list
+            // rather than what the user service returned.
+            if (user.Policy != null)
+            {
+                this.GetStagingDebugServices(user);
+                // Writes the overwritten policy back through the user service so later reads of
+                // the user see the same service list that the action items were built from.
+                userService.UpdateUser(user);
+            }
+#endif
             
             // The null-conditional guards only a null policy or service list. An empty service
             // list passes through, and GetActionableItem is then left to decide whether to return
