@@ -188,12 +188,11 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
 				return;
 			}
 
-			// The old path is kept in the backup before the photo and its thumbnail are deleted,
-			// so a cancelled or failed re-take leaves no image.
+			// The old path is kept in the backup; the photo and its thumbnail stay until a new
+			// photo is taken, so a cancelled or failed re-take keeps the image.
 			if (!string.IsNullOrEmpty(ImagePath))
 			{
 				_imageDataBackup = ImagePath;
-				ClearPhotoData();
 			}
 
 			Device.BeginInvokeOnMainThread(
@@ -209,7 +208,7 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
 		{
 			try
 			{
-				// A null result leaves the cleared state in place and shows no error.
+				// A null result leaves the earlier photo in place and shows no error.
 				if (cameraResult == null)
 				{
 					return;
@@ -220,6 +219,10 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
 				}
 				else
 				{
+					// A re-take writes over the same file name; an earlier photo under another
+					// name is deleted with its thumbnail.
+					if (!string.IsNullOrEmpty(ImagePath) && ImagePath != cameraResult.ImagePath)
+						ClearPhotoData();
 					ImagePath = cameraResult.ImagePath;
 					_imageData.DateCaptured = DateTimeOffset.Now;
 					GenerateAndSaveThumbnail();

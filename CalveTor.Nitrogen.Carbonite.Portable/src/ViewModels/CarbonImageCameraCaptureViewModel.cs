@@ -53,13 +53,8 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
             if (!CrossMedia.Current.IsCameraAvailable)
                 return;
 
-            // Any earlier image is cleared before a new capture, so a failed or cancelled retake
-            // leaves no image.
-            if (!string.IsNullOrEmpty(ImagePath))
-            {
-                ClearImageData();
-            }
-
+            // Any earlier image stays until a new one is taken, so a failed or cancelled retake
+            // keeps it.
             Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
             {
                 // The same handler takes success, failure and cancellation, so cameraResult may be
@@ -86,6 +81,10 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.ViewModels
                 }
                 else
                 {
+                    // A retake writes over the same file name; an earlier image under another name
+                    // is deleted with its thumbnail.
+                    if (!string.IsNullOrEmpty(ImagePath) && ImagePath != cameraResult.ImagePath)
+                        ClearImageData();
                     ImagePath = cameraResult.ImagePath;
 
                     //generate the thumbnail image
