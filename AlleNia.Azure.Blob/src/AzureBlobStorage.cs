@@ -408,10 +408,9 @@ namespace AlleNia.Azure.Blob
             request.Headers.Add("x-ms-date", date);
             request.Headers.Add("x-ms-version", "2014-02-14");
 
-            // Container-level public access is both sent and signed, and the two must stay
-            // identical.
-            var drmReadWriteHeader = "x-ms-blob-public-access:container\n";
-            request.Headers.Add("x-ms-blob-public-access", "container");
+            // No public-access header is sent or signed, so the container stays private and its
+            // blobs are reached only under the stored access policy.
+            var drmReadWriteHeader = string.Empty;
 
             var accessPermissions = string.Empty;
 
