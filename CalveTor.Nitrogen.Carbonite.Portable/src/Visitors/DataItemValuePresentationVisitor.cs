@@ -95,11 +95,11 @@ namespace CalveTor.Nitrogen.Carbonite.Portable.Visitors {
 
 				_grid.Children.Add (lblCaption, 1, 0);
 
-				// The data item visit adds its value label to column 2 of _grid, so _grid must
-				// exist before this call and be added to the page after it.
-				dataItem.Accept(this);
-
+				// The data item visit adds its value label to column 2 of _grid, or list rows to
+				// the page, so _grid goes onto the page first and the rows follow its caption.
 				this._page.Children.Add (_grid);
+
+				dataItem.Accept(this);
 			} else {
 				// Vertical stacks the caption above the grid; with 1:0:8:1 star widths the value
 				// in column 2 takes eight tenths of the width.
