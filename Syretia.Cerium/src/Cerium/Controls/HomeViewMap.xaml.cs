@@ -101,8 +101,8 @@ namespace Syretia.Cerium.Controls
             {
                 ITrackingLocation location = await locationService
                     .GetPositionAsync(
-                        timeout: 50,
-                        desiredAccuracy: -1,
+                        desiredAccuracy: 50,
+                        timeout: -1,
                         includeHeading: false).ConfigureAwait(true);
                 // A null result falls back to the default map position, so callers always get a
                 // position.
@@ -113,8 +113,7 @@ namespace Syretia.Cerium.Controls
             catch (Exception ex)
             {
                 var test = ex;
-                // Any failure, including the lookup running past its 50 ms timeout, also gives the
-                // default position rather than throwing.
+                // Any failure also gives the default position rather than throwing.
                 return new Position(CeriumConstants.DefaultMapPositionLatitude, CeriumConstants.DefaultMapPositionLongitude);
             }
         }
