@@ -233,8 +233,8 @@ namespace CalveTor.Nitrogen.Common
             }
             catch (Exception ex)
             {
-                // A corrupt or unreadable file is logged and treated as empty, so the next save
-                // replaces it with only what is in memory.
+                // A corrupt or unreadable file is logged and treated as empty; the next save reads
+                // it once more and replaces it with only what is in memory if it still fails.
                 _loadFailed = true;
                 Logger.LogException(StoreFilename, ex);
             }
@@ -250,6 +250,13 @@ namespace CalveTor.Nitrogen.Common
         {
             try
             {
+                // A store whose file could not be read reads it again first and keeps its items,
+                // so a passing read failure does not let this save overwrite them.
+                if (_loadFailed)
+                {
+                    _store = LoadStore().Concat(_store).ToList();
+                }
+
                 // first convert our ICollecction to a List.
                 var castedList = _store.ToList();
 
