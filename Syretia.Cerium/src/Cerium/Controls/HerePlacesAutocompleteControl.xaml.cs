@@ -143,8 +143,8 @@ namespace Syretia.Cerium.Controls
             InitializeComponent();
             _viewModel = new HerePlacesAutocompleteControlViewModel();
             // The XAML binds ShowSearchedResults and HereMapsPlacesResult against this view model.
-            // Bindings set on this control without an explicit Source resolve against it too.
-            BindingContext = _viewModel;
+            // It is set on the content, so bindings set on this control resolve against the page.
+            Content.BindingContext = _viewModel;
             LatitudeChangeFunctions = new List<Action<decimal>>();
             LongitudeChangeFunctions = new List<Action<decimal>>();
         }
