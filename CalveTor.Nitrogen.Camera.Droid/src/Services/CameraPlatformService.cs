@@ -138,9 +138,9 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
                 // Cleared so that the polling loop below waits for a result from this call, not a
                 // leftover one.
                 CameraResult = null;
-                // A null cameraData uses the system camera path, where reading its SaveOptions
-                // then throws and lands in the catch.
-                if (cameraData?.UseCustomCamera ?? false)
+                // A null cameraData takes the default save options and the system camera.
+                cameraData = cameraData ?? new CustomCameraData();
+                if (cameraData.UseCustomCamera)
                 {
                     SubscribeToCustomCameraMessages();
 
