@@ -182,7 +182,10 @@ namespace CalveTor.Carbon
                 var visitor = new JObjectToDataItemValueVisitor(jObjectTypednstanceValue);
                 // The data item definition decides the concrete type, so Data must already be
                 // loaded by LoadDataItemDefinitions or this throws a NullReferenceException.
+                // The setter stamps DateCaptured, so the loaded one is put back after it.
+                var dateCaptured = dataInstances.DateCaptured;
                 dataInstances.Value = dataInstances.Data.Accept(visitor);
+                dataInstances.DateCaptured = dateCaptured;
             }
         }
     }

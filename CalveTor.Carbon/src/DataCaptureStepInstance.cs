@@ -138,9 +138,11 @@ namespace CalveTor.Carbon
 
                 var jObject = (Newtonsoft.Json.Linq.JObject) dataInstance.Value;
                 var visitor = new Visitors.JObjectToDataItemValueVisitor(jObject);
-                // Goes through the Value setter, so DateCaptured is reset and regex assignments
-                // run again.
+                // Goes through the Value setter, so regex assignments run again; the loaded
+                // DateCaptured is put back after the setter stamps it.
+                var dateCaptured = dataInstance.DateCaptured;
                 dataInstance.Value = dataInstance.Data.Accept(visitor);
+                dataInstance.DateCaptured = dateCaptured;
             }
         }
         #endregion

@@ -180,7 +180,10 @@ namespace CalveTor.Carbon
 					var objectMapper = new JObjectToDataItemValueVisitor(jObject);
 
 					// Convert value when the underlying representation is a JObject.
+					// The setter stamps DateCaptured, so the loaded one is put back after it.
+					var dateCaptured = dataInstance.DateCaptured;
 					dataInstance.Value = dataInstance.Data.Accept(objectMapper);
+					dataInstance.DateCaptured = dateCaptured;
 				}
 			}
 		}
