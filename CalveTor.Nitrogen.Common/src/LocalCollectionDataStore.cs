@@ -271,6 +271,9 @@ namespace CalveTor.Nitrogen.Common
                     var jsonString = SerializationHelper.SerializeToJsonWithType(castedList, _serializationType);
                     _fileService.WriteAllText(StoreFilename, jsonString, StorageLocation.ApplicationData);
                 }
+
+                // The file now holds what is in memory, so the next save need not read it again.
+                _loadFailed = false;
             }
             catch (Exception ex)
             {
