@@ -40,6 +40,9 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
 
         private CameraResult CameraResult { get; set; }
 
+        /// <summary>Set when the custom camera closes, with a photo, an error or none.</summary>
+        private volatile bool _cameraClosed;
+
         private Page _hostPage;
 
         public CameraPlatformService()
@@ -67,8 +70,8 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
                 MessageTypes.CameraError,
                 CloseCameraAfterError);
 
-            // Resuming the app with no result ends the wait too, because CleanupAfterCamera then
-            // gives CameraResult a value.
+            // Resuming the app with no result ends the wait too, as a cancel does, because
+            // CleanupAfterCamera marks the camera closed.
             Messaging.Subscribe<ApplicationResumingMessage>(
                 this,
                 HandleAppResuming);
@@ -138,6 +141,7 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
                 // Cleared so that the polling loop below waits for a result from this call, not a
                 // leftover one.
                 CameraResult = null;
+                _cameraClosed = false;
                 // A null cameraData takes the default save options and the system camera.
                 cameraData = cameraData ?? new CustomCameraData();
                 if (cameraData.UseCustomCamera)
@@ -158,9 +162,10 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
                         }
                     });
 
-                    // Waits without blocking, polling every 100 ms until a message handler sets
-                    // CameraResult, so the page push queued above can run on the main thread.
-                    while (CameraResult == null)
+                    // Waits without blocking, polling every 100 ms until a message handler closes
+                    // the camera, so the page push queued above can run on the main thread. A
+                    // cancel gives a null result.
+                    while (!_cameraClosed)
                         await Task.Delay(100);
 
                     return CameraResult;
@@ -243,12 +248,12 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
             CleanupAfterCamera(new CameraResult {Exception = message.Exception});
 
         /// <summary>
-        /// A null result still ends the wait in TakePicture only when it is followed by another
-        /// handler; with a null result alone the wait continues.
+        /// Ends the wait in TakePicture, which returns the result, null for a cancel.
         /// </summary>
         private void CleanupAfterCamera(CameraResult result = null)
         {
             CameraResult = result;
+            _cameraClosed = true;
             RemoveCameraPage();
         }
 
