@@ -138,8 +138,8 @@ namespace CalveTor.Nitrogen.Camera.Droid.Services
 
             try
             {
-                // Cleared so that the polling loop below waits for a result from this call, not a
-                // leftover one.
+                // Cleared so that the polling loop below waits for this call's camera to close and
+                // returns its result, not a leftover one.
                 CameraResult = null;
                 _cameraClosed = false;
                 // A null cameraData takes the default save options and the system camera.
